@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PF_Winner : MonoBehaviour
+{
+	public PF_Winner()
+	{
+	}
+}

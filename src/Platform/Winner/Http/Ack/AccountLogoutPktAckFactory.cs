@@ -1,0 +1,21 @@
+using Game.Network;
+
+namespace Platform.Winner.Http.Ack
+{
+	public class AccountLogoutPktAckFactory : HTTPPacketFactory
+	{
+		public AccountLogoutPktAckFactory()
+		{
+		}
+
+		public override HTTPPacketBase Create(string text)
+		{
+			return new AccountLoginPktAck();
+		}
+
+		public override string GetPacketAction()
+		{
+			return "login";
+		}
+	}
+}

@@ -1,0 +1,46 @@
+using Game.Network;
+using System;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace Platform.Winner.Http.Req
+{
+	public class AccountLogoutPacketReq : HTTPPacketBase
+	{
+		public string m_strAccName;
+
+		public string m_strPassword;
+
+		public string m_clientIP;
+
+		public AccountLogoutPacketReq()
+		{
+			base.m_strAction = "logout";
+		}
+
+		public override string GetRequire()
+		{
+			return string.Empty;
+		}
+
+		public string CreateCheckSum()
+		{
+			string mStrPassword = this.m_strPassword;
+			MD5 mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
+			byte[] numArray = Encoding.UTF8.GetBytes(mStrPassword);
+			byte[] numArray1 = mD5CryptoServiceProvider.ComputeHash(numArray);
+			string str = BitConverter.ToString(numArray1).Replace("-", string.Empty);
+			return AccountLogoutPacketReq.CheckSum(this.m_strAccName, str, WinnerSetting.GRID_NUMBER, WinnerSetting.SECRET_KEY);
+		}
+
+		public static string CheckSum(string acc, string pwd, string grid, string secretkey)
+		{
+			string str = string.Concat(new string[] { acc, pwd, grid, secretkey });
+			MD5 mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
+			byte[] numArray = Encoding.UTF8.GetBytes(str);
+			byte[] numArray1 = mD5CryptoServiceProvider.ComputeHash(numArray);
+			string lower = BitConverter.ToString(numArray1).Replace("-", string.Empty);
+			return lower;
+		}
+	}
+}
