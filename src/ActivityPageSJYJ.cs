@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using Carriage.StageElementSpace;
 
 /// <summary>
 /// Event page with one task: shows period and description, progress per item, rewards, and a claim

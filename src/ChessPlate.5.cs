@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using System;
-using soeasy.download;
-using ConstDefineEnum;
-using ChannelDefine;
 
 public partial class ChessPlate : MonoBehaviour
 {

@@ -29,7 +29,7 @@ public class FriendMainSurface : MonoBehaviour {
     MyFriendSurface m_myFriendSurfaceCS;
     SearchFriendSurface m_searchFriendSurfaceCS;
     EntertainShareSurface m_entertainShareSurfaceCS;
-    MessageListSurface m_messageListSurfaceCS;
+    Message m_messageListSurfaceCS;
     SearchResultSurface m_searchResultSurfaceCS;
     MailContentSurface m_mailContentSurfaceCS;
 
@@ -58,7 +58,7 @@ public class FriendMainSurface : MonoBehaviour {
             m_myFriendSurfaceCS = this.gameObject.GetComponent<MyFriendSurface>();
             m_searchFriendSurfaceCS = this.gameObject.GetComponent<SearchFriendSurface>();
             m_entertainShareSurfaceCS = this.gameObject.GetComponent<EntertainShareSurface>();
-            m_messageListSurfaceCS = this.gameObject.GetComponent<MessageListSurface>();
+            m_messageListSurfaceCS = this.gameObject.GetComponent<Message>();
             m_searchResultSurfaceCS = this.gameObject.GetComponent<SearchResultSurface>();
             m_mailContentSurfaceCS = this.gameObject.GetComponent<MailContentSurface>();
         }

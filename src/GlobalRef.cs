@@ -18,6 +18,8 @@ public class GlobalRef : SceneLoader
 	public static GlobalRef s_gr = null;
 	public static RoleInfo s_ri = new RoleInfo();
 	public static byte s_cmdErrorCode = 0;
+	public const int WORD_LEN = 2;
+	public const int INT_LEN = 4;
     public static GameObject s_loadingWait = null;
 	public static GameObject s_reconnectErr = null;
 	public static GameObject s_waitMsgTimeout = null;

@@ -75,6 +75,10 @@ public class Login : MonoBehaviour
 	}
 	public static void OnWinnerErrorMessage(string err,string message)
 	{
+		s_noteMessage = message;
+		GameObject tmpNote = s_instance.m_loginSurfaceObj.transform.FindChild("obj_noteMessage").gameObject;
+		tmpNote.transform.FindChild("lbl_noteMessage").GetComponent<UILabel>().text = s_noteMessage;
+		tmpNote.SetActive(true);
 		s_timeCloseNoteMessage = new Timer(2.5f);
 		s_timeCloseNoteMessage.tick += CloseNoteMessageDialog;
 		s_timeCloseNoteMessage.Start ();
@@ -82,6 +86,8 @@ public class Login : MonoBehaviour
 
 	private void OnWinnerRegister()
 	{
+		Transform tmpReg = m_loginSurfaceObj.transform.FindChild("obj_winnerReg");
+		Platform.SendAgent.SendAccountRegistReq(tmpReg.FindChild("obj_account").GetComponent<UIInput>().text, tmpReg.FindChild("obj_password").GetComponent<UIInput>().text, tmpReg.FindChild("obj_confirmPwd").GetComponent<UIInput>().text);
 	}
 
 
@@ -92,25 +98,32 @@ public class Login : MonoBehaviour
 	private void OnWinnerLogin()
 	{
 		Debug.Log("非Winner平台");
+		Transform tmpLogin = m_loginSurfaceObj.transform.FindChild("obj_winnerLogin");
+		Platform.SendAgent.SendAccountLoginReq(tmpLogin.FindChild("obj_account").GetComponent<UIInput>().text, tmpLogin.FindChild("obj_password").GetComponent<UIInput>().text);
 	}
 
 	public static void CloseNoteMessageDialog()
 	{
 		Debug.Log("CloseNoteMessageDialog:" + s_noteMessage);
+		s_instance.m_loginSurfaceObj.transform.FindChild("obj_noteMessage").gameObject.SetActive(false);
 	}
 
 	private void OnWinnerRegUI()
 	{
+		m_loginSurfaceObj.transform.FindChild("obj_winnerReg").gameObject.SetActive(true);
 	}
 	private void OnWinnerCancelRegUI()
 	{
+		m_loginSurfaceObj.transform.FindChild("obj_winnerReg").gameObject.SetActive(false);
 	}
 	private void OnWinnerChangePwdCancel()
 	{
+		m_loginSurfaceObj.transform.FindChild("obj_winnerRevisePwd").gameObject.SetActive(false);
 	}
 
 	private void OnWinnerRevisePwdUI()
 	{	
+		m_loginSurfaceObj.transform.FindChild("obj_winnerRevisePwd").gameObject.SetActive(true);
 	}
 
 	IEnumerator LoginFaceBook() {
@@ -237,6 +250,8 @@ public class Login : MonoBehaviour
 	//登录界面切换账号
 	void OncAccountChangeClick()
 	{
+		Transform tmpLogin = m_loginSurfaceObj.transform.FindChild("obj_winnerLogin");
+		Platform.SendAgent.SendAccountLogoutReq(tmpLogin.FindChild("obj_account").GetComponent<UIInput>().text, tmpLogin.FindChild("obj_password").GetComponent<UIInput>().text);
 	}
 
 	void OncAccountSureClick()

@@ -153,7 +153,7 @@ public class Result : MonoBehaviour {
                 {
                     m_kingFailMgr.transform.Find("Obj_selfScore/spr_icon").GetComponent<UISprite>().atlas = heroAtlas;
                 }
-                m_kingFailMgr.transform.Find("Obj_selfScore/spr_icon").GetComponent<UISprite>().spriteName = heroConfig.iconName;
+                m_kingFailMgr.transform.Find("Obj_selfScore/spr_icon").GetComponent<UISprite>().spriteName = heroConfig.iconName.ToString();
             }
             //3. 设置王的分数（设置数据）
             m_lblKingScore = m_kingFailMgr.transform.Find("Obj_otherScore/lbl_score").GetComponent<UILabel>();
@@ -168,7 +168,7 @@ public class Result : MonoBehaviour {
                 {
                     m_kingFailMgr.transform.Find("Obj_otherScore/spr_icon").GetComponent<UISprite>().atlas = heroAtlas;
                 }
-                m_kingFailMgr.transform.Find("Obj_otherScore/spr_icon").GetComponent<UISprite>().spriteName = heroConfig.iconName;
+                m_kingFailMgr.transform.Find("Obj_otherScore/spr_icon").GetComponent<UISprite>().spriteName = heroConfig.iconName.ToString();
             }
         }
     }
@@ -198,7 +198,7 @@ public class Result : MonoBehaviour {
                 {
                     m_kingWinMgr.transform.Find("Obj_selfScore/spr_icon").GetComponent<UISprite>().atlas = heroAtlas;
                 }
-                m_kingWinMgr.transform.Find("Obj_selfScore/spr_icon").GetComponent<UISprite>().spriteName = heroConfig.iconName;
+                m_kingWinMgr.transform.Find("Obj_selfScore/spr_icon").GetComponent<UISprite>().spriteName = heroConfig.iconName.ToString();
             }
             //3. 设置王的分数（设置数据）
             m_lblKingScore = m_kingWinMgr.transform.Find("Obj_otherScore/lbl_score").GetComponent<UILabel>();
@@ -212,7 +212,7 @@ public class Result : MonoBehaviour {
                 {
                     m_kingWinMgr.transform.Find("Obj_otherScore/spr_icon").GetComponent<UISprite>().atlas = heroAtlas;
                 }
-                m_kingWinMgr.transform.Find("Obj_otherScore/spr_icon").GetComponent<UISprite>().spriteName = heroConfig.iconName;
+                m_kingWinMgr.transform.Find("Obj_otherScore/spr_icon").GetComponent<UISprite>().spriteName = heroConfig.iconName.ToString();
             }
         }
     }

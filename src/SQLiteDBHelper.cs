@@ -396,16 +396,14 @@ public class SQLiteDBHelper {
                     + "0,"
                     + "'" + From_Unixtime(0) + "',"
                     + "0,"
-                    + "'" + From_Unixtime(0) + "',"
-                    + "0,"
                     + "0,"
                     + "'" + From_Unixtime(0) + "',"
                     + "0,"
                     + "'" + From_Unixtime(0) + "',"
                     + "'" + From_Unixtime(0) + "',"
+                    + "0,"
+                    + "0,"
                     + "1200,"
-                    + "0,"
-                    + "0,"
                     + "0,"
                     + "0,"
                     + "10,"
@@ -436,7 +434,7 @@ public class SQLiteDBHelper {
         while (reader.Read( ))
         {
             // The constructor argument is 6 while ten skill slots are filled below.
-            HeroInfo hi = new HeroInfo(6);
+            HeroInfo hi = new HeroInfo(10);
             hi.heroId = (ushort)reader.GetInt16(1);
             hi.level = (ushort)reader.GetInt16(2);
             hi.generalSkillsLv[0] = (ushort)reader.GetInt16(3);

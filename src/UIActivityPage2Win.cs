@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Network;
-using Main;
 
 /// <summary>
 /// Event page with two item rows: row 0 shows collected/required counts, row 1 shows reward

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Network;
-using Main;
 
 /// <summary>
 /// Event page with three fixed reward slots, a character portrait with name, and an unlock button

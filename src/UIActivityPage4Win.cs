@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Network;
-using Main;
 
 /// <summary>
 /// Event page with a ten-slot prize wheel, time and rule labels, and a go button.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Network;
-using Main;
 
 /// <summary>
 /// Prize wheel page with the same ten-slot layout and child paths as UIActivityPage4Win.

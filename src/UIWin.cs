@@ -23,7 +23,7 @@ public abstract class UIWin : MonoBehaviour
         mOpened = false;
     }
 
-    public void Open(Action<bool> cb, params object[] args)
+    public void Open(Action<bool> cb = null, params object[] args)
     {
         if (!mInit)
         {

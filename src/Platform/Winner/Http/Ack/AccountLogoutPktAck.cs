@@ -8,7 +8,7 @@ namespace Platform.Winner.Http.Ack
 
 		public AccountLogoutPktAck()
 		{
-			base.m_strAction = "login";
+			base.m_strAction = "logout";
 		}
 	}
 }

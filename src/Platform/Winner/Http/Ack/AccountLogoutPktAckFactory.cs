@@ -10,12 +10,12 @@ namespace Platform.Winner.Http.Ack
 
 		public override HTTPPacketBase Create(string text)
 		{
-			return new AccountLoginPktAck();
+			return new AccountLogoutPktAck();
 		}
 
 		public override string GetPacketAction()
 		{
-			return "login";
+			return "logout";
 		}
 	}
 }

@@ -33,7 +33,7 @@ namespace Platform.Winner.Http.Req
 
 		public string CreateCheckSum()
 		{
-			string mStrPassword = this.m_strPassword;
+			string mStrPassword = this.m_strPassword.ToLower();
 			MD5 mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
 			byte[] numArray = Encoding.UTF8.GetBytes(mStrPassword);
 			byte[] numArray1 = mD5CryptoServiceProvider.ComputeHash(numArray);

@@ -1,0 +1,8 @@
+/// <summary>
+/// Progress of one achievement.
+/// </summary>
+public class AchieveInfo
+{
+	public ushort achieveid;
+	public uint achieveidCount;
+}

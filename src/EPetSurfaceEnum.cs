@@ -1,0 +1,19 @@
+/// <summary>
+/// Hero screen surfaces.
+/// </summary>
+public enum EPetSurfaceEnum
+{
+	NONE = 0,
+	MAIN_SCENE = 1,
+	HERO_LIST_SURFACE = 2,
+	HERO_DETAIL_SURFACE = 3,
+	PET_LIST_SURFACE = 4,
+	SKILL_LIST_SURFACE = 5,
+	SKILL_SELECT_SURFACE = 6,
+	LINEUP_SURFACE = 7,
+	INSTANCE_SETTING = 8,
+	EVOLUTION_SURFACE = 9,
+	DEVOUR_NONE = 10,
+	DEVOUR_SELECT_SURFACE = 11,
+	DEVOUR_SURFACE = 12,
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// A callback without arguments.
+/// </summary>
+public delegate void VoidCallback();
