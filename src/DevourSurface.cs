@@ -268,6 +268,7 @@ public class DevourSurface : MonoBehaviour
 
     public void Init()
     {
+        m_heroSurfaceCs = gameObject.GetComponent<HeroScene>();
     }
 
     // REF ITSELF

@@ -319,6 +319,7 @@ public class HeroDetailSurface : MonoBehaviour
     
     public void RefHeroDetail()
     {
+        s_currentHeroId = GlobalRef.s_ri.m_goToDetailHeroId;
 
         HeroConf tHeroConf = new HeroConf();
         HeroInfo myCardInfo = new HeroInfo();

@@ -44,6 +44,21 @@ public class LocalServer
 	}
 
 	/// <summary>
+	/// A request frame that MainLogic.Send hands over (2-byte length, category, sub-command, ...):
+	/// true when it is on the player's own data and was answered here; false sends it to the server.
+	/// </summary>
+	public bool LocalServer_Answer(byte[] pkt_)
+	{
+		byte category = pkt_[2];
+		byte subCmd = pkt_[3];
+		switch (category)
+		{
+		default:
+			return false;
+		}
+	}
+
+	/// <summary>
 	/// After the gateway logon: a saved role is loaded and handed to the screens, then the
 	/// enter-game reply with hasRole 1 (enter Main); without one, hasRole 0 (create role).
 	/// </summary>

@@ -217,6 +217,11 @@ public class MainLogic : MonoBehaviour
 	public void Send(byte[] pkt_, bool wait_)
 	{
 		m_lastPkt = pkt_;
+		// The player's own data lives in the local save: LocalServer answers those requests.
+		if (new LocalServer().LocalServer_Answer(pkt_))
+		{
+			return;
+		}
 		if (m_client == null)
 		{
 			GlobalRef.SetActive(ELoadingType.RECONNECT_ERR, true);

@@ -53,7 +53,11 @@ public class AccountTests
 					}
 				}) { IsBackground = true }.Start();
 				s_map = "account-service.example:8080=127.0.0.1:" + port;
+			}
+			if (s_login == null)
+			{
 				TestGame.Boot();
+				TestGame.Load("Login");
 				s_login = TestGame.Find("UI Root").GetComponent<Login>();
 			}
 			string map = Environment.GetEnvironmentVariable("GAME_ADDRESS_MAP");

@@ -14,7 +14,6 @@ using Object = UnityEngine.Object;
 public class BattleTests
 {
 	const float Frame = 0.02f;
-	static GameObject s_mainLogic;
 
 	static BattleTests()
 	{
@@ -54,16 +53,9 @@ public class BattleTests
 	// plus the given cells.
 	static ChessPlate StartFight(ushort instanceId, Dictionary<int, EChessType> cells)
 	{
-		if (!s_mainLogic)
-		{
-			s_mainLogic = GameObject.Find("MainLogic");
-			for (int i = 0; i < 5; i++) s_mainLogic.AddComponent("AudioSource");
-			s_mainLogic.AddComponent("MainLogic");
-			s_mainLogic.AddComponent("GlobalRef");
-			Object.DontDestroyOnLoad(s_mainLogic);
-		}
-		GlobalRef.s_ml = s_mainLogic.GetComponent<MainLogic>();
-		GlobalRef.s_gr = s_mainLogic.GetComponent<GlobalRef>();
+		TestGame.Boot();
+		// Scene loads still pending from an earlier test (LoadSceneLevel waits 0.5 s) land first.
+		Run(1f);
 		File.Delete(Path.Combine(Application.persistentDataPath, "Save.db"));
 		LocalServer.s_savePath = null;
 		GlobalRef.s_ri = new RoleInfo();

@@ -138,6 +138,7 @@ namespace UnityEngine
                 }
             for (int i = scriptsField + 1; i < row.Length; i++)
                 if (row[i].StartsWith("tag=")) go.m_tag = row[i].Substring(4);
+                else if (row[i] == "active=false") go.m_active = false;
         }
 
         // Serialized wiring: a table script's public engine-typed fields that hold nothing get blank
