@@ -15,6 +15,8 @@ public class LocalServer
 	private const byte RET_FAIL = 1;
 	private const byte RET_NO_STAMINA = 8;
 	private const int SKILL_SLOTS = 10;
+	// Experience a fed level gives, and what one level of the devour target takes.
+	private const uint DEVOUR_EXP = 100;
 
 	// The save file SQLiteDBHelper was last pointed at.
 	public static string s_savePath = null;
@@ -53,9 +55,167 @@ public class LocalServer
 		byte subCmd = pkt_[3];
 		switch (category)
 		{
+		case ByteBuffer.CATEGORY_HERO:
+			if (subCmd == 5)
+			{
+				// Evolution (EvolutionSurface): type, id.
+				LocalServer_ReqSoliderEvolution(pkt_[7], BitConverter.ToUInt16(pkt_, 8));
+				return true;
+			}
+			return false;
+		case ByteBuffer.CATEGORY_SKILL:
+			if (subCmd == 6)
+			{
+				// Sale (SkillListSurface): count, then the skill sub ids.
+				List<ulong> skills = new List<ulong>();
+				for (int i = 0; i < BitConverter.ToUInt16(pkt_, 7); i++)
+				{
+					skills.Add(BitConverter.ToUInt64(pkt_, 9 + 8 * i));
+				}
+				LocalServer_ReqSaleSkill(skills);
+				return true;
+			}
+			return false;
+		case ByteBuffer.CATEGORY_SHOP:
+			if (subCmd == 3 || subCmd == 5)
+			{
+				if (subCmd == 3) LocalServer_ExtractCard(pkt_[7]); else LocalServer_ExtractSkill(pkt_[7]);
+				return true;
+			}
+			return false;
+		case ByteBuffer.CATEGORY_INSTANCE:
+			if (subCmd == 2)
+			{
+				// The guide's stage start (NewbieGuide): stage id, item count, then the items.
+				List<ushort> items = new List<ushort>();
+				for (int i = 0; i < BitConverter.ToUInt16(pkt_, 9); i++)
+				{
+					items.Add(BitConverter.ToUInt16(pkt_, 11 + 2 * i));
+				}
+				// The stage the result is reported for (LocalServer_ReqChallengeResult).
+				GlobalRef.s_ri.m_currClickInstanceId = BitConverter.ToUInt16(pkt_, 7);
+				LocalServer_ReqChallengeInstance(GlobalRef.s_ri.m_currClickInstanceId, items);
+				return true;
+			}
+			return false;
 		default:
 			return false;
 		}
+	}
+
+	/// <summary>
+	/// Hero draw type 1-6 (Lottery's buttons: 1, 5, 10 draws for silver, then for diamond) at the
+	/// price of shop item 4001-4003 / 5001-5003, from the configured heroes of the role's sex (as
+	/// the hero list offers them). New heroes are saved and sent as ParseHero 18; answers ParseShop 3.
+	/// </summary>
+	public void LocalServer_ExtractCard(byte type)
+	{
+		if (!PayDraw(type, (ushort)(type <= 3 ? 4000 + type : 5000 + type - 3)))
+		{
+			Reply(ByteBuffer.CATEGORY_SHOP, 3, RET_FAIL);
+			return;
+		}
+		List<HeroConf> pool = HeroConfigManager.Instance().m_localAllHeroConf.FindAll(c => c.id % 2 == (GlobalRef.s_ri.m_myBase.sex == 1 ? 1 : 0));
+		List<ushort> drawn = new List<ushort>();
+		for (int i = 0; i < DrawCount(type); i++)
+		{
+			HeroConf conf = pool[UnityEngine.Random.Range(0, pool.Count)];
+			drawn.Add(conf.id);
+			HeroInfo hero = new HeroInfo(SKILL_SLOTS);
+			if (!FindHero(conf.id, ref hero))
+			{
+				hero.heroId = conf.id;
+				hero.level = conf.initLevel;
+				SaveHero(hero);
+				List<byte> add = Msg(18);
+				AddU16(add, conf.id);
+				add.Add((byte)hero.level);
+				AddU16(add, SKILL_SLOTS);
+				add.AddRange(new byte[SKILL_SLOTS]);
+				Send(ByteBuffer.CATEGORY_HERO, add);
+			}
+		}
+		SendDraw(3, type, drawn);
+	}
+
+	/// <summary>
+	/// Skill draw type 1-6 at the price of shop item 2001-2003 / 3001-3003, from the configured
+	/// skills of the player's heroes. A locked one is unlocked at level 1, saved and sent as
+	/// ParseSkill 9; answers ParseShop 5.
+	/// </summary>
+	public void LocalServer_ExtractSkill(byte type)
+	{
+		if (!PayDraw(type, (ushort)(type <= 3 ? 2000 + type : 3000 + type - 3)))
+		{
+			Reply(ByteBuffer.CATEGORY_SHOP, 5, RET_FAIL);
+			return;
+		}
+		List<ushort[]> pool = new List<ushort[]>();
+		foreach (HeroInfo hero in SQLiteDBHelper.Instance().GetHeroInfo())
+		{
+			HeroConf conf = new HeroConf();
+			SkillConf skill = new SkillConf();
+			if (!HeroConfigManager.Instance().getHeroConfById(hero.heroId, out conf))
+			{
+				continue;
+			}
+			for (int slot = 0; slot < conf.allSkillId.Length && slot < SKILL_SLOTS; slot++)
+			{
+				if (SkillConfigManager.Instance().getSkillConfById(conf.allSkillId[slot], out skill))
+				{
+					pool.Add(new ushort[] { hero.heroId, conf.allSkillId[slot], (ushort)slot });
+				}
+			}
+		}
+		List<ushort> drawn = new List<ushort>();
+		for (int i = 0; i < DrawCount(type); i++)
+		{
+			ushort[] pick = pool[UnityEngine.Random.Range(0, pool.Count)];
+			drawn.Add(pick[1]);
+			HeroInfo hero = new HeroInfo();
+			if (FindHero(pick[0], ref hero) && hero.generalSkillsLv[pick[2]] == 0)
+			{
+				hero.generalSkillsLv[pick[2]] = 1;
+				SaveHero(hero);
+				List<byte> add = Msg(9);
+				AddU16(add, pick[0]);
+				AddU16(add, pick[1]);
+				AddU16(add, 1);
+				Send(ByteBuffer.CATEGORY_SKILL, add);
+			}
+		}
+		SendDraw(5, type, drawn);
+	}
+
+	// Draw types 1-3 pay the item's price in silver (gold), 4-6 in diamond, as Lottery's buttons check.
+	private bool PayDraw(byte type, ushort itemId)
+	{
+		uint price = (uint)ShopConfigManager.Instance().m_saleItems[itemId].money;
+		if (!Pay((byte)(type <= 3 ? 0 : 1), price))
+		{
+			return false;
+		}
+		SQLiteDBHelper.Instance().SaveCharInfo();
+		return true;
+	}
+
+	private static int DrawCount(byte type)
+	{
+		return new int[] { 1, 5, 10 }[(type - 1) % 3];
+	}
+
+	// ParseShop 3 / 5: success, the draw type, the count and the drawn ids.
+	private static void SendDraw(byte sub, byte type, List<ushort> drawn)
+	{
+		List<byte> msg = Msg(sub);
+		msg.Add(0);
+		msg.Add(type);
+		AddU16(msg, (ushort)drawn.Count);
+		foreach (ushort id in drawn)
+		{
+			AddU16(msg, id);
+		}
+		Send(ByteBuffer.CATEGORY_SHOP, msg);
 	}
 
 	/// <summary>
@@ -171,8 +331,16 @@ public class LocalServer
 				return;
 			}
 		}
+		// A new role starts the guide at its first step unless Login.BNewbieGuide turned it off.
+		bool guide = GlobalRef.s_ri.m_myBase.bOpenNewbieGuide;
 		SQLiteDBHelper.Instance().CreateCharInfo(name, sex);
 		SQLiteDBHelper.Instance().LoadCharInfo();
+		if (guide)
+		{
+			GlobalRef.s_ri.m_myBase.newbieGuideBigStep = ENewbieGuideStep.ONE;
+			GlobalRef.s_ri.m_myBase.newbieGuideSmallStep = ENewbieGuideStep.ONE;
+			GlobalRef.s_ri.UpdateNewbieGuideStep();
+		}
 		HeroInfo hero = new HeroInfo(SKILL_SLOTS);
 		hero.heroId = GlobalRef.s_ri.m_myBase.heroId;
 		hero.level = 1;
@@ -458,6 +626,283 @@ public class LocalServer
 		AddU16(msg, SKILL_SLOTS);
 		msg.AddRange(new byte[SKILL_SLOTS]);
 		Send(ByteBuffer.CATEGORY_HERO, msg);
+	}
+
+	/// <summary>
+	/// Devour (DevourSurface): the fed heroes (not the current one) leave the save, the fed skills
+	/// are locked again; each fed level gives DEVOUR_EXP experience and DEVOUR_EXP raises the target
+	/// one level, up to the same caps as STRENGTHEN_CARD / STRENGTHEN_SKILL. Each fed item costs the
+	/// target's coin upgrade price. Answers ParseHero 20 / ParseSkill 11, the gold, then ParseHero 4
+	/// (hero) or ParseSkill 5 (skill): state, result type, experience, level.
+	/// </summary>
+	public void LocalServer_DevourItem(byte type, ushort itemId, ulong[] fed)
+	{
+		List<HeroInfo> heroes = SQLiteDBHelper.Instance().GetHeroInfo();
+		HeroInfo hero = new HeroInfo();
+		HeroConf heroConf = new HeroConf();
+		SkillConf skillConf = new SkillConf();
+		int slot = -1;
+		int level = 0;
+		int cap = 0;
+		if (type == (byte)EItemType.HERO && FindHero(itemId, ref hero) && HeroConfigManager.Instance().getHeroConfById(itemId, out heroConf))
+		{
+			level = hero.level;
+			cap = Math.Min(heroConf.maxLevel, ParseInstance.s_generalScore.Count + (int)ELevelUpEnum.ELVE_DEFINE);
+		}
+		else if (type == (byte)EItemType.SKILL && FindSkill(heroes, itemId, ref hero, ref slot) && SkillConfigManager.Instance().getSkillConfById(itemId, out skillConf))
+		{
+			level = hero.generalSkillsLv[slot];
+			cap = Math.Min(skillConf.maxLevel, hero.level);
+		}
+		uint exp = 0;
+		int count = 0;
+		foreach (ulong id in fed)
+		{
+			HeroInfo fedHero = new HeroInfo();
+			int fedSlot = -1;
+			if (id == 0)
+			{
+				continue;
+			}
+			count++;
+			if (type == (byte)EItemType.HERO && id != itemId && id != GlobalRef.s_ri.m_myBase.heroId && FindHero((ushort)id, ref fedHero))
+			{
+				exp += fedHero.level * DEVOUR_EXP;
+			}
+			else if (type == (byte)EItemType.SKILL && id != itemId && FindSkill(heroes, (ushort)id, ref fedHero, ref fedSlot))
+			{
+				exp += fedHero.generalSkillsLv[fedSlot] * DEVOUR_EXP;
+			}
+			else
+			{
+				level = 0;
+			}
+		}
+		uint cost = (uint)count * GlobalRef.s_ri.GetDevourCost(itemId, (EItemType)type, (int)ECurrenceType.CURRENCE_COIN);
+		byte sub = (byte)(type == (byte)EItemType.HERO ? 4 : 5);
+		byte category = type == (byte)EItemType.HERO ? ByteBuffer.CATEGORY_HERO : ByteBuffer.CATEGORY_SKILL;
+		if (level == 0 || count == 0 || level >= cap || !Pay(0, cost))
+		{
+			Reply(category, sub, RET_FAIL);
+			return;
+		}
+		SQLiteDBHelper.Instance().SaveCharInfo();
+		foreach (ulong id in fed)
+		{
+			HeroInfo fedHero = new HeroInfo();
+			int fedSlot = -1;
+			if (id != 0 && type == (byte)EItemType.HERO)
+			{
+				DeleteHero((ushort)id);
+			}
+			else if (id != 0 && FindSkill(heroes, (ushort)id, ref fedHero, ref fedSlot))
+			{
+				fedHero.generalSkillsLv[fedSlot] = 0;
+				SaveHero(fedHero);
+				SkillUpdate(fedHero.heroId, (ushort)id, 0);
+			}
+		}
+		level = Math.Min(cap, level + (int)(exp / DEVOUR_EXP));
+		if (type == (byte)EItemType.HERO)
+		{
+			hero.level = (ushort)level;
+			SaveHero(hero);
+			List<byte> update = Msg(20);
+			AddU16(update, itemId);
+			AddU16(update, hero.level);
+			Send(ByteBuffer.CATEGORY_HERO, update);
+		}
+		else
+		{
+			hero.generalSkillsLv[slot] = (ushort)level;
+			SaveHero(hero);
+			SkillUpdate(hero.heroId, itemId, (byte)level);
+		}
+		GoldUpdate();
+		List<byte> msg = Msg(sub);
+		msg.Add(0);
+		msg.Add(1);
+		AddU32(msg, 0);
+		AddU16(msg, (ushort)level);
+		Send(category, msg);
+	}
+
+	/// <summary>
+	/// Sale (ByteBuffer.FormatCmd_ReqSaleSkill): each owned skill pays SkillSalePrice and is locked
+	/// again. Answers ParseSkill 11 for each, the gold, then ParseSkill 6.
+	/// </summary>
+	public void LocalServer_ReqSaleSkill(List<ulong> skills)
+	{
+		List<HeroInfo> heroes = SQLiteDBHelper.Instance().GetHeroInfo();
+		foreach (ulong id in skills)
+		{
+			HeroInfo hero = new HeroInfo();
+			int slot = -1;
+			if (!FindSkill(heroes, (ushort)id, ref hero, ref slot))
+			{
+				Reply(ByteBuffer.CATEGORY_SKILL, 6, RET_FAIL);
+				return;
+			}
+		}
+		foreach (ulong id in skills)
+		{
+			HeroInfo hero = new HeroInfo();
+			int slot = -1;
+			FindSkill(heroes, (ushort)id, ref hero, ref slot);
+			GlobalRef.s_ri.m_myBase.gold += SkillSalePrice((ushort)id, hero.generalSkillsLv[slot]);
+			hero.generalSkillsLv[slot] = 0;
+			SaveHero(hero);
+			SkillUpdate(hero.heroId, (ushort)id, 0);
+		}
+		SQLiteDBHelper.Instance().SaveCharInfo();
+		GoldUpdate();
+		Reply(ByteBuffer.CATEGORY_SKILL, 6, 0);
+	}
+
+	/// <summary>
+	/// Sale price of a skill: its first coin upgrade price (SyntheticCardGold) per level.
+	/// </summary>
+	public static uint SkillSalePrice(ushort skillId, ushort level)
+	{
+		SkillConf conf = new SkillConf();
+		if (!SkillConfigManager.Instance().getSkillConfById(skillId, out conf) || conf.syntheticCost.Length == 0)
+		{
+			return 0;
+		}
+		return (uint)conf.syntheticCost[0] * level;
+	}
+
+	/// <summary>
+	/// Skill change (SkillSelectSurface): the hero's unlocked slots take the given owned skills (0
+	/// leaves a slot empty). Kept on the hero in GlobalRef.s_ri; the save holds slot levels only.
+	/// Answers ParseSkill 7.
+	/// </summary>
+	public void LocalServer_ChangeSkill(ushort heroId, ushort[] skills)
+	{
+		List<HeroInfo> heroes = SQLiteDBHelper.Instance().GetHeroInfo();
+		HeroInfo hero = new HeroInfo();
+		HeroInfo owner = new HeroInfo();
+		int slot = -1;
+		bool ok = FindHero(heroId, ref hero) && GlobalRef.s_ri.GetHeroInfoById(heroId, ref owner);
+		for (int i = 0; ok && i < skills.Length; i++)
+		{
+			ok = skills[i] == 0 || (i < hero.generalSkillsLv.Length && hero.generalSkillsLv[i] > 0
+				&& FindSkill(heroes, skills[i], ref owner, ref slot) && Array.IndexOf(skills, skills[i]) == i);
+		}
+		if (!ok)
+		{
+			Reply(ByteBuffer.CATEGORY_SKILL, 7, RET_FAIL);
+			return;
+		}
+		GlobalRef.s_ri.GetHeroInfoById(heroId, ref owner);
+		for (int i = 0; i < skills.Length && i < owner.generalSkills.Length; i++)
+		{
+			owner.generalSkills[i] = skills[i];
+		}
+		Reply(ByteBuffer.CATEGORY_SKILL, 7, 0);
+	}
+
+	/// <summary>
+	/// Evolution (ByteBuffer.FormatCmd_ReqSoliderEvolution): an owned hero or unlocked skill below
+	/// its STRENGTHEN cap rises one level for its coin upgrade price, without the success roll.
+	/// Answers ParseHero 20 / ParseSkill 11, the gold, then ParseHero 5 (state, new level).
+	/// </summary>
+	public void LocalServer_ReqSoliderEvolution(byte type, ushort id)
+	{
+		List<HeroInfo> heroes = SQLiteDBHelper.Instance().GetHeroInfo();
+		HeroInfo hero = new HeroInfo();
+		HeroConf heroConf = new HeroConf();
+		SkillConf skillConf = new SkillConf();
+		int slot = -1;
+		bool ok = false;
+		if (type == (byte)EItemType.HERO)
+		{
+			ok = FindHero(id, ref hero) && HeroConfigManager.Instance().getHeroConfById(id, out heroConf)
+				&& hero.level < heroConf.maxLevel && hero.level < ParseInstance.s_generalScore.Count + (int)ELevelUpEnum.ELVE_DEFINE;
+		}
+		else if (type == (byte)EItemType.SKILL)
+		{
+			ok = FindSkill(heroes, id, ref hero, ref slot) && SkillConfigManager.Instance().getSkillConfById(id, out skillConf)
+				&& hero.generalSkillsLv[slot] < skillConf.maxLevel && hero.generalSkillsLv[slot] < hero.level;
+		}
+		if (!ok || !Pay(0, GlobalRef.s_ri.GetDevourCost(id, (EItemType)type, (int)ECurrenceType.CURRENCE_COIN)))
+		{
+			Reply(ByteBuffer.CATEGORY_HERO, 5, RET_FAIL);
+			return;
+		}
+		SQLiteDBHelper.Instance().SaveCharInfo();
+		ushort level;
+		if (type == (byte)EItemType.HERO)
+		{
+			level = ++hero.level;
+			SaveHero(hero);
+			List<byte> update = Msg(20);
+			AddU16(update, id);
+			AddU16(update, level);
+			Send(ByteBuffer.CATEGORY_HERO, update);
+		}
+		else
+		{
+			level = ++hero.generalSkillsLv[slot];
+			SaveHero(hero);
+			SkillUpdate(hero.heroId, id, (byte)level);
+		}
+		GoldUpdate();
+		List<byte> msg = Msg(5);
+		msg.Add(0);
+		msg.Add((byte)level);
+		Send(ByteBuffer.CATEGORY_HERO, msg);
+	}
+
+	// The saved hero whose unlocked slot holds this skill (the slot's configured skill id).
+	private static bool FindSkill(List<HeroInfo> heroes, ushort skillId, ref HeroInfo hero, ref int slot)
+	{
+		foreach (HeroInfo saved in heroes)
+		{
+			HeroConf conf = new HeroConf();
+			if (HeroConfigManager.Instance().getHeroConfById(saved.heroId, out conf))
+			{
+				int i = Array.IndexOf(conf.allSkillId, skillId);
+				if (i >= 0 && i < saved.generalSkillsLv.Length && saved.generalSkillsLv[i] > 0)
+				{
+					hero = saved;
+					slot = i;
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+
+	// A devoured hero leaves the save and the player's lists.
+	private static void DeleteHero(ushort heroId)
+	{
+		SqliteConnection conn = new SqliteConnection("Data Source = " + s_savePath);
+		conn.Open();
+		SqliteCommand cmd = new SqliteCommand("delete from BSM_heroinfo where heroId = @heroId", conn);
+		cmd.Parameters.AddWithValue("@heroId", heroId);
+		cmd.ExecuteNonQuery();
+		conn.Close();
+		GlobalRef.s_ri.m_heroInfoList.RemoveAll(h => h.heroId == heroId);
+		GlobalRef.s_ri.m_skillList.RemoveAll(s => s.heroId == heroId);
+	}
+
+	// ParseSkill 11: a skill's new level.
+	private static void SkillUpdate(ushort heroId, ushort skillId, byte level)
+	{
+		List<byte> msg = Msg(11);
+		AddU16(msg, heroId);
+		AddU16(msg, skillId);
+		msg.Add(level);
+		Send(ByteBuffer.CATEGORY_SKILL, msg);
+	}
+
+	// ParseLogon gold update: the gold after a payment.
+	private static void GoldUpdate()
+	{
+		List<byte> msg = Msg(ParseLogon.SUBCMD_GOLD_UPDATE);
+		AddU32(msg, GlobalRef.s_ri.m_myBase.gold);
+		Send(ByteBuffer.CATEGORY_LOGON, msg);
 	}
 
 	/// <summary>

@@ -50,7 +50,10 @@ public class RoleBaseInfo
 	public uint[] itemLastTime = new uint[6];
 	public byte[] toolFirstFree = new byte[6];
 
-	public bool bOpenNewbieGuide;
+	/// <summary>
+	/// On until Login.BNewbieGuide or the guide's end turns it off; a new role keeps it (LocalServer_ReqCreateRole).
+	/// </summary>
+	public bool bOpenNewbieGuide = true;
 	public ENewbieGuideStep newbieGuideBigStep;
 	public ENewbieGuideStep newbieGuideSmallStep;
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Mono.Data.Sqlite;
 
 /// <summary>
 /// Everything the client knows about the player, GlobalRef.s_ri: the role record, heroes, skills,
@@ -318,10 +319,18 @@ public class RoleInfo
 	}
 
 	/// <summary>
-	/// Called after m_myBase.newbieGuideBigStep/SmallStep are set. The steps are kept in m_myBase;
-	/// saving them is left to the save issue.
+	/// Called after m_myBase.newbieGuideBigStep/SmallStep are set: saves the pair in the role's
+	/// newbieGuideStep column as big * 100 + small (0, a role's start value, is no guide), which
+	/// SQLiteDBHelper.LoadCharInfo reads back.
 	/// </summary>
 	public void UpdateNewbieGuideStep()
 	{
+		SqliteConnection conn = new SqliteConnection("Data Source = " + LocalServer.s_savePath);
+		conn.Open();
+		SqliteCommand cmd = new SqliteCommand("update BSM_charinfo set newbieGuideStep = @step where charId = @charId", conn);
+		cmd.Parameters.AddWithValue("@step", (int)m_myBase.newbieGuideBigStep * 100 + (int)m_myBase.newbieGuideSmallStep);
+		cmd.Parameters.AddWithValue("@charId", (long)m_myBase.charid);
+		cmd.ExecuteNonQuery();
+		conn.Close();
 	}
 }

@@ -108,6 +108,10 @@ public class SQLiteDBHelper {
 			GlobalRef.s_ri.m_myBase.dailyRewardTime = uTime;
 
 			GlobalRef.s_ri.m_myBase.bOpenNewbieGuide = false;
+			// The guide's big * 100 + small step that RoleInfo.UpdateNewbieGuideStep saved; 0 is none.
+			GlobalRef.s_ri.m_myBase.newbieGuideBigStep = (ENewbieGuideStep)(reader.GetInt32(31) / 100);
+			GlobalRef.s_ri.m_myBase.newbieGuideSmallStep = (ENewbieGuideStep)(reader.GetInt32(31) % 100);
+			GlobalRef.s_ri.m_myBase.bOpenNewbieGuide = reader.GetInt32(31) != 0;
 			GlobalRef.s_ri.m_myBase.itemLastTime[0] = Unix_Timestmap(reader.GetString(8));
 		    GlobalRef.s_ri.m_myBase.itemLastTime[1] = Unix_Timestmap(reader.GetString(9));
 		    GlobalRef.s_ri.m_myBase.itemLastTime[2] = Unix_Timestmap(reader.GetString(10));

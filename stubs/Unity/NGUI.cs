@@ -75,7 +75,7 @@ public class UIInput : MonoBehaviour
 }
 public class UISlider : MonoBehaviour
 {
-    public float value { get; set; }
+    public float value { get; set; } = 1f;
 }
 public class UIToggle : MonoBehaviour
 {

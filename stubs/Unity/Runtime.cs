@@ -142,7 +142,7 @@ namespace UnityEngine
         }
 
         // Serialized wiring: a table script's public engine-typed fields that hold nothing get blank
-        // placeholders before Awake: a child object named after the field (with the component the
+        // placeholders before Awake: the scene root of the field's name, else a child object named after the field (with the component the
         // field's type names), an AudioClip named after the field, an empty list.
         static void Wire(Component c)
         {
@@ -169,7 +169,8 @@ namespace UnityEngine
         {
             if (type == typeof(AudioClip)) return new AudioClip { m_name = name };
             if (!(type == typeof(GameObject) || IsBlankable(type) || type == typeof(Transform))) return null;
-            GameObject go = FindPath(owner.m_tr, name, true).m_go;
+            // A scene object of the field's name is what the scene would have wired (e.g. "ActionLogic").
+            GameObject go = s_roots.Find(r => !r.m_destroyed && r.m_name == name) ?? FindPath(owner.m_tr, name, true).m_go;
             if (type == typeof(GameObject)) return go;
             if (type == typeof(Transform)) return go.m_tr;
             foreach (Component x in go.m_comps) if (type.IsInstanceOfType(x)) return x;
