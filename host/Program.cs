@@ -133,6 +133,7 @@ static class Program
     static string Describe(GameObject go)
     {
         List<string> parts = new List<string> { go.name };
+        if (Engine.PrefabOf(go) != null && !go.name.StartsWith(Engine.PrefabOf(go))) parts.Add("<" + Engine.PrefabOf(go) + ">");
         foreach (Component c in Engine.ComponentsOf(go))
         {
             if (c is UILabel lbl) parts.Add("\"" + (lbl.text ?? "").Replace("\n", "\\n") + "\"");

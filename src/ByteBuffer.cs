@@ -137,6 +137,16 @@ public class ByteBuffer
 		}
 	}
 
+	//进入游戏: 角色信息(名字, 当前英雄, 英雄等级, 总分), 回好友列表, 申请列表, 排行, 邮件
+	public void FormatCmd_ReqMyFriendList(string name_, ushort heroId_, ushort level_, uint value_)
+	{
+		Begin(CATEGORY_FRIEND, (byte)DATA.friends.SUBCMD_LIST);
+		WriteString(name_);
+		WriteUInt16(heroId_);
+		WriteUInt16(level_);
+		WriteUInt32(value_);
+	}
+
 	public void FormatCmd_ReqApplyFriend()
 	{
 		Begin(CATEGORY_FRIEND, (byte)DATA.friends.SUBCMD_APPLYLIST);

@@ -258,6 +258,7 @@ public class DevourSelectSurface : MonoBehaviour {
                 num++;
             }
         }
+        money = (uint)num * GlobalRef.s_ri.GetDevourCost(HeroScene.s_devourItemSubId, HeroScene.s_devourSelectType, (int)ECurrenceType.CURRENCE_COIN);
                 
         //现在金币不够
         if (GlobalRef.s_ri.m_myBase.gold < money) {
@@ -299,6 +300,7 @@ public class DevourSelectSurface : MonoBehaviour {
         for (int i = 0; i < m_currentDevourSoldierSubId.Length; i++) {
             if (m_currentDevourSoldierSubId[i] != 0) {
                 num++;
+                exp += DevourSurface.ItemLevel(m_currentDevourSoldierSubId[i]) * LocalServer.DEVOUR_EXP;
             }
         }
         m_soldierTotalExpLab.GetComponent<UILabel>().text = exp.ToString();
@@ -324,9 +326,58 @@ public class DevourSelectSurface : MonoBehaviour {
     }
 	
     public void RefPetInfoItem() {
+        // The player's heroes but the one being fed and the current one, one page from
+        // m_CurrentMaxIndex.
+        ClearItem();
+        List<HeroInfo> heroes = GlobalRef.s_ri.m_heroInfoList.FindAll(h => h.heroId != HeroScene.s_devourItemSubId && h.heroId != GlobalRef.s_ri.m_myBase.heroId);
+        for (int i = m_CurrentMaxIndex; i < m_CurrentMaxIndex + m_pagePerNum && i < heroes.Count; i++) {
+            HeroConf conf = new HeroConf();
+            if (HeroConfigManager.Instance().getHeroConfById(heroes[i].heroId, out conf)) {
+                GameObject obj_ = CreateItem(m_itemHeroPref, heroes[i].heroId, heroes[i].level, conf.maxLevel, conf.iconName);
+                string name = conf.id.ToString();
+                HeroConfigManager.Instance().GetHeroName(ref name);
+                UILocalize nameLocal = obj_.transform.FindChild("lbl_name").GetComponent<UILocalize>();
+                nameLocal.key = name;
+                nameLocal.Localize();
+            }
+        }
+        m_grid.Reposition();
     }
 
     public void RefSkillInfoItem() {
+        // The player's unlocked skills but the one being fed, one page from m_CurrentMaxIndex.
+        ClearItem();
+        List<SkillInfo> skills = GlobalRef.s_ri.m_skillList.FindAll(k => k.level > 0 && k.skillId != HeroScene.s_devourItemSubId);
+        for (int i = m_CurrentMaxIndex; i < m_CurrentMaxIndex + m_pagePerNum && i < skills.Count; i++) {
+            SkillConf conf = new SkillConf();
+            if (SkillConfigManager.Instance().getSkillConfById(skills[i].skillId, out conf)) {
+                GameObject obj_ = CreateItem(m_petItemPref, skills[i].skillId, skills[i].level, conf.maxLevel, conf.iconName);
+                obj_.transform.FindChild("lbl_name").GetComponent<UILabel>().text = conf.skillDesc.Replace("%s", skills[i].skillValue.ToString());
+            }
+        }
+        m_grid.Reposition();
+    }
+
+    // One item: named after its sub id, "level/max", its toggle on when it is in a slot.
+    GameObject CreateItem(GameObject pref_, ulong subId_, ushort level_, byte maxLevel_, ushort iconName_) {
+        GameObject obj_ = Instantiate(pref_, Vector3.zero, Quaternion.identity) as GameObject;
+        obj_.transform.parent = m_ItemFather;
+        obj_.transform.localScale = Vector3.one;
+        obj_.name = subId_.ToString();
+        obj_.GetComponent<UIButtonMessage>().target = this.gameObject;
+        obj_.transform.FindChild("spr_icon").GetComponent<UISprite>().spriteName = iconName_.ToString();
+        obj_.transform.FindChild("lbl_level").GetComponent<UILabel>().text = level_ + "/" + maxLevel_;
+        obj_.GetComponent<UIToggle>().value = System.Array.IndexOf(m_currentDevourSoldierSubId, subId_) >= 0;
+        obj_.transform.FindChild("spr_gray").gameObject.SetActive(false);
+        m_allItem.Add(obj_);
+        return obj_;
+    }
+
+    void ClearItem() {
+        for (int i = 0; i < m_allItem.Count; i++) {
+            DestroyImmediate(m_allItem[i]);
+        }
+        m_allItem.Clear();
     }
 
     public void UpPageLoadPre() {

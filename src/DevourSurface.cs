@@ -269,6 +269,31 @@ public class DevourSurface : MonoBehaviour
     public void Init()
     {
         m_heroSurfaceCs = gameObject.GetComponent<HeroScene>();
+        m_currentSurface = m_heroSurfaceCs.GetDevourSurface();
+        for (int i = 0; i < m_devourIcons.Length; i++)
+        {
+            m_devourIcons[i] = m_currentSurface.transform.FindChild("btn_devourIcon" + i);
+        }
+        m_boxInTem = m_currentSurface.transform.FindChild("box(inTem)").gameObject;
+        m_boxStarOut = m_currentSurface.transform.FindChild("box(starOut)").gameObject;
+        m_objPrompt = m_currentSurface.transform.FindChild("obj_prompt").gameObject;
+        m_boxInTem.SetActive(false);
+        m_boxStarOut.SetActive(false);
+        m_objPrompt.SetActive(false);
+        m_devourCostLab = m_currentSurface.transform.FindChild("obj_needMoney/lbl_needMoney");
+        m_devourTotalMoneyLab = m_currentSurface.transform.FindChild("obj_totalMoney/lbl_totalMoney");
+        m_devourForwardInfo = m_currentSurface.transform.FindChild("obj_forwardInfo");
+        m_devourBackwardInfo = m_currentSurface.transform.FindChild("obj_backwardInfo");
+        m_devourSoldierSpr = m_currentSurface.transform.FindChild("obj_petForwardIcon");
+        m_devourStartBut = m_currentSurface.transform.FindChild("btn_startDevour");
+        m_devourExp = m_currentSurface.transform.FindChild("obj_exp");
+        m_devourForwardInfoPos = m_devourForwardInfo.position;
+        m_devourBackwardInfoPos = m_devourBackwardInfo.position;
+        m_petIconPos = m_devourSoldierSpr.position;
+        m_vecIconCenterPos = m_currentSurface.transform.FindChild("iconCenterPos").localPosition;
+        m_vecOutViewRightPos = m_currentSurface.transform.FindChild("outRightViewPos").localPosition;
+        m_vecNewInfoPos = m_currentSurface.transform.FindChild("backInfoCenterPos").localPosition;
+        RefDevourSurface();
     }
 
     // REF ITSELF
@@ -413,7 +438,8 @@ public class DevourSurface : MonoBehaviour
 
     void SendDevourMessage()
     {
-        
+        LocalServer localServer = new LocalServer();
+        localServer.LocalServer_DevourItem((byte)HeroScene.s_devourSelectType, HeroScene.s_devourItemSubId, HeroScene.s_checkDevourItemSubId);
     }
 
     void OnBoxSureClick()
@@ -499,7 +525,9 @@ public class DevourSurface : MonoBehaviour
 
     void OnDevourIconPress()
     {
-        
+        // A press on the icons shows their delete buttons; OnDevourBack1Click hides them.
+        m_devourIconPressTime = true;
+        RefDevourIconShow(true);
     }
 
     void OnDevourAddClick()
@@ -517,12 +545,84 @@ public class DevourSurface : MonoBehaviour
 
     void RefSoldierDevour()
     {
-        
+        if (HeroScene.s_devourSelectType == EItemType.HERO)
+        {
+            AddHeroDevourMsg();
+        }
+        else if (HeroScene.s_devourSelectType == EItemType.SKILL)
+        {
+            AddSkillDevourMsg();
+        }
+        m_devourExp.FindChild("obj_beforeLevel/lbl_LV").GetComponent<UILabel>().text = m_forwardLv.ToString();
     }
 
     void RefDevourIconShow(bool delShow_)
     {
-        
+        // Each slot shows its item's icon and level; delShow_ shows the delete buttons too. The fed
+        // items at max level and the fed heroes with unlocked skills decide the prompt of
+        // OnDevourStartClick.
+        m_currentLvEqualMaxLvName.Clear();
+        m_includeSkill = false;
+        HeroScene.s_totalExp = 0;
+        for (int i = 0; i < m_devourIcons.Length; i++)
+        {
+            ulong subId = HeroScene.s_checkDevourItemSubId[i];
+            ushort maxLv = 0;
+            ushort iconName = 0;
+            HeroConf heroConf = new HeroConf();
+            SkillConf skillConf = new SkillConf();
+            HeroInfo heroInfo = new HeroInfo();
+            if (HeroScene.s_devourSelectType == EItemType.HERO && HeroConfigManager.Instance().getHeroConfById((ushort)subId, out heroConf))
+            {
+                maxLv = heroConf.maxLevel;
+                iconName = heroConf.iconName;
+                if (GlobalRef.s_ri.GetHeroInfoById((ushort)subId, ref heroInfo) && Array.Exists(heroInfo.generalSkillsLv, lv => lv > 0))
+                {
+                    m_includeSkill = true;
+                }
+            }
+            else if (HeroScene.s_devourSelectType == EItemType.SKILL && SkillConfigManager.Instance().getSkillConfById((ushort)subId, out skillConf))
+            {
+                maxLv = skillConf.maxLevel;
+                iconName = skillConf.iconName;
+            }
+            ushort level = ItemLevel(subId);
+            m_devourIcons[i].FindChild("spr_icon").gameObject.SetActive(subId != 0);
+            m_devourIcons[i].FindChild("lbl_lv").gameObject.SetActive(subId != 0);
+            m_devourIcons[i].FindChild("btn_del").gameObject.SetActive(subId != 0 && delShow_);
+            m_devourIcons[i].FindChild("btn_del").GetComponent<UIButtonMessage>().target = gameObject;
+            if (subId != 0)
+            {
+                m_devourIcons[i].FindChild("spr_icon").GetComponent<UISprite>().spriteName = iconName.ToString();
+                m_devourIcons[i].FindChild("lbl_lv").GetComponent<UILabel>().text = level + "/" + maxLv;
+                HeroScene.s_totalExp += level * LocalServer.DEVOUR_EXP;
+                if (level >= maxLv)
+                {
+                    m_currentLvEqualMaxLvName.Add(subId.ToString());
+                }
+            }
+        }
+        m_devourExp.FindChild("Newground").gameObject.SetActive(HeroScene.s_totalExp > 0);
+        m_devourExp.FindChild("lbl_exp").GetComponent<UILabel>().text = HeroScene.s_totalExp.ToString();
+    }
+
+    /// <summary>
+    /// Level of the owned hero or skill (by the devour type) with this sub id, 0 for none. Each
+    /// fed level gives LocalServer.DEVOUR_EXP experience (LocalServer_DevourItem).
+    /// </summary>
+    internal static ushort ItemLevel(ulong subId_)
+    {
+        HeroInfo heroInfo = new HeroInfo();
+        SkillInfo skillInfo = new SkillInfo();
+        if (HeroScene.s_devourSelectType == EItemType.HERO && GlobalRef.s_ri.GetHeroInfoById((ushort)subId_, ref heroInfo))
+        {
+            return heroInfo.level;
+        }
+        if (HeroScene.s_devourSelectType == EItemType.SKILL && GlobalRef.s_ri.GetSkillInfoById((ushort)subId_, ref skillInfo))
+        {
+            return skillInfo.level;
+        }
+        return 0;
     }
 
     void RefDevourCostGold()
@@ -540,6 +640,7 @@ public class DevourSurface : MonoBehaviour
                 bAtlastOne++;
             }
         }
+        fNeedCostGold = (uint)bAtlastOne * GlobalRef.s_ri.GetDevourCost(HeroScene.s_devourItemSubId, HeroScene.s_devourSelectType, (int)ECurrenceType.CURRENCE_COIN);
 
         if (m_devourCostLab != null)
         {
@@ -583,17 +684,39 @@ public class DevourSurface : MonoBehaviour
 
     void AddSkillDevourMsg()
     {
-        
+        SkillConf skillConf = new SkillConf();
+        if (SkillConfigManager.Instance().getSkillConfById(HeroScene.s_devourItemSubId, out skillConf))
+        {
+            m_forwardLv = ItemLevel(HeroScene.s_devourItemSubId);
+            m_arriveMaxLv = m_forwardLv >= skillConf.maxLevel;
+            m_devourSoldierSpr.FindChild("spr_Avatar").GetComponent<UISprite>().spriteName = skillConf.iconName.ToString();
+            m_devourForwardInfo.FindChild("obj_skill/lbl_des").GetComponent<UILabel>().text = skillConf.skillDesc.Replace("%s", GlobalRef.s_ri.GetSkillCurrentAttack(skillConf.id, m_forwardLv).ToString());
+            m_devourForwardInfo.FindChild("obj_skill/lbl_lv").GetComponent<UILabel>().text = m_forwardLv + "/" + skillConf.maxLevel;
+        }
+        m_devourForwardInfo.FindChild("obj_char").gameObject.SetActive(false);
+        m_devourForwardInfo.FindChild("obj_skill").gameObject.SetActive(true);
     }
 
     void AddHeroDevourMsg()
     {
-        
+        HeroConf heroConf = new HeroConf();
+        if (HeroConfigManager.Instance().getHeroConfById(HeroScene.s_devourItemSubId, out heroConf))
+        {
+            m_forwardLv = ItemLevel(HeroScene.s_devourItemSubId);
+            m_arriveMaxLv = m_forwardLv >= heroConf.maxLevel;
+            m_devourSoldierSpr.FindChild("spr_Avatar").GetComponent<UISprite>().spriteName = heroConf.iconName.ToString();
+            m_devourForwardInfo.FindChild("obj_char/lbl_lv").GetComponent<UILabel>().text = m_forwardLv + "/" + heroConf.maxLevel;
+        }
+        m_devourForwardInfo.FindChild("obj_char").gameObject.SetActive(true);
+        m_devourForwardInfo.FindChild("obj_skill").gameObject.SetActive(false);
     }
 
+    // The hero's level after the feed: its info and the level on the experience bar.
     void ShowDevoursNewMsg()
     {
-        
+        AddHeroDevourMsg();
+        m_forwardExp = m_backwardExp;
+        m_devourExp.FindChild("obj_beforeLevel/lbl_LV").GetComponent<UILabel>().text = m_backwardLv.ToString();
     }
 
     void PlaySuccessAudio()

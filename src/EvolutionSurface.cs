@@ -1,4 +1,6 @@
 using UnityEngine;
+using System;
+using System.Collections.Generic;
 
 public class EvolutionSurface : MonoBehaviour
 {
@@ -153,6 +155,13 @@ public class EvolutionSurface : MonoBehaviour
             m_totalMoneyLab.GetComponent<UILabel>().text = GlobalRef.s_ri.m_myBase.gold.ToString();
         }
 
+        // The evolution's answer (ParseHero 5) shows the evolved portrait.
+        if (ParseHero.s_bEvolutionResult == true)
+        {
+            ParseHero.s_bEvolutionResult = false;
+            RefSucceedEvolution();
+        }
+
         // The cross-fade runs only while something is selected and no evolution has been started
         // or shown.
         if (HeroScene.s_evolutionSelectId != 0
@@ -177,10 +186,69 @@ public class EvolutionSurface : MonoBehaviour
     //--------------------------------------------------------------------//
     void OnEvolutionPetIconClick()
     {
+        // The pet icon offers the next owned hero or unlocked skill (of the chosen type).
+        List<ushort> items = EvolutionItems();
+        if (items.Count > 0)
+        {
+            HeroScene.s_evolutionSelectId = items[(items.IndexOf(HeroScene.s_evolutionSelectId) + 1) % items.Count];
+        }
+        RefEvolution();
     }
     //--------------------------------------------------------------------//
     public void RefEvolution()
     {
+        // Without a choice the panel offers the first item of the chosen type. The forward
+        // portrait shows it now, the backward one after the evolution (one level up).
+        List<ushort> items = EvolutionItems();
+        if (!items.Contains(HeroScene.s_evolutionSelectId))
+        {
+            HeroScene.s_evolutionSelectId = items.Count > 0 ? items[0] : (ushort)0;
+        }
+        ushort level = 0;
+        ushort maxLevel = 0;
+        ushort iconName = 0;
+        HeroInfo heroInfo = new HeroInfo();
+        SkillInfo skillInfo = new SkillInfo();
+        HeroConf heroConf = new HeroConf();
+        SkillConf skillConf = new SkillConf();
+        if (HeroScene.s_evolutionSelectType == EItemType.HERO && GlobalRef.s_ri.GetHeroInfoById(HeroScene.s_evolutionSelectId, ref heroInfo)
+            && HeroConfigManager.Instance().getHeroConfById(HeroScene.s_evolutionSelectId, out heroConf))
+        {
+            level = heroInfo.level;
+            maxLevel = heroConf.maxLevel;
+            iconName = heroConf.iconName;
+        }
+        else if (HeroScene.s_evolutionSelectType == EItemType.SKILL && GlobalRef.s_ri.GetSkillInfoById(HeroScene.s_evolutionSelectId, ref skillInfo)
+            && SkillConfigManager.Instance().getSkillConfById(HeroScene.s_evolutionSelectId, out skillConf))
+        {
+            level = skillInfo.level;
+            maxLevel = skillConf.maxLevel;
+            iconName = skillConf.iconName;
+        }
+        ushort backLevel = (ushort)Math.Min(level + 1, maxLevel);
+        m_evolutionForwardSpr.FindChild("spr_Avatar").GetComponent<UISprite>().spriteName = iconName.ToString();
+        m_evolutionForwardSpr.FindChild("spr_backAvatar").GetComponent<UISprite>().spriteName = iconName.ToString();
+        m_evolutionForwardSpr.FindChild("lbl_LV").GetComponent<UILabel>().text = level.ToString();
+        m_evolutionForwardSpr.FindChild("lbl_backLV").GetComponent<UILabel>().text = backLevel.ToString();
+        m_evolutionForwardInfo.FindChild("lbl_lv").GetComponent<UILabel>().text = level + "/" + maxLevel;
+        m_evolutionBackwardInfo.FindChild("lbl_lv").GetComponent<UILabel>().text = backLevel + "/" + maxLevel;
+        m_evolutionBackwardId = HeroScene.s_evolutionSelectId;
+        m_startUpdate = true;
+        RefEvolutionItem(false);
+    }
+    //--------------------------------------------------------------------//
+    private List<ushort> EvolutionItems()
+    {
+        List<ushort> items = new List<ushort>();
+        if (HeroScene.s_evolutionSelectType == EItemType.HERO)
+        {
+            GlobalRef.s_ri.m_heroInfoList.ForEach(h => items.Add(h.heroId));
+        }
+        else
+        {
+            GlobalRef.s_ri.m_skillList.FindAll(k => k.level > 0).ForEach(k => items.Add(k.skillId));
+        }
+        return items;
     }
     //--------------------------------------------------------------------//
     private void RefEvolutionItem(bool delShow_)
@@ -213,6 +281,10 @@ public class EvolutionSurface : MonoBehaviour
         if (HeroScene.s_evolutionSelectId != 0)
         {
             EItemType tempType = HeroScene.s_evolutionSelectType;
+            // LocalServer_ReqSoliderEvolution's price: the coin upgrade price (0 at the top level).
+            uint cost = GlobalRef.s_ri.GetDevourCost(HeroScene.s_evolutionSelectId, tempType, (int)ECurrenceType.CURRENCE_COIN);
+            m_evolutionCostLab.GetComponent<UILabel>().text = cost.ToString();
+            bMaterial = cost > 0 && GlobalRef.s_ri.m_myBase.gold >= cost;
         }
 
         // The start button is enabled only when materials are marked as sufficient.

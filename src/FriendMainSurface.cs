@@ -37,7 +37,7 @@ public class FriendMainSurface : MonoBehaviour {
     /// MessageListButtonClick sends the apply-friend request only while this is true, and clears it
     /// after sending.
     /// </summary>
-    bool m_needGainApplyFriendList;
+    bool m_needGainApplyFriendList = true;
 
     public static FriendInfo s_searchFriendInfo;
 

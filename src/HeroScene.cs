@@ -175,9 +175,22 @@ public class HeroScene : MonoBehaviour
 
         switch (sign)
         {
-        // No panel is built for this value. Because all panels were destroyed above, the screen is
-        // left with none.
+        // Built from its prefab like the panels below (no reactivation branch: all were destroyed).
         case EPetSurfaceEnum.EVOLUTION_SURFACE:       
+			m_evolutionSurfacePref = Resources.Load("prefabs/Hero/EvolutionSurface") as GameObject;
+			m_evolutionSurface = Instantiate(m_evolutionSurfacePref, Vector3.zero, Quaternion.identity) as GameObject;
+			m_evolutionSurface.transform.FindChild("obj_petForwardIcon").GetComponent<UIButtonMessage>().target = this.gameObject;
+			m_evolutionSurface.transform.FindChild("btn_close").GetComponent<UIButtonMessage>().target = this.gameObject;
+			m_evolutionSurface.transform.FindChild("btn_home").GetComponent<UIButtonMessage>().target = this.gameObject;
+			m_evolutionSurface.transform.FindChild("btn_startEvolution").GetComponent<UIButtonMessage>().target = this.gameObject;
+			m_evolutionSurface.transform.parent = m_allSurfaceFather;
+			m_evolutionSurface.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+			m_evolutionSurface.transform.localPosition = Vector3.zero;
+			m_evolutionSurface.gameObject.SetActive(true);
+			if (m_evolutionSurfaceCS != null)
+			{
+				m_evolutionSurfaceCS.Init();
+			}
             break;
 		
         case EPetSurfaceEnum.DEVOUR_SURFACE:

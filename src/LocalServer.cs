@@ -16,7 +16,7 @@ public class LocalServer
 	private const byte RET_NO_STAMINA = 8;
 	private const int SKILL_SLOTS = 10;
 	// Experience a fed level gives, and what one level of the devour target takes.
-	private const uint DEVOUR_EXP = 100;
+	public const uint DEVOUR_EXP = 100;
 
 	// The save file SQLiteDBHelper was last pointed at.
 	public static string s_savePath = null;
@@ -95,6 +95,14 @@ public class LocalServer
 				// The stage the result is reported for (LocalServer_ReqChallengeResult).
 				GlobalRef.s_ri.m_currClickInstanceId = BitConverter.ToUInt16(pkt_, 7);
 				LocalServer_ReqChallengeInstance(GlobalRef.s_ri.m_currClickInstanceId, items);
+				return true;
+			}
+			return false;
+		case ByteBuffer.CATEGORY_TASK:
+			if (subCmd == (byte)ECL_COMMIT_TASK.T2C_ACTIVITY_READ_RET)
+			{
+				// Activity claim (Activity.CommitActivity): the activity id.
+				LocalServer_CommitActivity(BitConverter.ToUInt32(pkt_, 7));
 				return true;
 			}
 			return false;
@@ -229,6 +237,19 @@ public class LocalServer
 			Reply(ByteBuffer.CATEGORY_LOGON, ParseLogon.SUBCMD_ENTER_GAME, 0);
 			return;
 		}
+		// The role row takes the id and invite code the game server gave the player at the gateway logon.
+		if (ParseLogon.s_charId != 0 && GlobalRef.s_ri.m_myBase.charid != ParseLogon.s_charId)
+		{
+			SqliteConnection conn = new SqliteConnection("Data Source = " + s_savePath);
+			conn.Open();
+			SqliteCommand cmd = new SqliteCommand("update BSM_charinfo set charId = @charId, invitationCode = @code", conn);
+			cmd.Parameters.AddWithValue("@charId", (long)ParseLogon.s_charId);
+			cmd.Parameters.AddWithValue("@code", ParseLogon.s_entertainCode);
+			cmd.ExecuteNonQuery();
+			conn.Close();
+			GlobalRef.s_ri.m_myBase.charid = ParseLogon.s_charId;
+			GlobalRef.s_ri.m_myBase.entertainCode = ParseLogon.s_entertainCode;
+		}
 		// Heroes with their skill levels (ParseHero 1).
 		List<HeroInfo> heroes = SQLiteDBHelper.Instance().GetHeroInfo();
 		List<byte> msg = Msg(1);
@@ -301,6 +322,47 @@ public class LocalServer
 			AddU16(msg, achieve.achieveid);
 			AddU32(msg, achieve.achieveidCount);
 		}
+		Send(ByteBuffer.CATEGORY_TASK, msg);
+
+		// Friends, applications, the value rank and mail come from the game server, which gets the role
+		// (name, current hero and its level, the stages' best scores summed as the rank value).
+		if (ParseLogon.s_charId != 0)
+		{
+			ushort heroLevel = 1;
+			uint value = 0;
+			foreach (HeroInfo hero in heroes)
+			{
+				if (hero.heroId == GlobalRef.s_ri.m_myBase.heroId)
+				{
+					heroLevel = hero.level;
+				}
+			}
+			foreach (InstanceInfo stage in stages)
+			{
+				value += stage.totalScore;
+			}
+			ByteBuffer bb = new ByteBuffer();
+			bb.FormatCmd_ReqMyFriendList(GlobalRef.s_ri.m_myBase.charname, GlobalRef.s_ri.m_myBase.heroId, heroLevel, value);
+			GlobalRef.s_ml.Send(bb.ToBytes(), false);
+		}
+
+		LocalServer_UpdateTasks(0);
+
+		// A new login day is counted (from 1 again in a new month), then the activity list (ParseTask).
+		uint now = Now();
+		if (GlobalRef.s_ri.m_myBase.loginCount == 0 || GlobalRef.s_ri.m_myBase.lastLoginTime / 86400 != now / 86400)
+		{
+			if (SQLiteDBHelper.Instance().From_Unixtime(GlobalRef.s_ri.m_myBase.lastLoginTime).Substring(0, 7) != SQLiteDBHelper.Instance().From_Unixtime(now).Substring(0, 7))
+			{
+				GlobalRef.s_ri.m_myBase.loginCount = 0;
+			}
+			GlobalRef.s_ri.m_myBase.loginCount++;
+			GlobalRef.s_ri.m_myBase.lastLoginTime = now;
+			SQLiteDBHelper.Instance().SaveCharInfo();
+		}
+		msg = Msg((byte)ECL_COMMIT_TASK.T2C_ACTIVITY_INFO_REQ);
+		msg.Add(0);
+		AddActivities(msg, 0, 0, 0);
 		Send(ByteBuffer.CATEGORY_TASK, msg);
 
 		Reply(ByteBuffer.CATEGORY_LOGON, ParseLogon.SUBCMD_ENTER_GAME, 1);
@@ -376,7 +438,7 @@ public class LocalServer
 			int slot = item % 10000 - 1;
 			if (slot < 0 || slot >= GlobalRef.s_ri.m_myBase.toolFirstFree.Length || GlobalRef.s_ri.m_myBase.toolFirstFree[slot] == 0)
 			{
-				cost += (uint)ShopConfigManager.Instance().m_saleItems[item].money;
+				cost += ItemPrice(item);
 			}
 		}
 		if (GlobalRef.s_ri.m_myBase.gold < cost)
@@ -408,6 +470,8 @@ public class LocalServer
 		uint purpleNum, uint coinNum, uint redSkullNum, uint graySkullNum, uint commonNum, uint tenComboNum,
 		ushort count1, ushort count2, ushort count3, ushort count4)
 	{
+		LocalServer_AddAchieve(yellowNum, greenNum, blueNum, redNum, purpleNum, coinNum, redSkullNum, graySkullNum, commonNum, tenComboNum);
+		LocalServer_UpdateTasks(win == 1 ? GlobalRef.s_ri.m_currClickInstanceId : (ushort)0);
 		ushort id = GlobalRef.s_ri.m_currClickInstanceId;
 		InstanceInfo stage = new InstanceInfo();
 		FindStage(SQLiteDBHelper.Instance().GetInstanceInfo(), id, ref stage);
@@ -656,6 +720,7 @@ public class LocalServer
 		}
 		uint exp = 0;
 		int count = 0;
+		bool owned = true;
 		foreach (ulong id in fed)
 		{
 			HeroInfo fedHero = new HeroInfo();
@@ -675,13 +740,13 @@ public class LocalServer
 			}
 			else
 			{
-				level = 0;
+				owned = false;
 			}
 		}
 		uint cost = (uint)count * GlobalRef.s_ri.GetDevourCost(itemId, (EItemType)type, (int)ECurrenceType.CURRENCE_COIN);
 		byte sub = (byte)(type == (byte)EItemType.HERO ? 4 : 5);
 		byte category = type == (byte)EItemType.HERO ? ByteBuffer.CATEGORY_HERO : ByteBuffer.CATEGORY_SKILL;
-		if (level == 0 || count == 0 || level >= cap || !Pay(0, cost))
+		if (!owned || count == 0 || level >= cap || !Pay(0, cost))
 		{
 			Reply(category, sub, RET_FAIL);
 			return;
@@ -1014,6 +1079,366 @@ public class LocalServer
 			}
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// An activity claim (Activity.CommitActivity): refused (error 1) unless the player's progress
+	/// meets the activity's conditions (ActivityFlag 1); otherwise its price is paid (the sale's and
+	/// the wheel's price, the exchange's silver and diamonds), its reward given (the wheel's drawn by
+	/// rewardProbability) and the claim saved. Answers ParseTask T2C_ACTIVITY_READ_RET.
+	/// </summary>
+	public void LocalServer_CommitActivity(uint id)
+	{
+		List<byte> msg = Msg((byte)ECL_COMMIT_TASK.T2C_ACTIVITY_READ_RET);
+		uint[] reached;
+		if (ActivityFlag(id, out reached) != 1)
+		{
+			msg.Add(RET_FAIL);
+			AddU32(msg, id);
+			Send(ByteBuffer.CATEGORY_TASK, msg);
+			return;
+		}
+		ActivityConfigManager activities = ActivityConfigManager.Instance();
+		byte getType = 0;
+		ushort getNum = 0;
+		if (activities.FindInZZLActiviityById(id))
+		{
+			BSZZLActivityConf wheel = activities.BszzlActivity;
+			Pay((byte)(wheel.priceType - 1), (uint)wheel.priceNum);
+			uint total = 0;
+			foreach (uint weight in wheel.rewardProbability)
+			{
+				total += weight;
+			}
+			int roll = UnityEngine.Random.Range(0, (int)total);
+			int slot = 0;
+			while (roll >= wheel.rewardProbability[slot])
+			{
+				roll -= (int)wheel.rewardProbability[slot++];
+			}
+			getType = wheel.rewardType[slot];
+			getNum = (ushort)wheel.rewardNum[slot];
+			GiveReward(getType, getNum);
+		}
+		else
+		{
+			ActivityConf conf = null;
+			if (!activities.activityDic.TryGetValue(id, out conf))
+			{
+				HeroActivityConf sale = activities.heroActivityList[activities.FindInHeroActivityIndexById(id)];
+				Pay((byte)(sale.priceType[0] - 1), sale.priceNum[0]);
+				conf = new ActivityConf();
+				conf.rewardType = sale.rewardType;
+				conf.rewardValue = sale.rewardValue;
+			}
+			else if (conf.type == 8)
+			{
+				for (int i = 0; i < conf.itemType.Length; i++)
+				{
+					if (conf.itemType[i] == 15 || conf.itemType[i] == 16)
+					{
+						Pay((byte)(conf.itemType[i] - 15), (uint)conf.finishCondition[i]);
+					}
+				}
+			}
+			for (int i = 0; i < conf.rewardType.Length; i++)
+			{
+				GiveReward(conf.rewardType[i], conf.rewardValue[i]);
+			}
+			SQLiteDBHelper.Instance().UpdateActivityInfo((int)id);
+		}
+		SQLiteDBHelper.Instance().SaveCharInfo();
+		msg.Add(0);
+		AddU32(msg, id);
+		AddActivities(msg, id, getType, getNum);
+		Send(ByteBuffer.CATEGORY_TASK, msg);
+	}
+
+	/// <summary>
+	/// Every configured activity (common, sale, wheel) as ParseTask reads an entry: id, flag, the
+	/// reached counts, and the wheel's drawn reward on the claimed one.
+	/// </summary>
+	private void AddActivities(List<byte> msg, uint getId, byte getType, ushort getNum)
+	{
+		ActivityConfigManager activities = ActivityConfigManager.Instance();
+		List<uint> ids = new List<uint>(activities.activityDic.Keys);
+		activities.heroActivityList.ForEach(sale => ids.Add(sale.id));
+		ids.Add(activities.BszzlActivity.id);
+		AddU16(msg, (ushort)ids.Count);
+		foreach (uint id in ids)
+		{
+			uint[] reached;
+			AddU32(msg, id);
+			msg.Add(ActivityFlag(id, out reached));
+			AddU16(msg, (ushort)reached.Length);
+			foreach (uint count in reached)
+			{
+				AddU32(msg, count);
+			}
+			msg.Add(id == getId ? getType : (byte)0);
+			AddU16(msg, id == getId ? getNum : (ushort)0);
+		}
+	}
+
+	/// <summary>
+	/// An activity's state as the pages read it (0 not reached, 1 claimable, 2 claimed, 3 none)
+	/// and the player's count against each finishCondition: by type 1 the first top-up (no
+	/// purchase is made here), 2 login days, 3 the general stage reached, 4 heroes owned, 7 the
+	/// wheel's spins the price allows; 5 collect, 6 sale and 8 exchange count their itemType.
+	/// </summary>
+	private byte ActivityFlag(uint id, out uint[] reached)
+	{
+		ActivityConfigManager activities = ActivityConfigManager.Instance();
+		ActivityConf conf = null;
+		int index = activities.FindInHeroActivityIndexById(id);
+		if (activities.FindInZZLActiviityById(id))
+		{
+			conf = new ActivityConf();
+			conf.type = activities.BszzlActivity.type;
+			conf.finishCondition = new int[] { activities.BszzlActivity.finishCondition[0] };
+		}
+		else if (index >= 0)
+		{
+			conf = new ActivityConf();
+			conf.type = activities.heroActivityList[index].type;
+			conf.itemType = activities.heroActivityList[index].itemType;
+			conf.finishCondition = activities.heroActivityList[index].finishCondition;
+		}
+		else if (!activities.activityDic.TryGetValue(id, out conf))
+		{
+			reached = new uint[0];
+			return (byte)STATUS_FLAG.ACT_HAVE_NO_AWARD;
+		}
+		reached = new uint[conf.finishCondition.Length];
+		byte flag = 1;
+		for (int i = 0; i < reached.Length; i++)
+		{
+			if (conf.type == 2)
+			{
+				reached[i] = GlobalRef.s_ri.m_myBase.loginCount;
+			}
+			else if (conf.type == 3)
+			{
+				foreach (InstanceInfo stage in SQLiteDBHelper.Instance().GetInstanceInfo())
+				{
+					if (stage.levelId < 1000 && stage.isSuccFlag == 1)
+					{
+						reached[i] = Math.Max(reached[i], stage.levelId);
+					}
+				}
+			}
+			else if (conf.type == 4)
+			{
+				reached[i] = (uint)SQLiteDBHelper.Instance().GetHeroInfo().Count;
+			}
+			else if (conf.type == 7)
+			{
+				reached[i] = Have((ushort)(activities.BszzlActivity.priceType + 14)) / (uint)activities.BszzlActivity.priceNum;
+			}
+			else if (conf.type != 1)
+			{
+				reached[i] = Have(conf.itemType[i]);
+			}
+			if (reached[i] < conf.finishCondition[i])
+			{
+				flag = 0;
+			}
+		}
+		if (conf.type != 7 && SQLiteDBHelper.Instance().GetActivityInfo().Contains((int)id))
+		{
+			flag = 2;
+		}
+		return flag;
+	}
+
+	/// <summary>
+	/// What the player holds of a piece type (UIActivityPage7Win.GetItemString): 15 silver, 16
+	/// diamonds, otherwise the pieces of that type cleared in fights, as its achievements count them.
+	/// </summary>
+	private uint Have(ushort itemType)
+	{
+		if (itemType == 15 || itemType == 16)
+		{
+			return itemType == 15 ? GlobalRef.s_ri.m_myBase.gold : GlobalRef.s_ri.m_myBase.diamond;
+		}
+		uint count = 0;
+		foreach (AchieveInfo achieve in SQLiteDBHelper.Instance().GetAchieveInfo())
+		{
+			AchieveConf conf = null;
+			if (AchieveConfigManager.Instance().achieveDic.TryGetValue(achieve.achieveid, out conf) && conf.type == itemType)
+			{
+				count = Math.Max(count, achieve.achieveidCount);
+			}
+		}
+		return count;
+	}
+
+	/// <summary>
+	/// An activity reward by type as the configs give it: 1 silver, 2 diamonds, 3 stamina (as a
+	/// stage's three-star reward), 4 the hero of that id (saved and sent as ParseHero 18 when new).
+	/// </summary>
+	private void GiveReward(byte type, int num)
+	{
+		HeroInfo hero = new HeroInfo(SKILL_SLOTS);
+		HeroConf heroConf = new HeroConf();
+		if (type == 1)
+		{
+			GlobalRef.s_ri.m_myBase.gold += (uint)num;
+		}
+		else if (type == 2)
+		{
+			GlobalRef.s_ri.m_myBase.diamond += (uint)num;
+		}
+		else if (type == 3)
+		{
+			GlobalRef.s_ri.m_myBase.stamina += (ushort)num;
+		}
+		else if (type == 4 && !FindHero((ushort)num, ref hero) && HeroConfigManager.Instance().getHeroConfById((ushort)num, out heroConf))
+		{
+			hero.heroId = (ushort)num;
+			hero.level = heroConf.initLevel;
+			SaveHero(hero);
+			List<byte> msg = Msg(18);
+			AddU16(msg, hero.heroId);
+			msg.Add((byte)hero.level);
+			AddU16(msg, SKILL_SLOTS);
+			msg.AddRange(new byte[SKILL_SLOTS]);
+			Send(ByteBuffer.CATEGORY_HERO, msg);
+		}
+	}
+
+	/// <summary>
+	/// Tasks against the save's BSM_quest: a configured task not yet saved whose start holds (start
+	/// type 0 at once, 1 once the general stage startCondition is won) is saved and sent as ParseTask
+	/// T2C_NEWTASK_NTF; a won stage counts for the fight tasks (finishType 0, finishCondition 1) and
+	/// the challenge task of that stage (finishType 1), sent as T2C_CHANGETASK_NTF (award ready, 1,
+	/// at aim).
+	/// </summary>
+	private void LocalServer_UpdateTasks(ushort wonStage)
+	{
+		List<TaskInfo> saved = SQLiteDBHelper.Instance().GetQuestInfo();
+		uint reached = wonStage < 1000 ? wonStage : 0u;
+		foreach (InstanceInfo stage in SQLiteDBHelper.Instance().GetInstanceInfo())
+		{
+			if (stage.levelId < 1000 && stage.isSuccFlag == 1)
+			{
+				reached = Math.Max(reached, stage.levelId);
+			}
+		}
+		List<TaskInfo> added = new List<TaskInfo>();
+		List<TaskInfo> changed = new List<TaskInfo>();
+		foreach (TaskConf conf in TaskConfigManage.Instance().taskDic.Values)
+		{
+			int index = saved.FindIndex(t => t.taskId == conf.id);
+			TaskInfo task = index < 0 ? new TaskInfo() : saved[index];
+			if (index < 0 && (conf.startType == 0 || reached >= conf.startValue))
+			{
+				task.taskId = conf.id;
+				task.receiveTime = Now();
+				added.Add(task);
+			}
+			else if (index >= 0 && wonStage > 0 && task.doneNum < conf.maxDoneNum
+				&& (conf.finishType == 0 ? conf.finishCondition == 1 : conf.finishCondition == wonStage))
+			{
+				task.doneNum++;
+				task.flag = task.isGetReward = (byte)(task.doneNum >= conf.maxDoneNum ? 1 : 0);
+				changed.Add(task);
+			}
+			else
+			{
+				continue;
+			}
+			SQLiteDBHelper.Instance().UpdateQuestInfo(task);
+		}
+		SendTasks(ECL_COMMIT_TASK.T2C_NEWTASK_NTF, added);
+		SendTasks(ECL_COMMIT_TASK.T2C_CHANGETASK_NTF, changed);
+	}
+
+	// A task notification as ParseTask reads it: count, then each task's state, id, count, start.
+	private static void SendTasks(ECL_COMMIT_TASK sub, List<TaskInfo> tasks)
+	{
+		if (tasks.Count == 0)
+		{
+			return;
+		}
+		List<byte> msg = Msg((byte)sub);
+		AddU16(msg, (ushort)tasks.Count);
+		foreach (TaskInfo task in tasks)
+		{
+			msg.Add(task.isGetReward);
+			AddU32(msg, task.taskId);
+			AddU32(msg, task.doneNum);
+			AddU32(msg, task.receiveTime);
+		}
+		Send(ByteBuffer.CATEGORY_TASK, msg);
+	}
+
+	/// <summary>
+	/// The pieces a fight cleared (types 1 yellow to 9 common, 10 the five-combo count, in the order
+	/// the fight reports them) added to the achievements of that type; saved and sent as ParseTask
+	/// T2C_ADD_ACHIEVE_NTF.
+	/// </summary>
+	private void LocalServer_AddAchieve(params uint[] counts)
+	{
+		List<AchieveInfo> saved = SQLiteDBHelper.Instance().GetAchieveInfo();
+		List<AchieveInfo> changed = new List<AchieveInfo>();
+		foreach (AchieveConf conf in AchieveConfigManager.Instance().achieveDic.Values)
+		{
+			if (conf.type < 1 || conf.type > counts.Length || counts[conf.type - 1] == 0)
+			{
+				continue;
+			}
+			AchieveInfo achieve = saved.Find(a => a.achieveid == conf.id);
+			if (achieve == null)
+			{
+				// A new row is saved at 0 first (UpdateAchieveInfo's insert).
+				achieve = new AchieveInfo();
+				achieve.achieveid = conf.id;
+				SQLiteDBHelper.Instance().UpdateAchieveInfo(achieve, 0);
+			}
+			achieve.achieveidCount += counts[conf.type - 1];
+			SQLiteDBHelper.Instance().UpdateAchieveInfo(achieve, (byte)(achieve.achieveidCount >= conf.completeCondition ? 1 : 0));
+			changed.Add(achieve);
+		}
+		if (changed.Count == 0)
+		{
+			return;
+		}
+		List<byte> msg = Msg((byte)ECL_COMMIT_TASK.T2C_ADD_ACHIEVE_NTF);
+		AddU16(msg, (ushort)changed.Count);
+		foreach (AchieveInfo achieve in changed)
+		{
+			AddU16(msg, achieve.achieveid);
+			AddU32(msg, achieve.achieveidCount);
+		}
+		Send(ByteBuffer.CATEGORY_TASK, msg);
+	}
+
+	// A potion's price as Reward shows it (XiFailedMsg, PropsCostCoef): the shop price less the
+	// current hero's skill of type 36 (skillValue percent); a VIP pays the VIP discount of it plus 1.
+	private static uint ItemPrice(ushort item)
+	{
+		float coef = 0f;
+		HeroInfo hero = new HeroInfo();
+		SkillInfo skill = new SkillInfo();
+		SkillConf conf;
+		if (GlobalRef.s_ri.GetHeroInfoById(GlobalRef.s_ri.m_myBase.heroId, ref hero))
+		{
+			foreach (ushort skillId in hero.generalSkills)
+			{
+				if (skillId != 0 && GlobalRef.s_ri.GetSkillInfoById(skillId, ref skill) && SkillConfigManager.Instance().getSkillConfById(skill.skillId, out conf) && conf.skillType == 36)
+				{
+					coef = skill.skillValue / 100;
+					break;
+				}
+			}
+		}
+		float price = ShopConfigManager.Instance().m_saleItems[item].money * (1 - coef);
+		if (GlobalRef.s_ri.m_myBase.m_typeVIP > 0)
+		{
+			return (ushort)(price * (float)(ShopConfigManager.Instance().m_vipItems[EVIPTYPE.VIP_BUY_ITEM].itemPriceDiscount * 0.01) + 1);
+		}
+		return (ushort)price;
 	}
 
 	// Seconds since the local-time 1970 epoch, as SQLiteDBHelper stores times.

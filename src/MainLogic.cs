@@ -83,6 +83,13 @@ public class MainLogic : MonoBehaviour
 
 	public IEnumerator ConnectToLoginServer()
 	{
+		// Without a sign-in the player is the one PlayerPrefs "OpenId" keeps (the last sign-in's, or a guest
+		// id made on the first start).
+		if (string.IsNullOrEmpty(s_openId))
+		{
+			s_openId = PlayerPrefs.HasKey("OpenId") ? PlayerPrefs.GetString("OpenId") : Guid.NewGuid().ToString("N") + "@GUEST";
+			PlayerPrefs.SetString("OpenId", s_openId);
+		}
 		m_toGateway = false;
 		s_loginLobbyOk = false;
 		GlobalRef.SetActive(ELoadingType.LOADING_WAIT, true);

@@ -335,6 +335,19 @@ public class ParseHero
                 }
             case 4:
                 {
+                    // Devour reply, laid out as ParseSkill 5: state, result type, exp, level.
+                    ushort index = 4;
+                    byte ret = cmd_[index++];
+                    if (ret == 0)
+                    {
+                        s_bDevourResult = true;
+                        s_devourResultType = cmd_[index++];
+                        s_devourCurrentExp = BitConverter.ToUInt32(cmd_, index);
+                        index += 4;
+                        s_devourCurrentLv = BitConverter.ToUInt16(cmd_, index);
+                    }
+                    GlobalRef.SetActive(ELoadingType.LOADING_WAIT, false);
+                    GlobalRef.s_ml.StopMyCoroutine("WaitMsgTimeout");
                     break;
                 }
             //服务器更新进化

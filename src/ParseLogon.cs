@@ -10,7 +10,7 @@ using System.Text;
 public class ParseLogon
 {
 	public const byte SUBCMD_LOGIN_LOBBY = 1;	//登录服务器: ret, u16 n, n × {u16 areaId, str16 name, str16 ip, u16 port}
-	public const byte SUBCMD_GATEWAY_LOGON = 2;	//网关登录: ret
+	public const byte SUBCMD_GATEWAY_LOGON = 2;	//网关登录: ret, u64 charId, str16 招待码
 	public const byte SUBCMD_ENTER_GAME = 3;	//u8 hasRole
 	public const byte SUBCMD_CREATE_ROLE = 4;	//ret: 0 ok, 1 名字不合法, 2 招待码错误
 	public const byte SUBCMD_GOLD_UPDATE = 5;	//u32 gold
@@ -22,6 +22,9 @@ public class ParseLogon
 	public static bool s_zhaoDaiMaError = false;
 	public static bool s_bGoldUndate = false;
 	public static bool s_bRankInfoChange = false;
+	// The player's id and invite code on the game server (gateway logon), which the save takes.
+	public static ulong s_charId = 0;
+	public static string s_entertainCode = string.Empty;
 
 	public static bool Parse(byte[] cmd_)
 	{
@@ -75,6 +78,9 @@ public class ParseLogon
 				if (ret == 0)
 				{
 					Debug.Log("gateway logon ok");
+					s_charId = BitConverter.ToUInt64(cmd_, index);
+					index += 8;
+					s_entertainCode = Encoding.UTF8.GetString(cmd_, index + 2, BitConverter.ToUInt16(cmd_, index));
 					new LocalServer().LocalServer_EnterGame();
 				}
 				else

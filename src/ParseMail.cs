@@ -82,6 +82,16 @@ public class ParseMail
 						{
 							list[i].isRead = 1;
 						}
+						// A taken stamina attachment goes to the player's save.
+						if (tagMessageType == SUBCMD_ACCEPT && list[i].isAttachment == 1 && list[i].accInfo.itemType == (byte)EMailAttachmentType.STAMINA)
+						{
+							GlobalRef.s_ri.m_myBase.stamina += (ushort)list[i].accInfo.totalNum;
+							SQLiteDBHelper.Instance().SaveCharInfo();
+						}
+						if (tagMessageType == SUBCMD_ACCEPT)
+						{
+							list[i].isAttachment = 0;
+						}
 					}
 				}
 				if (tagMessageType == SUBCMD_ACCEPT)

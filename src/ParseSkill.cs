@@ -149,6 +149,7 @@ public class ParseSkill
 							}
 						}
 						s_updateSkillInfo=true;
+						s_bSkillUpdate = true;
 					}
 				}
 			}break;

@@ -122,6 +122,8 @@ public class Reward : MonoBehaviour
                 m_objRootMgr.SetActive(false);
                 m_gradeSlider = m_objXiFailed.transform.FindChild("obj_grade").gameObject;
                 XiFailedMsg();
+                GetToolPrice();
+                OnShowCoinValue1Or2();
                 StartCoroutine(InitUIAni1());
                 m_objXiFailed.SetActive(true);
                 m_objStrongFailed.SetActive(false);

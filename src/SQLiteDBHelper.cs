@@ -92,6 +92,7 @@ public class SQLiteDBHelper {
             GlobalRef.s_ri.m_myBase.lastLoginTime = Unix_Timestmap(reader.GetString(17));
 		    GlobalRef.s_ri.m_myBase.loginCount = (ushort)reader.GetInt32(18);
 			GlobalRef.s_ri.m_myBase.totalLoginCount = (uint)reader.GetInt32(19);
+			GlobalRef.s_ri.m_myBase.entertainCode = reader.GetString(20);
 			GlobalRef.s_ri.m_myBase.dailyRewardTime = Unix_Timestmap(reader.GetString(32));
 			// Dividing by 86400 compares day numbers: times 90000 and 100000 are both day 1, so
 			// the reward counts as already given that day.
@@ -664,7 +665,12 @@ public class SQLiteDBHelper {
 
     public void UpdateActivityInfo(int activityid)
     {
-    	
+        SqliteConnection conn = new SqliteConnection(m_dbPath);
+        conn.Open();
+        SqliteCommand cmd = new SqliteCommand("insert into BSM_submit_activity(activityId) values(@id)", conn);
+        cmd.Parameters.AddWithValue("@id", activityid);
+        cmd.ExecuteNonQuery();
+        conn.Close();
     }
 
     /// <summary>

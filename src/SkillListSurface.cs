@@ -141,7 +141,45 @@ public class SkillListSurface : MonoBehaviour
     /// </summary>
     private void RefSkillList()
     {
+        // Update polls the skill flag on every panel of the Hero scene; only a shown list refreshes.
+        if (m_currentSurface == null)
+        {
+            return;
+        }
+        for (int i = 0; i < m_allItem.Count; i++)
+        {
+            DestroyImmediate(m_allItem[i]);
+        }
+        m_allItem.Clear();
 
+        // The player's unlocked skills, one page from m_currentMaxIndex; each item is named after
+        // its skill id, which the devour and sale handlers parse back.
+        List<SkillInfo> skills = GlobalRef.s_ri.m_skillList.FindAll(k => k.level > 0);
+        for (int i = m_currentMaxIndex; i < m_currentMaxIndex + m_maxListNum && i < skills.Count; i++)
+        {
+            SkillConf conf = new SkillConf();
+            if (!SkillConfigManager.Instance().getSkillConfById(skills[i].skillId, out conf))
+            {
+                continue;
+            }
+            GameObject obj_ = Instantiate(m_skillItemPref, Vector3.zero, Quaternion.identity) as GameObject;
+            obj_.transform.parent = m_ItemFather;
+            obj_.transform.localScale = Vector3.one;
+            obj_.name = skills[i].skillId.ToString();
+            obj_.GetComponent<UIButtonMessage>().target = this.gameObject;
+            obj_.transform.FindChild("btn_devour").GetComponent<UIButtonMessage>().target = this.gameObject;
+            obj_.transform.FindChild("btn_saleSelect").GetComponent<UIButtonMessage>().target = this.gameObject;
+            obj_.transform.FindChild("spr_icon").GetComponent<UISprite>().spriteName = conf.iconName.ToString();
+            obj_.transform.FindChild("lbl_lv").GetComponent<UILabel>().text = skills[i].level + "/" + conf.maxLevel;
+            obj_.transform.FindChild("lbl_des").GetComponent<UILabel>().text = conf.skillDesc.Replace("%s", skills[i].skillValue.ToString());
+            obj_.transform.FindChild("btn_devour").gameObject.SetActive(m_currentType == 0);
+            obj_.transform.FindChild("btn_saleSelect").gameObject.SetActive(m_currentType == 1);
+            obj_.transform.FindChild("btn_saleSelect/spr_choosed").gameObject.SetActive(false);
+            obj_.transform.FindChild("obj_grayUp/spr_select").gameObject.SetActive(false);
+            obj_.transform.FindChild("spr_gray").gameObject.SetActive(false);
+            m_allItem.Add(obj_);
+        }
+        m_grid.Reposition();
     }
 
     /// <summary>
@@ -211,7 +249,17 @@ public class SkillListSurface : MonoBehaviour
     /// </summary>
     private void ChangeSaleState()
     {
-
+        // Sale mode (m_currentType 1) swaps each item's devour button for its sale check; leaving
+        // it swaps back and clears the marks.
+        for (int i = 0; i < m_allItem.Count; i++)
+        {
+            GameObject obj_ = m_allItem[i];
+            obj_.transform.FindChild("btn_saleSelect/spr_choosed").gameObject.SetActive(false);
+            obj_.transform.FindChild("btn_saleSelect/spr_title").gameObject.SetActive(true);
+            obj_.transform.FindChild("obj_grayUp/spr_select").gameObject.SetActive(false);
+            obj_.transform.FindChild("spr_gray").gameObject.SetActive(false);
+            StartCoroutine(m_currentType == 1 ? PlaySelectIn(obj_) : PlayDevourIn(obj_));
+        }
     }
      
     private IEnumerator PlayDevourIn(GameObject obj_)
@@ -289,6 +337,11 @@ public class SkillListSurface : MonoBehaviour
         {
             if(m_saleSelectList[i] != 0)
             {
+                SkillInfo info = new SkillInfo();
+                if (GlobalRef.s_ri.GetSkillInfoById((ushort)m_saleSelectList[i], ref info))
+                {
+                    receipts += LocalServer.SkillSalePrice(info.skillId, info.level);
+                }
             }
         }
 

@@ -50,7 +50,18 @@ public class SkillSelectSurface : MonoBehaviour
     /// </summary>
     public void Init()
     {
-
+        m_heroSceneCs = this.gameObject.GetComponent<HeroScene>();
+        m_currentSurface = m_heroSceneCs.GetSkillSelectSurface();
+        m_ItemFather = m_currentSurface.transform.FindChild("obj_gridePanel/obj_grid");
+        m_grid = m_ItemFather.GetComponent<UIGrid>();
+        m_panel = m_currentSurface.transform.FindChild("obj_gridePanel").GetComponent<UIPanel>();
+        m_objSkillNum = m_currentSurface.transform.FindChild("obj_skillNum").gameObject;
+        m_currentSurface.transform.FindChild("btn_sure").GetComponent<UIButtonMessage>().target = this.gameObject;
+        m_errorMsg = m_currentSurface.transform.FindChild("obj_errorMsg").gameObject;
+        m_errorMsg.transform.FindChild("btn_ok").GetComponent<UIButtonMessage>().target = this.gameObject;
+        m_errorMsg.transform.FindChild("btn_cancel").GetComponent<UIButtonMessage>().target = this.gameObject;
+        m_allItem.Clear();
+        ActiveInit();
     }
 
     /// <summary>
@@ -58,7 +69,26 @@ public class SkillSelectSurface : MonoBehaviour
     /// </summary>
     public void ActiveInit()
     {
-        
+        // The skills in the unlocked slots of the hero shown in the detail; m_compareSkillSubId
+        // keeps them to tell a change.
+        HeroInfo hero = new HeroInfo();
+        GlobalRef.s_ri.GetHeroInfoById(GlobalRef.s_ri.m_goToDetailHeroId, ref hero);
+        GlobalRef.s_ri.m_haveBeenUnlockSkillNum = 0;
+        m_compareSkillSubId.Clear();
+        for (int i = 0; i < m_generalSkillSubId.Length; i++)
+        {
+            bool unlocked = hero.generalSkillsLv != null && i < hero.generalSkillsLv.Length && hero.generalSkillsLv[i] > 0;
+            m_generalSkillSubId[i] = unlocked ? hero.generalSkills[i] : (UInt64)0;
+            m_compareSkillSubId.Add(m_generalSkillSubId[i]);
+            if (unlocked)
+            {
+                GlobalRef.s_ri.m_haveBeenUnlockSkillNum++;
+            }
+        }
+        m_change = false;
+        m_currentMaxIndex = 0;
+        m_errorMsg.SetActive(false);
+        RefSkill();
     }
     
     /// <summary>
@@ -66,18 +96,97 @@ public class SkillSelectSurface : MonoBehaviour
     /// </summary>
     private void RefSkill()
     {
+        for (int i = 0; i < m_allItem.Count; i++)
+        {
+            DestroyImmediate(m_allItem[i]);
+        }
+        m_allItem.Clear();
+        GlobalRef.s_ri.m_chooseSubId.Clear();
+        GlobalRef.s_ri.m_choosedAndMiniType.Clear();
 
+        // The chosen skills and their mini types (skillType), for the greying below.
+        for (int i = 0; i < m_generalSkillSubId.Length; i++)
+        {
+            SkillConf conf = new SkillConf();
+            if (m_generalSkillSubId[i] != 0 && SkillConfigManager.Instance().getSkillConfById((ushort)m_generalSkillSubId[i], out conf))
+            {
+                GlobalRef.s_ri.m_chooseSubId.Add(m_generalSkillSubId[i]);
+                GlobalRef.s_ri.m_choosedAndMiniType.Add(conf.skillType);
+            }
+        }
+
+        // The player's unlocked skills, one page; each item is named after its skill id.
+        List<SkillInfo> skills = GlobalRef.s_ri.m_skillList.FindAll(k => k.level > 0);
+        for (int i = m_currentMaxIndex; i < m_currentMaxIndex + m_maxListNum && i < skills.Count; i++)
+        {
+            SkillConf conf = new SkillConf();
+            if (!SkillConfigManager.Instance().getSkillConfById(skills[i].skillId, out conf))
+            {
+                continue;
+            }
+            bool choosed = GlobalRef.s_ri.m_chooseSubId.Contains(skills[i].skillId);
+            GameObject obj_ = Instantiate(m_skillItemPref, Vector3.zero, Quaternion.identity) as GameObject;
+            obj_.transform.parent = m_ItemFather;
+            obj_.transform.localScale = Vector3.one;
+            obj_.name = skills[i].skillId.ToString();
+            obj_.transform.FindChild("spr_icon").GetComponent<UISprite>().spriteName = conf.iconName.ToString();
+            obj_.transform.FindChild("lbl_lv").GetComponent<UILabel>().text = skills[i].level + "/" + conf.maxLevel;
+            obj_.transform.FindChild("lbl_des").GetComponent<UILabel>().text = conf.skillDesc.Replace("%s", skills[i].skillValue.ToString());
+            obj_.transform.FindChild("lbl_miniType").GetComponent<UILabel>().text = conf.skillType.ToString();
+            obj_.transform.FindChild("btn_select").GetComponent<UIButtonMessage>().target = this.gameObject;
+            obj_.transform.FindChild("btn_unload").GetComponent<UIButtonMessage>().target = this.gameObject;
+            obj_.transform.FindChild("btn_select").gameObject.SetActive(!choosed);
+            obj_.transform.FindChild("btn_unload").gameObject.SetActive(choosed);
+            m_allItem.Add(obj_);
+        }
+        m_grid.Reposition();
+
+        m_objSkillNum.transform.FindChild("lbl_choosed").GetComponent<UILabel>().text = GlobalRef.s_ri.m_chooseSubId.Count.ToString();
+        m_objSkillNum.transform.FindChild("lbl_total").GetComponent<UILabel>().text = GlobalRef.s_ri.m_haveBeenUnlockSkillNum.ToString();
+        SetAllButtonCanClick();
+        SetAllButtonNotClick();
+        SetSameMiniTypeGray();
     }
 
 
     private void SelectClick(GameObject obj_)
     {
-        
+        // The skill goes into the slot chosen on the detail (HeroDetailSurface.s_SkillSelectIndex)
+        // when it is unlocked and empty, else into the first empty unlocked slot.
+        UInt64 subId = UInt64.Parse(obj_.transform.parent.name);
+        HeroInfo hero = new HeroInfo();
+        if (!GlobalRef.s_ri.GetHeroInfoById(GlobalRef.s_ri.m_goToDetailHeroId, ref hero) || Array.IndexOf(m_generalSkillSubId, subId) >= 0)
+        {
+            return;
+        }
+        int slot = HeroDetailSurface.s_SkillSelectIndex;
+        int slotNum = Math.Min(m_generalSkillSubId.Length, hero.generalSkillsLv.Length);
+        if (slot >= slotNum || hero.generalSkillsLv[slot] == 0 || m_generalSkillSubId[slot] != 0)
+        {
+            slot = -1;
+            for (int i = 0; i < slotNum && slot < 0; i++)
+            {
+                if (hero.generalSkillsLv[i] > 0 && m_generalSkillSubId[i] == 0)
+                {
+                    slot = i;
+                }
+            }
+        }
+        if (slot >= 0)
+        {
+            m_generalSkillSubId[slot] = subId;
+            RefSkill();
+        }
     }
 
     private void UnloadClick(GameObject obj_)
     {
-
+        int slot = Array.IndexOf(m_generalSkillSubId, UInt64.Parse(obj_.transform.parent.name));
+        if (slot >= 0)
+        {
+            m_generalSkillSubId[slot] = 0;
+            RefSkill();
+        }
     }
 
     /// <summary>
@@ -107,7 +216,22 @@ public class SkillSelectSurface : MonoBehaviour
     /// </summary>
     private void OnSureClick()
     {
-
+        // A change goes to LocalServer and returns on ParseSkill 7 (Update); none returns now.
+        CompareTheSkillSubId();
+        if (m_change == true)
+        {
+            ushort[] skills = new ushort[m_generalSkillSubId.Length];
+            for (int i = 0; i < skills.Length; i++)
+            {
+                skills[i] = (ushort)m_generalSkillSubId[i];
+            }
+            LocalServer localServer = new LocalServer();
+            localServer.LocalServer_ChangeSkill(GlobalRef.s_ri.m_goToDetailHeroId, skills);
+        }
+        else
+        {
+            ReturnBeforeSurface();
+        }
     }
 
     /// <summary>
@@ -178,7 +302,11 @@ public class SkillSelectSurface : MonoBehaviour
     /// </summary>
     private void SetAllButtonCanClick()
     {
-
+        for (int i = 0; i < m_allItem.Count; i++)
+        {
+            m_allItem[i].transform.FindChild("btn_select").GetComponent<UIImageButton>().isEnabled = true;
+            m_allItem[i].transform.FindChild("btn_select").GetComponent<UIImageButton>().UpdateImage();
+        }
     }
 
     /// <summary>
@@ -209,7 +337,14 @@ public class SkillSelectSurface : MonoBehaviour
     /// </summary>
     private void CompareTheSkillSubId()
     {
-
+        m_change = false;
+        for (int i = 0; i < m_generalSkillSubId.Length; i++)
+        {
+            if (m_generalSkillSubId[i] != m_compareSkillSubId[i])
+            {
+                m_change = true;
+            }
+        }
     }
 
     /// <summary>

@@ -60,6 +60,7 @@ public class BattleTests
 		LocalServer.s_savePath = null;
 		GlobalRef.s_ri = new RoleInfo();
 		new LocalServer().LocalServer_ReqCreateRole(1, "Tester", "");
+		ParseLogon.s_bEnterMain = false;
 		GlobalRef.s_ri.m_myBase.bOpenNewbieGuide = false;
 		GlobalRef.s_ri.m_myBase.stamina = 100;
 		GlobalRef.s_ri.m_currClickInstanceId = instanceId;
@@ -217,6 +218,7 @@ public class BattleTests
 		GlobalRef.s_ri.m_heroInfoList.Add(hero);
 		Drag(plate, 1, 2, -20, 0);
 		Run(1.5f);
+		SkillConfigManager.Instance().m_localSkillConf.Remove(60011);
 		Assert.Equal(ESpecialChess.BOMB, plate.MChessesData[0, 1].SpecialChess);
 		Assert.Equal(EChessType.CHESS_COIN, plate.MChessesData[0, 1].ChessType);
 	}

@@ -169,7 +169,7 @@ public class LoginTests : IDisposable
 		{
 			Assert.True(host.WaitScene("Login"));
 			Assert.True(host.EnterToCreateRole());
-			Assert.True(m_server.Players.ContainsKey(string.Empty));
+			Assert.Single(m_server.Players);
 		}
 	}
 

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -9,17 +8,10 @@ using Xunit;
 /// </summary>
 public class LotteryTests
 {
-	// A new save holding a role created as Login creates it, with this gold and these diamonds.
+	// A new save holding a male role with this gold and these diamonds (LocalServerTests').
 	static void NewRole(uint gold, uint diamond)
 	{
-		TestGame.Boot();
-		File.Delete(Path.Combine(Application.persistentDataPath, "Save.db"));
-		LocalServer.s_savePath = null;
-		GlobalRef.s_ri = new RoleInfo();
-		new LocalServer().LocalServer_ReqCreateRole(1, "Lucky", "");
-		GlobalRef.s_ri.m_myBase.gold = gold;
-		GlobalRef.s_ri.m_myBase.diamond = diamond;
-		SQLiteDBHelper.Instance().SaveCharInfo();
+		LocalServerTests.NewRole(gold, diamond);
 		ParseLogon.s_bEnterMain = false;
 	}
 

@@ -16,6 +16,19 @@ namespace StandIn
 	{
 		public string OpenId;
 		public byte PfId;
+		// Friends and mail (FriendService): the server's id and invite code of the player, its role as its
+		// client reports it (Name null until then), links, applications (applicant id -> time) and mail.
+		public ulong CharId;
+		public string InviteCode;
+		public string Name;
+		public ushort HeroId, Level, LastMailId;
+		public uint Value, LastSeen;
+		public byte IsPresent = 1;
+		public GameServer.Session Session;
+		public List<ulong> Friends = new List<ulong>();
+		public Dictionary<ulong, uint> Applies = new Dictionary<ulong, uint>();
+		public List<Mail> Mails = new List<Mail>();
+		public HashSet<ulong> PresentedTo = new HashSet<ulong>(), DemandedFrom = new HashSet<ulong>();
 	}
 
 	public class GameServer
@@ -119,6 +132,7 @@ namespace StandIn
 			try
 			{
 				NetworkStream ns = client.GetStream();
+				session.Stream = ns;
 				while (m_running)
 				{
 					byte[] head = ReadExact(ns, 2);
@@ -137,6 +151,14 @@ namespace StandIn
 				}
 			}
 			catch (Exception) { }
+			lock (Players)
+			{
+				if (session.Player != null && session.Player.Session == session)
+				{
+					session.Player.Session = null;
+					session.Player.LastSeen = (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+				}
+			}
 			client.Close();
 			lock (m_clients) m_clients.Remove(client);
 		}
@@ -158,6 +180,7 @@ namespace StandIn
 		public class Session
 		{
 			public Player Player;
+			public Stream Stream;
 		}
 
 		/// <summary>
@@ -182,14 +205,23 @@ namespace StandIn
 				Player p;
 				if (!Players.TryGetValue(openId, out p))
 				{
-					p = new Player { OpenId = openId };
+					p = new Player { OpenId = openId, CharId = (ulong)(10001 + Players.Count) };
+					p.InviteCode = "ZD" + p.CharId;
 					Players[openId] = p;
 				}
 				p.PfId = pfId;
 				session.Player = p;
+				p.Session = session;
+				// ret, then the player's id and invite code.
 				Writer w = new Writer(CATEGORY_LOGON, LOGON_GATEWAY_LOGON);
 				w.U8(0);
+				w.U64(p.CharId);
+				w.Str(p.InviteCode);
 				replies.Add(w.ToFrame());
+			}
+			else
+			{
+				FriendService.Handle(this, session, category, msg, replies);
 			}
 			return replies;
 		}

@@ -91,6 +91,7 @@ namespace UnityEngine
         internal List<Component> m_comps = new List<Component>();
         internal bool m_active = true, m_keep, m_asset;
         internal string m_tag = "Untagged";
+        internal string m_prefab; // the original an Instantiate cloned, for the host's text view
 
         internal GameObject(string name)
         {

@@ -24,6 +24,8 @@ namespace UnityEngine
         static bool s_pendingAdditive;
         static AsyncOperation s_pendingOp;
         static List<string[]> s_table;
+        const float FixedStep = 0.02f;
+        static float s_fixedLag;
 
         class Invocation { public MonoBehaviour owner; public string method; public float next, rate; }
 
@@ -46,7 +48,9 @@ namespace UnityEngine
             Time.s_delta = dt;
             Time.s_time += dt;
             RunStarts();
-            foreach (Component c in Live()) if (Runs(c)) Call(c, "FixedUpdate");
+            // FixedUpdate runs in steps of 0.02 s of game time, as Unity's default fixed timestep.
+            for (s_fixedLag += dt; s_fixedLag >= FixedStep; s_fixedLag -= FixedStep)
+                foreach (Component c in Live()) if (Runs(c)) Call(c, "FixedUpdate");
             RunStarts();
             foreach (Component c in Live()) if (Runs(c)) Call(c, "Update");
             RunInvokes();
@@ -62,6 +66,7 @@ namespace UnityEngine
         public static bool QuitRequested { get { return Application.s_quit; } }
         public static IList<GameObject> Roots { get { return s_roots.ToArray(); } }
         public static bool IsActive(GameObject go) { return go && go.activeInHierarchy; }
+        public static string PrefabOf(GameObject go) { return go.m_prefab; }
         public static IList<Component> ComponentsOf(GameObject go) { return go.m_comps.FindAll(c => !c.m_destroyed); }
 
         /// <summary>The object at "Root/child/child" from the scene roots, or null; creates nothing.</summary>
@@ -105,7 +110,7 @@ namespace UnityEngine
         }
         static string TablePath { get { return Path.Combine(DataDir, "Scenes.txt"); } }
 
-        // Rows: start|Scene ; scene|Scene|path|Scripts[|tag=Tag] ; prefab|ResourcesPath|path or .|Scripts
+        // Rows: start|Scene ; scene|Scene|path|Scripts[|tag=Tag] ; prefab|ResourcesPath|path or .|Scripts ; wire|Script.field|path
         static List<string[]> Table
         {
             get
@@ -139,6 +144,21 @@ namespace UnityEngine
             for (int i = scriptsField + 1; i < row.Length; i++)
                 if (row[i].StartsWith("tag=")) go.m_tag = row[i].Substring(4);
                 else if (row[i] == "active=false") go.m_active = false;
+                else if (row[i].StartsWith("field=")) AddToList(go, row[i].Substring(6));
+        }
+
+        // field=NAME: the object (or its component of the list's element type) joins the list field NAME
+        // of the nearest script above it that has one, as the prefab's wiring would.
+        static void AddToList(GameObject go, string name)
+        {
+            for (Transform t = go.m_tr.m_parent; t != null; t = t.m_parent)
+                foreach (Component c in t.m_go.m_comps)
+                    if (c.GetType().GetField(name) is FieldInfo f && f.GetValue(c) is System.Collections.IList list)
+                    {
+                        Type et = f.FieldType.GetGenericArguments()[0];
+                        list.Add(et == typeof(GameObject) ? go : go.m_comps.Find(x => et.IsInstanceOfType(x)) ?? AddComponent(go, et));
+                        return;
+                    }
         }
 
         // Serialized wiring: a table script's public engine-typed fields that hold nothing get blank
@@ -154,7 +174,7 @@ namespace UnityEngine
                     Type ft = f.FieldType;
                     object v = f.GetValue(c);
                     if (v == null && (ft == typeof(GameObject) || IsBlankable(ft) || ft == typeof(Transform) || ft == typeof(AudioClip)))
-                        f.SetValue(c, Placeholder(c.m_go, f.Name, ft));
+                        f.SetValue(c, Placeholder(c.m_go, WirePath(t.Name + "." + f.Name) ?? f.Name, ft));
                     else if (v is Array a && typeof(Object).IsAssignableFrom(ft.GetElementType()))
                     {
                         for (int i = 0; i < a.Length; i++)
@@ -163,6 +183,14 @@ namespace UnityEngine
                     else if (v == null && ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                         f.SetValue(c, Activator.CreateInstance(ft));
                 }
+        }
+
+        // A row "wire | <Script>.<field> | <path from the script's object>" names the object the inspector
+        // put in that field, where several fields (of one or more scripts) hold the same panel.
+        static string WirePath(string field)
+        {
+            foreach (string[] row in Table) if (row[0] == "wire" && row.Length > 2 && row[1] == field) return row[2];
+            return null;
         }
 
         static object Placeholder(GameObject owner, string name, Type type)
@@ -225,6 +253,8 @@ namespace UnityEngine
         internal static Type FindType(string name)
         {
             Type t;
+            // The project's scripts, also where a scene is loaded before anything touched them (as in the tests).
+            if (s_types == null) try { Assembly.Load("Game"); } catch (Exception) { }
             Assembly[] asms = AppDomain.CurrentDomain.GetAssemblies();
             if (s_types == null || (!s_types.ContainsKey(name) && s_typesFrom != asms.Length))
             {
@@ -623,6 +653,7 @@ namespace UnityEngine
             s_deferAwake = created;
             GameObject clone = CloneTree(src, map);
             clone.m_name = src.m_name + "(Clone)";
+            clone.m_prefab = src.m_prefab ?? src.m_name;
             s_roots.Add(clone);
             foreach (KeyValuePair<Object, Object> kv in map)
                 if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)kv.Value, map);
