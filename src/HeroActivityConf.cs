@@ -1,22 +1,11 @@
 using System;
 
 /// <summary>
-/// Sale activity config, one per heroActivity/saleActivity element of Activity.xml (ActivityConfigManager.Load).
+/// Sale activity config, one per heroActivity/saleActivity element of Activity.xml (ActivityConfigManager.Load):
+/// the common activity fields and a price.
 /// </summary>
-public class HeroActivityConf
+public class HeroActivityConf : ActivityConf
 {
-	public uint id;
-	public ushort[] itemType;
-	public byte type;
-	public string title;
-	public string titleDesc;
-	public string startTime;
-	public string finishTime;
-	public byte finishType;
-	public int[] finishCondition;
-	public byte[] rewardType;
-	public int[] rewardValue;
-	public string activityDesc;
 	public ushort[] priceType;
 	public ushort[] priceNum;
 }

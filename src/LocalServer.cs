@@ -129,18 +129,10 @@ public class LocalServer
 		{
 			HeroConf conf = pool[UnityEngine.Random.Range(0, pool.Count)];
 			drawn.Add(conf.id);
-			HeroInfo hero = new HeroInfo(SKILL_SLOTS);
+			HeroInfo hero = new HeroInfo();
 			if (!FindHero(conf.id, ref hero))
 			{
-				hero.heroId = conf.id;
-				hero.level = conf.initLevel;
-				SaveHero(hero);
-				List<byte> add = Msg(18);
-				AddU16(add, conf.id);
-				add.Add((byte)hero.level);
-				AddU16(add, SKILL_SLOTS);
-				add.AddRange(new byte[SKILL_SLOTS]);
-				Send(ByteBuffer.CATEGORY_HERO, add);
+				AddHero(conf);
 			}
 		}
 		SendDraw(3, type, drawn);
@@ -185,11 +177,7 @@ public class LocalServer
 			{
 				hero.generalSkillsLv[pick[2]] = 1;
 				SaveHero(hero);
-				List<byte> add = Msg(9);
-				AddU16(add, pick[0]);
-				AddU16(add, pick[1]);
-				AddU16(add, 1);
-				Send(ByteBuffer.CATEGORY_SKILL, add);
+				SkillUnlocked(pick[0], pick[1]);
 			}
 		}
 		SendDraw(5, type, drawn);
@@ -240,13 +228,7 @@ public class LocalServer
 		// The role row takes the id and invite code the game server gave the player at the gateway logon.
 		if (ParseLogon.s_charId != 0 && GlobalRef.s_ri.m_myBase.charid != ParseLogon.s_charId)
 		{
-			SqliteConnection conn = new SqliteConnection("Data Source = " + s_savePath);
-			conn.Open();
-			SqliteCommand cmd = new SqliteCommand("update BSM_charinfo set charId = @charId, invitationCode = @code", conn);
-			cmd.Parameters.AddWithValue("@charId", (long)ParseLogon.s_charId);
-			cmd.Parameters.AddWithValue("@code", ParseLogon.s_entertainCode);
-			cmd.ExecuteNonQuery();
-			conn.Close();
+			Sql("update BSM_charinfo set charId = @charId, invitationCode = @code", "@charId", (long)ParseLogon.s_charId, "@code", ParseLogon.s_entertainCode);
 			GlobalRef.s_ri.m_myBase.charid = ParseLogon.s_charId;
 			GlobalRef.s_ri.m_myBase.entertainCode = ParseLogon.s_entertainCode;
 		}
@@ -303,25 +285,13 @@ public class LocalServer
 		List<TaskInfo> tasks = SQLiteDBHelper.Instance().GetQuestInfo();
 		msg = Msg((byte)ECL_COMMIT_TASK.T2C_INITTASK_REQ);
 		msg.Add(0);
-		AddU16(msg, (ushort)tasks.Count);
-		foreach (TaskInfo task in tasks)
-		{
-			msg.Add(task.isGetReward);
-			AddU32(msg, task.taskId);
-			AddU32(msg, task.doneNum);
-			AddU32(msg, task.receiveTime);
-		}
+		AddTasks(msg, tasks);
 		Send(ByteBuffer.CATEGORY_TASK, msg);
 
 		List<AchieveInfo> achieves = SQLiteDBHelper.Instance().GetAchieveInfo();
 		msg = Msg((byte)ECL_COMMIT_TASK.T2C_GIVE_ACHIEVE_REQ);
 		msg.Add(0);
-		AddU16(msg, (ushort)achieves.Count);
-		foreach (AchieveInfo achieve in achieves)
-		{
-			AddU16(msg, achieve.achieveid);
-			AddU32(msg, achieve.achieveidCount);
-		}
+		AddAchieves(msg, achieves);
 		Send(ByteBuffer.CATEGORY_TASK, msg);
 
 		// Friends, applications, the value rank and mail come from the game server, which gets the role
@@ -381,13 +351,7 @@ public class LocalServer
 		}
 		if (!string.IsNullOrEmpty(code) && code != "请输入招待码")
 		{
-			SqliteConnection conn = new SqliteConnection("Data Source = " + s_savePath);
-			conn.Open();
-			SqliteCommand cmd = new SqliteCommand("select count(*) from BSM_charinfo where invitationCode = @code", conn);
-			cmd.Parameters.AddWithValue("@code", code);
-			long players = Convert.ToInt64(cmd.ExecuteScalar());
-			conn.Close();
-			if (players == 0)
+			if (Convert.ToInt64(Sql("select count(*) from BSM_charinfo where invitationCode = @code", "@code", code)) == 0)
 			{
 				Reply(ByteBuffer.CATEGORY_LOGON, ParseLogon.SUBCMD_CREATE_ROLE, 2);
 				return;
@@ -491,18 +455,7 @@ public class LocalServer
 		if (first3Star == 0 && score >= conf.star2)
 		{
 			first3Star = 1;
-			if (conf.startRewardType == 1)
-			{
-				GlobalRef.s_ri.m_myBase.gold += conf.startRewardNum;
-			}
-			else if (conf.startRewardType == 2)
-			{
-				GlobalRef.s_ri.m_myBase.diamond += conf.startRewardNum;
-			}
-			else if (conf.startRewardType == 3)
-			{
-				GlobalRef.s_ri.m_myBase.stamina += (ushort)conf.startRewardNum;
-			}
+			GiveReward((byte)conf.startRewardType, (int)conf.startRewardNum);
 		}
 		SQLiteDBHelper.Instance().UpdateInstanceInfo(id, 1, first3Star, Math.Max(stage.totalScore, score));
 		SQLiteDBHelper.Instance().SaveCharInfo();
@@ -570,11 +523,7 @@ public class LocalServer
 		SaveHero(hero);
 		SQLiteDBHelper.Instance().SaveCharInfo();
 		Reply(ByteBuffer.CATEGORY_SKILL, 8, 0);
-		List<byte> msg = Msg(9);
-		AddU16(msg, heroId);
-		AddU16(msg, skillId);
-		AddU16(msg, 1);
-		Send(ByteBuffer.CATEGORY_SKILL, msg);
+		SkillUnlocked(heroId, skillId);
 	}
 
 	/// <summary>
@@ -587,7 +536,7 @@ public class LocalServer
 		HeroInfo hero = new HeroInfo();
 		HeroConf heroConf = new HeroConf();
 		if (!FindHero(heroId, ref hero) || !HeroConfigManager.Instance().getHeroConfById(heroId, out heroConf)
-			|| hero.level >= ParseInstance.s_generalScore.Count + (int)ELevelUpEnum.ELVE_DEFINE || hero.level >= heroConf.maxLevel
+			|| hero.level >= HeroLevelCap(heroConf)
 			|| !Pay(type, GlobalRef.s_ri.GetDevourCost(heroId, EItemType.HERO, Currency(type))))
 		{
 			Reply(ByteBuffer.CATEGORY_HERO, 19, RET_FAIL);
@@ -602,10 +551,7 @@ public class LocalServer
 		hero.level++;
 		SaveHero(hero);
 		Reply(ByteBuffer.CATEGORY_HERO, 19, 0);
-		List<byte> msg = Msg(20);
-		AddU16(msg, heroId);
-		AddU16(msg, hero.level);
-		Send(ByteBuffer.CATEGORY_HERO, msg);
+		HeroUpdate(heroId, hero.level);
 	}
 
 	/// <summary>
@@ -638,11 +584,7 @@ public class LocalServer
 		hero.generalSkillsLv[slot]++;
 		SaveHero(hero);
 		Reply(ByteBuffer.CATEGORY_SKILL, 10, 0);
-		List<byte> msg = Msg(11);
-		AddU16(msg, heroId);
-		AddU16(msg, skillId);
-		msg.Add((byte)hero.generalSkillsLv[slot]);
-		Send(ByteBuffer.CATEGORY_SKILL, msg);
+		SkillUpdate(heroId, skillId, (byte)hero.generalSkillsLv[slot]);
 	}
 
 	/// <summary>
@@ -667,7 +609,7 @@ public class LocalServer
 	/// </summary>
 	public void LocalServer_UNLOCK_CARD(ushort heroId)
 	{
-		HeroInfo hero = new HeroInfo(SKILL_SLOTS);
+		HeroInfo hero = new HeroInfo();
 		HeroConf heroConf = new HeroConf();
 		uint gold = 0;
 		uint diamond = 0;
@@ -679,17 +621,9 @@ public class LocalServer
 		}
 		GlobalRef.s_ri.m_myBase.gold -= gold;
 		GlobalRef.s_ri.m_myBase.diamond -= diamond;
-		hero.heroId = heroId;
-		hero.level = heroConf.initLevel;
-		SaveHero(hero);
 		SQLiteDBHelper.Instance().SaveCharInfo();
 		Reply(ByteBuffer.CATEGORY_HERO, 17, 0);
-		List<byte> msg = Msg(18);
-		AddU16(msg, heroId);
-		msg.Add((byte)hero.level);
-		AddU16(msg, SKILL_SLOTS);
-		msg.AddRange(new byte[SKILL_SLOTS]);
-		Send(ByteBuffer.CATEGORY_HERO, msg);
+		AddHero(heroConf);
 	}
 
 	/// <summary>
@@ -711,7 +645,7 @@ public class LocalServer
 		if (type == (byte)EItemType.HERO && FindHero(itemId, ref hero) && HeroConfigManager.Instance().getHeroConfById(itemId, out heroConf))
 		{
 			level = hero.level;
-			cap = Math.Min(heroConf.maxLevel, ParseInstance.s_generalScore.Count + (int)ELevelUpEnum.ELVE_DEFINE);
+			cap = HeroLevelCap(heroConf);
 		}
 		else if (type == (byte)EItemType.SKILL && FindSkill(heroes, itemId, ref hero, ref slot) && SkillConfigManager.Instance().getSkillConfById(itemId, out skillConf))
 		{
@@ -772,10 +706,7 @@ public class LocalServer
 		{
 			hero.level = (ushort)level;
 			SaveHero(hero);
-			List<byte> update = Msg(20);
-			AddU16(update, itemId);
-			AddU16(update, hero.level);
-			Send(ByteBuffer.CATEGORY_HERO, update);
+			HeroUpdate(itemId, hero.level);
 		}
 		else
 		{
@@ -883,7 +814,7 @@ public class LocalServer
 		if (type == (byte)EItemType.HERO)
 		{
 			ok = FindHero(id, ref hero) && HeroConfigManager.Instance().getHeroConfById(id, out heroConf)
-				&& hero.level < heroConf.maxLevel && hero.level < ParseInstance.s_generalScore.Count + (int)ELevelUpEnum.ELVE_DEFINE;
+				&& hero.level < HeroLevelCap(heroConf);
 		}
 		else if (type == (byte)EItemType.SKILL)
 		{
@@ -901,10 +832,7 @@ public class LocalServer
 		{
 			level = ++hero.level;
 			SaveHero(hero);
-			List<byte> update = Msg(20);
-			AddU16(update, id);
-			AddU16(update, level);
-			Send(ByteBuffer.CATEGORY_HERO, update);
+			HeroUpdate(id, level);
 		}
 		else
 		{
@@ -942,12 +870,7 @@ public class LocalServer
 	// A devoured hero leaves the save and the player's lists.
 	private static void DeleteHero(ushort heroId)
 	{
-		SqliteConnection conn = new SqliteConnection("Data Source = " + s_savePath);
-		conn.Open();
-		SqliteCommand cmd = new SqliteCommand("delete from BSM_heroinfo where heroId = @heroId", conn);
-		cmd.Parameters.AddWithValue("@heroId", heroId);
-		cmd.ExecuteNonQuery();
-		conn.Close();
+		Sql("delete from BSM_heroinfo where heroId = @heroId", "@heroId", heroId);
 		GlobalRef.s_ri.m_heroInfoList.RemoveAll(h => h.heroId == heroId);
 		GlobalRef.s_ri.m_skillList.RemoveAll(s => s.heroId == heroId);
 	}
@@ -960,6 +883,60 @@ public class LocalServer
 		AddU16(msg, skillId);
 		msg.Add(level);
 		Send(ByteBuffer.CATEGORY_SKILL, msg);
+	}
+
+	// ParseSkill 9: a skill unlocked at level 1.
+	private static void SkillUnlocked(ushort heroId, ushort skillId)
+	{
+		List<byte> msg = Msg(9);
+		AddU16(msg, heroId);
+		AddU16(msg, skillId);
+		AddU16(msg, 1);
+		Send(ByteBuffer.CATEGORY_SKILL, msg);
+	}
+
+	// ParseHero 20: a hero's new level.
+	private static void HeroUpdate(ushort heroId, ushort level)
+	{
+		List<byte> msg = Msg(20);
+		AddU16(msg, heroId);
+		AddU16(msg, level);
+		Send(ByteBuffer.CATEGORY_HERO, msg);
+	}
+
+	// A new hero at its starting level: saved and sent as ParseHero 18 (id, level, its empty skill slots).
+	private void AddHero(HeroConf conf)
+	{
+		HeroInfo hero = new HeroInfo(SKILL_SLOTS);
+		hero.heroId = conf.id;
+		hero.level = conf.initLevel;
+		SaveHero(hero);
+		List<byte> msg = Msg(18);
+		AddU16(msg, hero.heroId);
+		msg.Add((byte)hero.level);
+		AddU16(msg, SKILL_SLOTS);
+		msg.AddRange(new byte[SKILL_SLOTS]);
+		Send(ByteBuffer.CATEGORY_HERO, msg);
+	}
+
+	// A hero rises to its max level, and no further than the general stages passed plus ELVE_DEFINE.
+	private static int HeroLevelCap(HeroConf conf)
+	{
+		return Math.Min(conf.maxLevel, ParseInstance.s_generalScore.Count + (int)ELevelUpEnum.ELVE_DEFINE);
+	}
+
+	// The highest general stage (below 1000) the save holds as won, 0 for none.
+	private static uint HighestGeneralWon()
+	{
+		uint reached = 0;
+		foreach (InstanceInfo stage in SQLiteDBHelper.Instance().GetInstanceInfo())
+		{
+			if (stage.levelId < 1000 && stage.isSuccFlag == 1)
+			{
+				reached = Math.Max(reached, stage.levelId);
+			}
+		}
+		return reached;
 	}
 
 	// ParseLogon gold update: the gold after a payment.
@@ -1127,9 +1104,7 @@ public class LocalServer
 			{
 				HeroActivityConf sale = activities.heroActivityList[activities.FindInHeroActivityIndexById(id)];
 				Pay((byte)(sale.priceType[0] - 1), sale.priceNum[0]);
-				conf = new ActivityConf();
-				conf.rewardType = sale.rewardType;
-				conf.rewardValue = sale.rewardValue;
+				conf = sale;
 			}
 			else if (conf.type == 8)
 			{
@@ -1199,10 +1174,7 @@ public class LocalServer
 		}
 		else if (index >= 0)
 		{
-			conf = new ActivityConf();
-			conf.type = activities.heroActivityList[index].type;
-			conf.itemType = activities.heroActivityList[index].itemType;
-			conf.finishCondition = activities.heroActivityList[index].finishCondition;
+			conf = activities.heroActivityList[index];
 		}
 		else if (!activities.activityDic.TryGetValue(id, out conf))
 		{
@@ -1219,13 +1191,7 @@ public class LocalServer
 			}
 			else if (conf.type == 3)
 			{
-				foreach (InstanceInfo stage in SQLiteDBHelper.Instance().GetInstanceInfo())
-				{
-					if (stage.levelId < 1000 && stage.isSuccFlag == 1)
-					{
-						reached[i] = Math.Max(reached[i], stage.levelId);
-					}
-				}
+				reached[i] = HighestGeneralWon();
 			}
 			else if (conf.type == 4)
 			{
@@ -1279,7 +1245,7 @@ public class LocalServer
 	/// </summary>
 	private void GiveReward(byte type, int num)
 	{
-		HeroInfo hero = new HeroInfo(SKILL_SLOTS);
+		HeroInfo hero = new HeroInfo();
 		HeroConf heroConf = new HeroConf();
 		if (type == 1)
 		{
@@ -1295,15 +1261,7 @@ public class LocalServer
 		}
 		else if (type == 4 && !FindHero((ushort)num, ref hero) && HeroConfigManager.Instance().getHeroConfById((ushort)num, out heroConf))
 		{
-			hero.heroId = (ushort)num;
-			hero.level = heroConf.initLevel;
-			SaveHero(hero);
-			List<byte> msg = Msg(18);
-			AddU16(msg, hero.heroId);
-			msg.Add((byte)hero.level);
-			AddU16(msg, SKILL_SLOTS);
-			msg.AddRange(new byte[SKILL_SLOTS]);
-			Send(ByteBuffer.CATEGORY_HERO, msg);
+			AddHero(heroConf);
 		}
 	}
 
@@ -1317,14 +1275,7 @@ public class LocalServer
 	private void LocalServer_UpdateTasks(ushort wonStage)
 	{
 		List<TaskInfo> saved = SQLiteDBHelper.Instance().GetQuestInfo();
-		uint reached = wonStage < 1000 ? wonStage : 0u;
-		foreach (InstanceInfo stage in SQLiteDBHelper.Instance().GetInstanceInfo())
-		{
-			if (stage.levelId < 1000 && stage.isSuccFlag == 1)
-			{
-				reached = Math.Max(reached, stage.levelId);
-			}
-		}
+		uint reached = Math.Max(wonStage < 1000 ? wonStage : 0u, HighestGeneralWon());
 		List<TaskInfo> added = new List<TaskInfo>();
 		List<TaskInfo> changed = new List<TaskInfo>();
 		foreach (TaskConf conf in TaskConfigManage.Instance().taskDic.Values)
@@ -1362,6 +1313,13 @@ public class LocalServer
 			return;
 		}
 		List<byte> msg = Msg((byte)sub);
+		AddTasks(msg, tasks);
+		Send(ByteBuffer.CATEGORY_TASK, msg);
+	}
+
+	// Tasks as ParseTask reads them: count, then each task's state, id, count, start.
+	private static void AddTasks(List<byte> msg, List<TaskInfo> tasks)
+	{
 		AddU16(msg, (ushort)tasks.Count);
 		foreach (TaskInfo task in tasks)
 		{
@@ -1370,7 +1328,6 @@ public class LocalServer
 			AddU32(msg, task.doneNum);
 			AddU32(msg, task.receiveTime);
 		}
-		Send(ByteBuffer.CATEGORY_TASK, msg);
 	}
 
 	/// <summary>
@@ -1405,13 +1362,19 @@ public class LocalServer
 			return;
 		}
 		List<byte> msg = Msg((byte)ECL_COMMIT_TASK.T2C_ADD_ACHIEVE_NTF);
-		AddU16(msg, (ushort)changed.Count);
-		foreach (AchieveInfo achieve in changed)
+		AddAchieves(msg, changed);
+		Send(ByteBuffer.CATEGORY_TASK, msg);
+	}
+
+	// Achievements as ParseTask reads them: count, then each id and count.
+	private static void AddAchieves(List<byte> msg, List<AchieveInfo> achieves)
+	{
+		AddU16(msg, (ushort)achieves.Count);
+		foreach (AchieveInfo achieve in achieves)
 		{
 			AddU16(msg, achieve.achieveid);
 			AddU32(msg, achieve.achieveidCount);
 		}
-		Send(ByteBuffer.CATEGORY_TASK, msg);
 	}
 
 	// A potion's price as Reward shows it (XiFailedMsg, PropsCostCoef): the shop price less the
@@ -1439,6 +1402,22 @@ public class LocalServer
 			return (ushort)(price * (float)(ShopConfigManager.Instance().m_vipItems[EVIPTYPE.VIP_BUY_ITEM].itemPriceDiscount * 0.01) + 1);
 		}
 		return (ushort)price;
+	}
+
+	// One statement on the save with its values as parameters (name, value, name, value...);
+	// gives the first column of the first row.
+	private static object Sql(string sql, params object[] parameters)
+	{
+		SqliteConnection conn = new SqliteConnection("Data Source = " + s_savePath);
+		conn.Open();
+		SqliteCommand cmd = new SqliteCommand(sql, conn);
+		for (int i = 0; i < parameters.Length; i += 2)
+		{
+			cmd.Parameters.AddWithValue((string)parameters[i], parameters[i + 1]);
+		}
+		object result = cmd.ExecuteScalar();
+		conn.Close();
+		return result;
 	}
 
 	// Seconds since the local-time 1970 epoch, as SQLiteDBHelper stores times.

@@ -110,9 +110,10 @@ public class SQLiteDBHelper {
 
 			GlobalRef.s_ri.m_myBase.bOpenNewbieGuide = false;
 			// The guide's big * 100 + small step that RoleInfo.UpdateNewbieGuideStep saved; 0 is none.
-			GlobalRef.s_ri.m_myBase.newbieGuideBigStep = (ENewbieGuideStep)(reader.GetInt32(31) / 100);
-			GlobalRef.s_ri.m_myBase.newbieGuideSmallStep = (ENewbieGuideStep)(reader.GetInt32(31) % 100);
-			GlobalRef.s_ri.m_myBase.bOpenNewbieGuide = reader.GetInt32(31) != 0;
+			int guideStep = reader.GetInt32(31);
+			GlobalRef.s_ri.m_myBase.newbieGuideBigStep = (ENewbieGuideStep)(guideStep / 100);
+			GlobalRef.s_ri.m_myBase.newbieGuideSmallStep = (ENewbieGuideStep)(guideStep % 100);
+			GlobalRef.s_ri.m_myBase.bOpenNewbieGuide = guideStep != 0;
 			GlobalRef.s_ri.m_myBase.itemLastTime[0] = Unix_Timestmap(reader.GetString(8));
 		    GlobalRef.s_ri.m_myBase.itemLastTime[1] = Unix_Timestmap(reader.GetString(9));
 		    GlobalRef.s_ri.m_myBase.itemLastTime[2] = Unix_Timestmap(reader.GetString(10));
@@ -438,7 +439,6 @@ public class SQLiteDBHelper {
         SqliteDataReader reader = cmd.ExecuteReader();
         while (reader.Read( ))
         {
-            // The constructor argument is 6 while ten skill slots are filled below.
             HeroInfo hi = new HeroInfo(10);
             hi.heroId = (ushort)reader.GetInt16(1);
             hi.level = (ushort)reader.GetInt16(2);
