@@ -26,44 +26,14 @@ static class Program
 
     static T Comp<T>(GameObject go) where T : class { return Engine.ComponentsOf(go).OfType<T>().FirstOrDefault(); }
 
-    static GameObject FindAnywhere(GameObject go, string name)
-    {
-        if (!go.activeSelf) return null;
-        if (go.name == name) return go;
-        for (int i = 0; i < go.transform.childCount; i++)
-        {
-            GameObject r = FindAnywhere(go.transform.GetChild(i).gameObject, name);
-            if (r != null) return r;
-        }
-        return null;
-    }
-
     static GameObject Resolve(string path)
     {
         GameObject go = Engine.FindScenePath(path);
         if (go != null) return go;
         string[] seg = path.Split(new[] { '/' }, 2);
-        foreach (GameObject root in Engine.Roots)
-        {
-            GameObject start = FindAnywhere(root, seg[0]);
-            if (start == null) continue;
-            if (seg.Length == 1) return start;
-            Transform r = FindNoCreate(start.transform, seg[1]);
-            return r == null ? null : r.gameObject;
-        }
-        return null;
-    }
-
-    static Transform FindNoCreate(Transform t, string path)
-    {
-        foreach (string s in path.Split('/'))
-        {
-            Transform next = null;
-            for (int i = 0; i < t.childCount && next == null; i++) if (t.GetChild(i).name == s) next = t.GetChild(i);
-            if (next == null) return null;
-            t = next;
-        }
-        return t;
+        GameObject start = Engine.FindActiveWhere(g => g.name == seg[0]);
+        if (start == null || seg.Length == 1) return start;
+        return Engine.FindBelow(start, seg[1]);
     }
 
     // The longest leading run of words that names an object; the words after it are returned in rest.

@@ -76,8 +76,25 @@ namespace UnityEngine
             GameObject root = null;
             foreach (GameObject go in s_roots) if (!go.m_destroyed && go.m_name == seg[0] && (root == null || (!root.m_active && go.m_active))) root = go;
             if (root == null || seg.Length == 1) return root;
-            Transform t = FindPath(root.m_tr, seg[1], false);
+            return FindBelow(root, seg[1]);
+        }
+
+        /// <summary>The object at a '/' path below go, or null; creates nothing.</summary>
+        public static GameObject FindBelow(GameObject go, string path)
+        {
+            Transform t = FindPath(go.m_tr, path, false);
             return t == null ? null : t.m_go;
+        }
+
+        /// <summary>The first active object, scene roots in order and depth first, that match accepts, or null; creates nothing.</summary>
+        public static GameObject FindActiveWhere(Func<GameObject, bool> match)
+        {
+            foreach (GameObject root in s_roots.ToArray())
+            {
+                GameObject r = FindIn(root, match);
+                if (r != null) return r;
+            }
+            return null;
         }
 
         /// <summary>Calls METHOD on every script of go that has it, as Unity's SendMessage does:
@@ -592,12 +609,8 @@ namespace UnityEngine
 
         internal static GameObject FindActive(string name)
         {
-            foreach (GameObject root in s_roots.ToArray())
-            {
-                GameObject r = FindIn(root, g => g.m_name == name);
-                if (r != null) return r;
-            }
-            GameObject ph;
+            GameObject ph = FindActiveWhere(g => g.m_name == name);
+            if (ph != null) return ph;
             if (s_findPlaceholders.TryGetValue(name, out ph) && ph) return ph;
             ph = new GameObject(name);
             s_roots.Add(ph);
@@ -607,12 +620,7 @@ namespace UnityEngine
 
         internal static GameObject FindWithTag(string tag)
         {
-            foreach (GameObject root in s_roots.ToArray())
-            {
-                GameObject r = FindIn(root, g => g.m_tag == tag);
-                if (r != null) return r;
-            }
-            return null;
+            return FindActiveWhere(g => g.m_tag == tag);
         }
 
         internal static Object FindObjectOfType(Type type)
