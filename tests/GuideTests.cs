@@ -25,14 +25,6 @@ public class GuideTests
 		ParseLogon.s_bEnterMain = false;
 	}
 
-	// Enters the game again from the save, as a restart does.
-	static void Reenter()
-	{
-		GlobalRef.s_ri = new RoleInfo();
-		new LocalServer().LocalServer_EnterGame();
-		ParseLogon.s_bEnterMain = false;
-	}
-
 	static bool Shown(string path)
 	{
 		return Engine.IsActive(TestGame.Find(path));
@@ -101,7 +93,7 @@ public class GuideTests
 		((ConfigChess)Object.FindObjectOfType(typeof(ConfigChess))).FightWin();
 		Assert.Equal(ENewbieGuideStep.ONE, GlobalRef.s_ri.m_myBase.newbieGuideSmallStep);
 
-		Reenter();
+		TestGame.Reenter();
 		Assert.True(GlobalRef.s_ri.m_myBase.bOpenNewbieGuide);
 		Assert.Equal(ENewbieGuideStep.TWO, GlobalRef.s_ri.m_myBase.newbieGuideBigStep);
 		Assert.Equal(ENewbieGuideStep.THREE, GlobalRef.s_ri.m_myBase.newbieGuideSmallStep);
@@ -117,7 +109,7 @@ public class GuideTests
 		TestGame.Load("Login");
 		Assert.True(Engine.SendMessage(TestGame.Find("UI Root"), "BNewbieGuide", null));
 		NewRole();
-		Reenter();
+		TestGame.Reenter();
 		Assert.False(GlobalRef.s_ri.m_myBase.bOpenNewbieGuide);
 		TestGame.Load("Main");
 		Assert.Null(TestGame.Find("MainPanel/BigStep1(Clone)"));

@@ -11,8 +11,7 @@ public class LotteryTests
 	// A new save holding a male role with this gold and these diamonds (LocalServerTests').
 	static void NewRole(uint gold, uint diamond)
 	{
-		LocalServerTests.NewRole(gold, diamond);
-		ParseLogon.s_bEnterMain = false;
+		TestGame.NewRole(gold, diamond);
 	}
 
 	// Main, then its shop button.
