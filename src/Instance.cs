@@ -98,7 +98,7 @@ public class Instance : MonoBehaviour
 	/// </summary>
 	private void OnEndlessClick()
 	{
-		MainLogic.DispatchMsg(ByteBuffer.CATEGORY_INSTANCE, new byte[] { 9, 0, 0, 0, 0 });
+		new LocalServer().LocalServer_ReqEndlessChallenge();
 	}
 
 	private void OnPowerNotEnoughClose()

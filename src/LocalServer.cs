@@ -467,6 +467,14 @@ public class LocalServer
 	}
 
 	/// <summary>
+	/// Endless start: it costs nothing. Answers ParseInstance 9.
+	/// </summary>
+	public void LocalServer_ReqEndlessChallenge()
+	{
+		Reply(ByteBuffer.CATEGORY_INSTANCE, 9, 0);
+	}
+
+	/// <summary>
 	/// Endless result: the caller has already raised endlessMaxScore; it is saved. Answers
 	/// ParseInstance 10.
 	/// </summary>
