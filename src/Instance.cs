@@ -19,7 +19,7 @@ public class Instance : MonoBehaviour
 		m_stagePref = Resources.Load("prefabs/Instance/ItemStage") as GameObject;
 
 		InstanceConfigManager icm = InstanceConfigManager.Instance();
-		// inferred: a band opens once the last stage of the band before it is passed.
+		// A band opens once the last stage of the band before it is passed.
 		bool open = ShowBand(transform.FindChild("obj_general"), 0, icm.m_generalInstances.Count, true, ParseInstance.s_generalScore, ParseInstance.s_passGeneral, ParseInstance.s_kingGenral);
 		open = ShowBand(transform.FindChild("obj_difficult"), 1000, icm.m_diffcultInstances.Count, open, ParseInstance.s_difficultScore, ParseInstance.s_passDifficult, ParseInstance.s_kingDifficult);
 		ShowBand(transform.FindChild("obj_purgatory"), 2000, icm.m_purgatoryInstances.Count, open, ParseInstance.s_purgatoryScore, ParseInstance.s_passPurgatory, ParseInstance.s_kingPurgatory);

@@ -108,12 +108,11 @@ public class SQLiteDBHelper {
 			// line.
 			GlobalRef.s_ri.m_myBase.dailyRewardTime = uTime;
 
-			GlobalRef.s_ri.m_myBase.bOpenNewbieGuide = false;
 			// The guide's big * 100 + small step that RoleInfo.UpdateNewbieGuideStep saved; 0 is none.
 			int guideStep = reader.GetInt32(31);
+			GlobalRef.s_ri.m_myBase.bOpenNewbieGuide = guideStep != 0;
 			GlobalRef.s_ri.m_myBase.newbieGuideBigStep = (ENewbieGuideStep)(guideStep / 100);
 			GlobalRef.s_ri.m_myBase.newbieGuideSmallStep = (ENewbieGuideStep)(guideStep % 100);
-			GlobalRef.s_ri.m_myBase.bOpenNewbieGuide = guideStep != 0;
 			GlobalRef.s_ri.m_myBase.itemLastTime[0] = Unix_Timestmap(reader.GetString(8));
 		    GlobalRef.s_ri.m_myBase.itemLastTime[1] = Unix_Timestmap(reader.GetString(9));
 		    GlobalRef.s_ri.m_myBase.itemLastTime[2] = Unix_Timestmap(reader.GetString(10));
