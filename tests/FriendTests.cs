@@ -269,4 +269,21 @@ public class FriendTests : IDisposable
 		Assert.Equal("bg-You", grid.GetChild(1).Find("spr_bg").GetComponent<UISprite>().spriteName);
 		Assert.NotEqual("bg-You", grid.GetChild(0).Find("spr_bg").GetComponent<UISprite>().spriteName);
 	}
+
+	[Fact(DisplayName = "A second logon with the same account kicks the first: MainLogic's dispatch shows the kick panel, its OK quits")]
+	public void SecondLogonKicksTheFirst()
+	{
+		string id = NewId("kim");
+		Play(id);
+		using (TcpClient other = new TcpClient("127.0.0.1", s_gateway))
+		{
+			ByteBuffer bb = new ByteBuffer();
+			bb.FormatCmd_ReqLogonGateway(id, 0);
+			other.GetStream().Write(bb.ToBytes());
+			Until(() => Engine.IsActive(TestGame.Find("obj_loading/obj_kickMsg")));
+		}
+		GameObject ok = TestGame.Find("obj_loading/obj_kickMsg/btn_ok");
+		Assert.True(Engine.SendMessage(ok.GetComponent<UIButtonMessage>().target, "OnKickOk", ok));
+		Assert.True(Engine.QuitRequested);
+	}
 }

@@ -36,6 +36,7 @@ namespace StandIn
 		public const byte CATEGORY_LOGON = 1;
 		public const byte LOGON_LOGIN_LOBBY = 1;
 		public const byte LOGON_GATEWAY_LOGON = 2;
+		public const byte LOGON_KICK = 7;
 
 		public readonly int HttpPort, LoginPort, GatewayPort;
 		/// <summary>Players by openId, added at the gateway logon.</summary>
@@ -210,6 +211,12 @@ namespace StandIn
 					Players[openId] = p;
 				}
 				p.PfId = pfId;
+				// A second logon with the same account: the older session is kicked (its client shows the kick panel).
+				if (p.Session != null && p.Session != session)
+				{
+					byte[] kick = new Writer(CATEGORY_LOGON, LOGON_KICK).ToFrame();
+					try { p.Session.Stream.Write(kick, 0, kick.Length); } catch (Exception) { }
+				}
 				session.Player = p;
 				p.Session = session;
 				// ret, then the player's id and invite code.
