@@ -44,9 +44,7 @@ public class ActivityPageTZGK : MonoBehaviour
     {
         if (null != mPage1Win)
         {
-            // Hides the parent, so sibling objects under the same parent are hidden along with
-            // this page.
-            mPage1Win.transform.parent.gameObject.SetActive(false);
+            mPage1Win.gameObject.SetActive(false);
         }
     }
 
@@ -54,7 +52,7 @@ public class ActivityPageTZGK : MonoBehaviour
     {
         if (null != mPage1Win)
         {
-            mPage1Win.transform.parent.gameObject.SetActive(true);
+            mPage1Win.gameObject.SetActive(true);
         }
     }
 

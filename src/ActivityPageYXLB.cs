@@ -44,7 +44,6 @@ public class ActivityPageYXLB : MonoBehaviour
     {
         if (null != mPage1Win)
         {
-            // Unlike the TZGK page, only this object is hidden, not its parent.
             mPage1Win.gameObject.SetActive(false);
         }
     }
