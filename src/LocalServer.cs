@@ -330,10 +330,7 @@ public class LocalServer
 			GlobalRef.s_ri.m_myBase.lastLoginTime = now;
 			SQLiteDBHelper.Instance().SaveCharInfo();
 		}
-		msg = Msg((byte)ECL_COMMIT_TASK.T2C_ACTIVITY_INFO_REQ);
-		msg.Add(0);
-		AddActivities(msg, 0, 0, 0);
-		Send(ByteBuffer.CATEGORY_TASK, msg);
+		SendActivities();
 
 		Reply(ByteBuffer.CATEGORY_LOGON, ParseLogon.SUBCMD_ENTER_GAME, 1);
 	}
@@ -447,6 +444,7 @@ public class LocalServer
 			msg.Add(RET_FAIL);
 			msg.Add(0);
 			Send(ByteBuffer.CATEGORY_INSTANCE, msg);
+			SendActivities();
 			return;
 		}
 		ushort extraGold = (ushort)coinNum;
@@ -464,6 +462,7 @@ public class LocalServer
 		AddU16(msg, extraGold);
 		AddU32(msg, conf.gold);
 		Send(ByteBuffer.CATEGORY_INSTANCE, msg);
+		SendActivities();
 	}
 
 	/// <summary>
@@ -1134,6 +1133,15 @@ public class LocalServer
 		msg.Add(0);
 		AddU32(msg, id);
 		AddActivities(msg, id, getType, getNum);
+		Send(ByteBuffer.CATEGORY_TASK, msg);
+	}
+
+	// The activity list (ParseTask T2C_ACTIVITY_INFO_REQ) with each activity's state as the save now gives it.
+	private void SendActivities()
+	{
+		List<byte> msg = Msg((byte)ECL_COMMIT_TASK.T2C_ACTIVITY_INFO_REQ);
+		msg.Add(0);
+		AddActivities(msg, 0, 0, 0);
 		Send(ByteBuffer.CATEGORY_TASK, msg);
 	}
 
