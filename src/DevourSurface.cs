@@ -194,11 +194,11 @@ public class DevourSurface : MonoBehaviour
     //add music
     void UpdateExp()
     {
-        // Both maxima stay 0 in the code shown. The ratios below then divide by zero in double or
-        // float arithmetic, so they give no finite fractions.
-        uint currentMaxExp = 0;
+        // Every level takes LocalServer.DEVOUR_EXP experience (LocalServer_DevourItem), before
+        // the feed and after it.
+        uint currentMaxExp = LocalServer.DEVOUR_EXP;
 
-        uint oldMaxExp = 0;
+        uint oldMaxExp = LocalServer.DEVOUR_EXP;
 
         if (m_forwardLv == m_backwardLv)
         {
