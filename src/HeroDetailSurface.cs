@@ -120,6 +120,8 @@ public class HeroDetailSurface : MonoBehaviour
             {
                 m_devour = m_currentSurface.transform.FindChild("obj_hero/btn_devour");
                 m_devour.GetComponent<UIButtonMessage>().target = this.gameObject;
+                m_evolution = m_currentSurface.transform.FindChild("obj_hero/btn_evolution");
+                m_evolution.GetComponent<UIButtonMessage>().target = this.gameObject;
                 m_objErrorMsg = m_currentSurface.transform.FindChild("obj_goShop").gameObject;
                 m_objErrorMsg.transform.FindChild("btn_sure").GetComponent<UIButtonMessage>().target = this.gameObject;
                 m_objErrorMsg.transform.FindChild("btn_cancel").GetComponent<UIButtonMessage>().target = this.gameObject;
@@ -273,6 +275,18 @@ public class HeroDetailSurface : MonoBehaviour
             m_heroSceneCs.RefHeroSceneShowSurface(EPetSurfaceEnum.DEVOUR_SURFACE);
         }
     }//@OnDevourButton()
+    
+    void OnEvolutionButton()
+    {
+        if(s_currentHeroId != 0)
+        {
+            HeroScene.s_evolutionSelectType = EItemType.HERO;
+            HeroScene.s_evolutionSelectId   = s_currentHeroId;
+            HeroScene.s_currentSurfaceType  = EPetSurfaceEnum.EVOLUTION_SURFACE;
+            
+            m_heroSceneCs.RefHeroSceneShowSurface(EPetSurfaceEnum.EVOLUTION_SURFACE);
+        }
+    }//@OnEvolutionButton()
     
     void OnHeroDetailBack()
     {
