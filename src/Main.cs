@@ -54,6 +54,12 @@ public class Main : MonoBehaviour
 		LoadScene("Hero");
 	}
 
+	private void OnSkillListClick()
+	{
+		HeroScene.s_currentSurfaceType = EPetSurfaceEnum.SKILL_LIST_SURFACE;
+		LoadScene("Hero");
+	}
+
 	private void OnInstanceClick()
 	{
 		GlobalRef.s_ri.m_currentFightType = EFightType.NormalInstance;
