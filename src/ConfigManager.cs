@@ -56,7 +56,7 @@ public class ConfigManager
         XElement rootNode = doc.Root;
         foreach (XElement subNode in rootNode.Elements())
         {
-            // A duplicate element name, or loading twice, throws on Add.
+            // A duplicate element name throws on Add; Login.Update loads the tables once.
             m_props.Add(subNode.Name.ToString(), subNode.Value);
         }
         return true;

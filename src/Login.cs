@@ -207,8 +207,13 @@ public class Login : MonoBehaviour
 		{
 			GlobalRef.s_gr.OnLevelWasLoaded();
 			GlobalRef.s_updateResOk = false;
-			GlobalRef.s_gr.LoadXml();
+			if (ConfigManager.Instance().m_props.Count == 0)
+			{
+				GlobalRef.s_gr.LoadXml();
+			}
 			
+			m_initOk = false;
+			MainLogic.s_loginLobbyOk = false;
 			StartCoroutine(ConnectServer());
 		}
 

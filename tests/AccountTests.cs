@@ -135,6 +135,30 @@ public class AccountTests
 		Assert.Equal("Account name already exists", Login.s_noteMessage);
 	}
 
+	[Fact(DisplayName = "Sign in: Login.Update asks the login server again and loads no table a second time")]
+	public void SignInAsksLoginServerAgain()
+	{
+		TestGame.Load("Login");
+		Login.s_instance = TestGame.Find("UI Root").GetComponent<Login>();
+		TestGame.Wait(6);
+		string name = NewName();
+		SendAndWait(() => SendAgent.SendAccountRegistReq(name, "pw", "pw"));
+		int before = Log().Length;
+		SendAndWait(() => SendAgent.SendAccountLoginReq(name, "pw"));
+		TestGame.Wait(4);
+		string after = Log().Substring(before);
+		Assert.DoesNotContain("Exception in Login.Update", after);
+		Assert.Contains("] connect ", after);
+	}
+
+	static string Log()
+	{
+		using (StreamReader r = new StreamReader(new FileStream(Path.Combine(Application.persistentDataPath, "log.txt"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+		{
+			return r.ReadToEnd();
+		}
+	}
+
 	[Fact(DisplayName = "Log out: the request reaches the service's logout and its reply dispatches without error")]
 	public void Logout()
 	{
