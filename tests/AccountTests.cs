@@ -135,6 +135,13 @@ public class AccountTests
 		Assert.Equal("Account name already exists", Login.s_noteMessage);
 	}
 
+	[Fact(DisplayName = "Register with a confirmation that differs: refused with the service's message")]
+	public void RegisterMismatchedConfirmationShowsError()
+	{
+		SendAndWait(() => SendAgent.SendAccountRegistReq(NewName(), "Secret1", "Secret2"));
+		Assert.Equal("Password and confirmation differ", Login.s_noteMessage);
+	}
+
 	[Fact(DisplayName = "Sign in: Login.Update asks the login server again and loads no table a second time")]
 	public void SignInAsksLoginServerAgain()
 	{
