@@ -24,7 +24,6 @@ public class AccountTests
 {
 	static readonly object s_lock = new object();
 	static int s_served;
-	static string s_lastPath;
 	static string s_map;
 	static Login s_login;
 
@@ -47,7 +46,6 @@ public class AccountTests
 					while (true)
 					{
 						HttpListenerContext ctx = http.GetContext();
-						s_lastPath = ctx.Request.Url.AbsolutePath;
 						StandIn.AccountService.Handle(ctx);
 						Interlocked.Increment(ref s_served);
 					}
@@ -166,13 +164,18 @@ public class AccountTests
 		}
 	}
 
-	[Fact(DisplayName = "Log out: the request reaches the service's logout and its reply dispatches without error")]
-	public void Logout()
+	[Fact(DisplayName = "Log out: a wrong password keeps the sign-in; the right one makes the player a new guest")]
+	public void LogoutMakesGuest()
 	{
 		string name = NewName();
-		SendAndWait(() => SendAgent.SendAccountRegistReq(name, "pw", "pw"));
-		SendAndWait(() => SendAgent.SendAccountLogoutReq(name, "pw"));
-		Assert.Equal("/GameMobile/authen/authen.asmx/logout", s_lastPath);
-		Assert.Null(Login.s_noteMessage);
+		SendAndWait(() => SendAgent.SendAccountRegistReq(name, "Secret1", "Secret1"));
+		SendAndWait(() => SendAgent.SendAccountLoginReq(name, "Secret1"));
+		string signedIn = MainLogic.s_openId;
+		SendAndWait(() => SendAgent.SendAccountLogoutReq(name, "wrong"));
+		Assert.Equal(signedIn, MainLogic.s_openId);
+		Assert.Equal("Wrong account name or password", Login.s_noteMessage);
+		SendAndWait(() => SendAgent.SendAccountLogoutReq(name, "Secret1"));
+		Assert.Matches("^[0-9a-f]{32}@GUEST$", MainLogic.s_openId);
+		Assert.Equal(MainLogic.s_openId, PlayerPrefs.GetString("OpenId"));
 	}
 }

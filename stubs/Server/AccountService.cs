@@ -2,7 +2,8 @@
 // /login and /logout with the query the game's Account*PacketReq classes build. It keeps the
 // accounts in a small file (env ACCOUNT_STANDIN_FILE, else accounts.txt beside the program; one
 // "name|password md5|uid" a line), checks gid, chksum and password, and answers the XML the
-// Account*PktAckFactory classes read: ret_code (RETCODE), acc_uid and message, in the root's namespace.
+// Account*PktAckFactory classes read: ret_code (RETCODE), acc_uid (logout: acc_name) and message, in
+// the root's namespace.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -42,7 +43,7 @@ namespace StandIn
 				Load();
 				if (action == "register") reply = Register(q["acc_name"], q["password"], q["confirmpassword"], q["gid"], q["chksum"]);
 				else if (action == "login") reply = Login(q["acc_name"], q["password"], q["gid"], q["chksum"]);
-				else if (action == "logout") reply = new[] { Success.ToString(), "", "Logged out" };
+				else if (action == "logout") reply = Logout(q["acc_name"], q["gid"], q["chksum"]);
 				else reply = null;
 			}
 			if (reply == null)
@@ -51,8 +52,9 @@ namespace StandIn
 				ctx.Response.Close();
 				return;
 			}
+			string field = action == "logout" ? "acc_name" : "acc_uid";
 			string xml = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<AccountResult xmlns=\"http://tempuri.org/\">"
-				+ "<ret_code>" + reply[0] + "</ret_code><acc_uid>" + reply[1] + "</acc_uid><message>"
+				+ "<ret_code>" + reply[0] + "</ret_code><" + field + ">" + reply[1] + "</" + field + "><message>"
 				+ System.Security.SecurityElement.Escape(reply[2]) + "</message></AccountResult>";
 			byte[] body = Encoding.UTF8.GetBytes(xml);
 			ctx.Response.ContentType = "text/xml; charset=utf-8";
@@ -85,6 +87,17 @@ namespace StandIn
 			string[] acc;
 			if (!s_accounts.TryGetValue(name, out acc) || acc[0] != pwd) return Error(InvalidParameter, "Wrong account name or password");
 			return new[] { Success.ToString(), acc[1], "Logged in" };
+		}
+
+		// The logout's checksum is md5(name as sent + MD5 of the lower-case password in capitals + gid + key).
+		static string[] Logout(string name, string gid, string chksum)
+		{
+			if (name == null || chksum == null) return Error(InvalidParameter, "Missing parameter");
+			if (gid != GameId) return Error(GameIdInvalid, "Invalid game id");
+			string[] acc;
+			if (!s_accounts.TryGetValue(name.ToLowerInvariant(), out acc) || chksum.ToLowerInvariant() != Md5(name + acc[0].ToUpperInvariant() + gid + SecretKey))
+				return Error(InvalidParameter, "Wrong account name or password");
+			return new[] { Success.ToString(), name, "Logged out" };
 		}
 
 		static string[] Error(int code, string message)

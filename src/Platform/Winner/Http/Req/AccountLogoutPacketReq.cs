@@ -20,12 +20,12 @@ namespace Platform.Winner.Http.Req
 
 		public override string GetRequire()
 		{
-			return string.Empty;
+			return string.Concat(new string[] { "?acc_name=", this.m_strAccName, "&gid=", WinnerSetting.GRID_NUMBER, "&clientIP=", WinnerSetting.CLIENT_IP, "&chksum=", this.CreateCheckSum() });
 		}
 
 		public string CreateCheckSum()
 		{
-			string mStrPassword = this.m_strPassword;
+			string mStrPassword = this.m_strPassword.ToLower();
 			MD5 mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
 			byte[] numArray = Encoding.UTF8.GetBytes(mStrPassword);
 			byte[] numArray1 = mD5CryptoServiceProvider.ComputeHash(numArray);
