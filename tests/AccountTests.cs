@@ -24,7 +24,6 @@ public class AccountTests
 {
 	static readonly object s_lock = new object();
 	static int s_served;
-	static string s_lastPath;
 	static string s_map;
 	static Login s_login;
 
@@ -47,7 +46,6 @@ public class AccountTests
 					while (true)
 					{
 						HttpListenerContext ctx = http.GetContext();
-						s_lastPath = ctx.Request.Url.AbsolutePath;
 						StandIn.AccountService.Handle(ctx);
 						Interlocked.Increment(ref s_served);
 					}
@@ -135,13 +133,49 @@ public class AccountTests
 		Assert.Equal("Account name already exists", Login.s_noteMessage);
 	}
 
-	[Fact(DisplayName = "Log out: the request reaches the service's logout and its reply dispatches without error")]
-	public void Logout()
+	[Fact(DisplayName = "Register with a confirmation that differs: refused with the service's message")]
+	public void RegisterMismatchedConfirmationShowsError()
 	{
+		SendAndWait(() => SendAgent.SendAccountRegistReq(NewName(), "Secret1", "Secret2"));
+		Assert.Equal("Password and confirmation differ", Login.s_noteMessage);
+	}
+
+	[Fact(DisplayName = "Sign in: Login.Update asks the login server again and loads no table a second time")]
+	public void SignInAsksLoginServerAgain()
+	{
+		TestGame.Load("Login");
+		Login.s_instance = TestGame.Find("UI Root").GetComponent<Login>();
+		TestGame.Wait(6);
 		string name = NewName();
 		SendAndWait(() => SendAgent.SendAccountRegistReq(name, "pw", "pw"));
-		SendAndWait(() => SendAgent.SendAccountLogoutReq(name, "pw"));
-		Assert.Equal("/GameMobile/authen/authen.asmx/logout", s_lastPath);
-		Assert.Null(Login.s_noteMessage);
+		int before = Log().Length;
+		SendAndWait(() => SendAgent.SendAccountLoginReq(name, "pw"));
+		TestGame.Wait(4);
+		string after = Log().Substring(before);
+		Assert.DoesNotContain("Exception in Login.Update", after);
+		Assert.Contains("] connect ", after);
+	}
+
+	static string Log()
+	{
+		using (StreamReader r = new StreamReader(new FileStream(Path.Combine(Application.persistentDataPath, "log.txt"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+		{
+			return r.ReadToEnd();
+		}
+	}
+
+	[Fact(DisplayName = "Log out: a wrong password keeps the sign-in; the right one makes the player a new guest")]
+	public void LogoutMakesGuest()
+	{
+		string name = NewName();
+		SendAndWait(() => SendAgent.SendAccountRegistReq(name, "Secret1", "Secret1"));
+		SendAndWait(() => SendAgent.SendAccountLoginReq(name, "Secret1"));
+		string signedIn = MainLogic.s_openId;
+		SendAndWait(() => SendAgent.SendAccountLogoutReq(name, "wrong"));
+		Assert.Equal(signedIn, MainLogic.s_openId);
+		Assert.Equal("Wrong account name or password", Login.s_noteMessage);
+		SendAndWait(() => SendAgent.SendAccountLogoutReq(name, "Secret1"));
+		Assert.Matches("^[0-9a-f]{32}@GUEST$", MainLogic.s_openId);
+		Assert.Equal(MainLogic.s_openId, PlayerPrefs.GetString("OpenId"));
 	}
 }
