@@ -219,6 +219,12 @@ public class ByteBuffer
 		WriteUInt32(activityId_);
 	}
 
+	public void FormatCmd_CommitTask(uint taskId_)
+	{
+		Begin(CATEGORY_TASK, (byte)ECL_COMMIT_TASK.T2C_COMMITTASK_RET);
+		WriteUInt32(taskId_);
+	}
+
 	//竞技场战斗结束
 	public void FormadCmd_QueryAfterAthletic(ulong oppCharId_, ushort instanceId_, uint oppArenaScore_, uint currScore_)
 	{

@@ -105,6 +105,12 @@ public class LocalServer
 				LocalServer_CommitActivity(BitConverter.ToUInt32(pkt_, 7));
 				return true;
 			}
+			if (subCmd == (byte)ECL_COMMIT_TASK.T2C_COMMITTASK_RET)
+			{
+				// Task claim (Task.OnClaimClick): the task id.
+				LocalServer_CommitTask(BitConverter.ToUInt32(pkt_, 7));
+				return true;
+			}
 			return false;
 		default:
 			return false;
@@ -560,6 +566,7 @@ public class LocalServer
 		SaveHero(hero);
 		Reply(ByteBuffer.CATEGORY_HERO, 19, 0);
 		HeroUpdate(heroId, hero.level);
+		LocalServer_UpdateTasks(0, TASK_HERO);
 	}
 
 	/// <summary>
@@ -593,6 +600,7 @@ public class LocalServer
 		SaveHero(hero);
 		Reply(ByteBuffer.CATEGORY_SKILL, 10, 0);
 		SkillUpdate(heroId, skillId, (byte)hero.generalSkillsLv[slot]);
+		LocalServer_UpdateTasks(0, TASK_SKILL);
 	}
 
 	/// <summary>
@@ -722,6 +730,7 @@ public class LocalServer
 			SaveHero(hero);
 			SkillUpdate(hero.heroId, itemId, (byte)level);
 		}
+		LocalServer_UpdateTasks(0, type == (byte)EItemType.HERO ? TASK_HERO : TASK_SKILL);
 		GoldUpdate();
 		List<byte> msg = Msg(sub);
 		msg.Add(0);
@@ -848,6 +857,7 @@ public class LocalServer
 			SaveHero(hero);
 			SkillUpdate(hero.heroId, id, (byte)level);
 		}
+		LocalServer_UpdateTasks(0, type == (byte)EItemType.HERO ? TASK_HERO : TASK_SKILL);
 		GoldUpdate();
 		List<byte> msg = Msg(5);
 		msg.Add(0);
@@ -1273,17 +1283,23 @@ public class LocalServer
 		}
 	}
 
+	// The finishCondition of the common tasks (finishType 0): a stage won, a hero or a skill upgraded.
+	private const ushort TASK_FIGHT = 1;
+	private const ushort TASK_HERO = 2;
+	private const ushort TASK_SKILL = 3;
+
 	/// <summary>
 	/// Tasks against the save's BSM_quest: a configured task not yet saved whose start holds (start
 	/// type 0 at once, 1 once the general stage startCondition is won) is saved and sent as ParseTask
-	/// T2C_NEWTASK_NTF; a won stage counts for the fight tasks (finishType 0, finishCondition 1) and
-	/// the challenge task of that stage (finishType 1), sent as T2C_CHANGETASK_NTF (award ready, 1,
-	/// at aim).
+	/// T2C_NEWTASK_NTF; a won stage counts for the fight tasks (TASK_FIGHT) and the challenge task of
+	/// that stage (finishType 1), an upgrade for the tasks of that action (TASK_HERO, TASK_SKILL),
+	/// sent as T2C_CHANGETASK_NTF (award ready, 1, at aim).
 	/// </summary>
-	private void LocalServer_UpdateTasks(ushort wonStage)
+	private void LocalServer_UpdateTasks(ushort wonStage, ushort action = 0)
 	{
 		List<TaskInfo> saved = SQLiteDBHelper.Instance().GetQuestInfo();
 		uint reached = Math.Max(wonStage < 1000 ? wonStage : 0u, HighestGeneralWon());
+		ushort done = wonStage > 0 ? TASK_FIGHT : action;
 		List<TaskInfo> added = new List<TaskInfo>();
 		List<TaskInfo> changed = new List<TaskInfo>();
 		foreach (TaskConf conf in TaskConfigManage.Instance().taskDic.Values)
@@ -1296,8 +1312,8 @@ public class LocalServer
 				task.receiveTime = Now();
 				added.Add(task);
 			}
-			else if (index >= 0 && wonStage > 0 && task.doneNum < conf.maxDoneNum
-				&& (conf.finishType == 0 ? conf.finishCondition == 1 : conf.finishCondition == wonStage))
+			else if (index >= 0 && done > 0 && task.doneNum < conf.maxDoneNum
+				&& (conf.finishType == 0 ? conf.finishCondition == done : conf.finishCondition == wonStage))
 			{
 				task.doneNum++;
 				task.flag = task.isGetReward = (byte)(task.doneNum >= conf.maxDoneNum ? 1 : 0);
@@ -1336,6 +1352,35 @@ public class LocalServer
 			AddU32(msg, task.doneNum);
 			AddU32(msg, task.receiveTime);
 		}
+	}
+
+	/// <summary>
+	/// A task claim (Task.OnClaimClick): refused (error 1) unless the saved task is at its aim and
+	/// not yet claimed; otherwise its task.xml reward is given and it is saved as claimed (2).
+	/// Answers ParseTask T2C_COMMITTASK_RET.
+	/// </summary>
+	public void LocalServer_CommitTask(uint id)
+	{
+		TaskInfo task = SQLiteDBHelper.Instance().GetQuestInfo().Find(t => t.taskId == id);
+		TaskConf conf = null;
+		if (task.taskId != id || !TaskConfigManage.Instance().taskDic.TryGetValue(id, out conf)
+			|| task.doneNum < conf.maxDoneNum || task.isGetReward == 2)
+		{
+			Reply(ByteBuffer.CATEGORY_TASK, (byte)ECL_COMMIT_TASK.T2C_COMMITTASK_RET, RET_FAIL);
+			return;
+		}
+		for (int i = 0; i < conf.rewardType.Length; i++)
+		{
+			GiveReward(conf.rewardType[i], conf.rewardValue[i]);
+		}
+		SQLiteDBHelper.Instance().SaveCharInfo();
+		task.flag = task.isGetReward = 2;
+		task.commitTime = Now();
+		SQLiteDBHelper.Instance().UpdateQuestInfo(task);
+		List<byte> msg = Msg((byte)ECL_COMMIT_TASK.T2C_COMMITTASK_RET);
+		msg.Add(0);
+		AddU32(msg, id);
+		Send(ByteBuffer.CATEGORY_TASK, msg);
 	}
 
 	/// <summary>
