@@ -153,7 +153,7 @@ public class MainLogic : MonoBehaviour
 		MapAddress(ref ip_, ref port_);
 		Debug.Log("connect " + ip_ + ":" + port_);
 		TcpClient client = new TcpClient();
-		Task task = client.ConnectAsync(ip_, port_);
+		System.Threading.Tasks.Task task = client.ConnectAsync(ip_, port_);
 		DateTime start = DateTime.UtcNow;
 		while (!task.IsCompleted && (DateTime.UtcNow - start).TotalSeconds < CONNECT_TIMEOUT)
 		{
