@@ -464,9 +464,7 @@ public class NewbieGuide : MonoBehaviour
                                 m_bigStepObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
                                 m_bigStepObj.transform.localPosition = new Vector3(0, 0, -40.0f);
 
-                                // At step ONE only SmallStep1's button is wired. Within big step
-                                // TWO, the only other button wired by this code is SmallStep5's at
-                                // step FIVE.
+                                // At step ONE only SmallStep1's button is wired.
                                 m_bigStepObj.transform.FindChild("SmallStep1/obj_other/Button").GetComponent<UIButtonMessage>().target = this.gameObject;
 
                                 m_bigStepObj.transform.FindChild("SmallStep1").gameObject.SetActive(true);
@@ -479,8 +477,7 @@ public class NewbieGuide : MonoBehaviour
                             break;
                         case ENewbieGuideStep.TWO:  // 点击素材副本2_1， 可能是普通副本界面，可能是精英副本界面
                             {
-                                // Same Instance scene and NormalInstance rule as step ONE. This
-                                // code wires no button at this step.
+                                // Same Instance scene and NormalInstance rule as step ONE.
                                 if (Application.loadedLevelName != "Instance" || GlobalRef.s_ri.m_currentFightType != EFightType.NormalInstance)
                                 {
                                     ClearNew();
@@ -494,6 +491,7 @@ public class NewbieGuide : MonoBehaviour
                                 m_bigStepObj.transform.parent = GameObject.Find("MainPanel").transform;
                                 m_bigStepObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
                                 m_bigStepObj.transform.localPosition = new Vector3(0, 0, -40.0f);
+                                m_bigStepObj.transform.FindChild("SmallStep2/obj_other/Button").GetComponent<UIButtonMessage>().target = this.gameObject;
 
                                 m_bigStepObj.transform.FindChild("SmallStep1").gameObject.SetActive(false);
                                 m_bigStepObj.transform.FindChild("SmallStep2").gameObject.SetActive(true);
@@ -520,6 +518,7 @@ public class NewbieGuide : MonoBehaviour
                                 m_bigStepObj.transform.parent = GameObject.Find("MainPanel").transform;
                                 m_bigStepObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
                                 m_bigStepObj.transform.localPosition = new Vector3(0, 0, -40.0f);
+                                m_bigStepObj.transform.FindChild("SmallStep3/obj_other/Button").GetComponent<UIButtonMessage>().target = this.gameObject;
 
                                 m_bigStepObj.transform.FindChild("SmallStep1").gameObject.SetActive(false);
                                 m_bigStepObj.transform.FindChild("SmallStep2").gameObject.SetActive(false);

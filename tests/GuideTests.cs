@@ -101,6 +101,28 @@ public class GuideTests
 		Assert.True(Shown("MainPanel/BigStep2(Clone)/SmallStep3"));
 	}
 
+	[Fact(DisplayName = "Big step TWO leads on from Main to the stage map, back to Main and on to the Task scene")]
+	public void SecondBigStepToTask()
+	{
+		const string Step2 = "MainPanel/BigStep2(Clone)/";
+		GlobalRef.s_ri = new RoleInfo();
+		NewRole();
+		GlobalRef.s_ri.m_myBase.newbieGuideBigStep = ENewbieGuideStep.TWO;
+		GlobalRef.s_ri.m_myBase.newbieGuideSmallStep = ENewbieGuideStep.ONE;
+		TestGame.Load("Main");
+		Assert.True(Engine.SendMessage(TestGame.Find("MainPanel"), "OnInstanceClick", null));
+		TestGame.Wait(1);
+		Press(Step2 + "SmallStep1/obj_other/Button");
+		Press(Step2 + "SmallStep2/obj_other/Button");
+		Assert.True(Engine.SendMessage(TestGame.Find("MainPanel"), "OnHomeClick", null));
+		TestGame.Wait(1);
+		Press(Step2 + "SmallStep3/obj_other/Button");
+		Assert.True(Engine.SendMessage(TestGame.Find("MainPanel"), "OnTaskClick", null));
+		TestGame.Wait(1);
+		Assert.Equal("Task", Application.loadedLevelName);
+		Assert.True(Shown(Step2 + "SmallStep4"));
+	}
+
 	[Fact(DisplayName = "Login's BNewbieGuide before the role is made keeps the guide off, also after a restart")]
 	public void SkippedGuideStaysOff()
 	{
