@@ -544,6 +544,7 @@ public class NewbieGuide : MonoBehaviour
                                 m_bigStepObj.transform.parent = GameObject.Find("MainPanel").transform;
                                 m_bigStepObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
                                 m_bigStepObj.transform.localPosition = new Vector3(0, 0, -40.0f);
+                                m_bigStepObj.transform.FindChild("SmallStep4/obj_other/Button").GetComponent<UIButtonMessage>().target = this.gameObject;
 
                                 m_bigStepObj.transform.FindChild("SmallStep1").gameObject.SetActive(false);
                                 m_bigStepObj.transform.FindChild("SmallStep2").gameObject.SetActive(false);
@@ -598,6 +599,7 @@ public class NewbieGuide : MonoBehaviour
                                 m_bigStepObj.transform.parent = GameObject.Find("MainPanel").transform;
                                 m_bigStepObj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
                                 m_bigStepObj.transform.localPosition = new Vector3(0, 0, -40.0f);
+                                m_bigStepObj.transform.FindChild("SmallStep6/obj_other/Button").GetComponent<UIButtonMessage>().target = this.gameObject;
 
                                 m_bigStepObj.transform.FindChild("SmallStep1").gameObject.SetActive(false);
                                 m_bigStepObj.transform.FindChild("SmallStep2").gameObject.SetActive(false);

@@ -101,7 +101,7 @@ public class GuideTests
 		Assert.True(Shown("MainPanel/BigStep2(Clone)/SmallStep3"));
 	}
 
-	[Fact(DisplayName = "Big step TWO leads on from Main to the stage map, back to Main and on to the Task scene")]
+	[Fact(DisplayName = "Big step TWO leads on from Main to the stage map, back to Main and on to the Task scene and through its steps")]
 	public void SecondBigStepToTask()
 	{
 		const string Step2 = "MainPanel/BigStep2(Clone)/";
@@ -121,6 +121,10 @@ public class GuideTests
 		TestGame.Wait(1);
 		Assert.Equal("Task", Application.loadedLevelName);
 		Assert.True(Shown(Step2 + "SmallStep4"));
+		Press(Step2 + "SmallStep4/obj_other/Button");
+		Press(Step2 + "SmallStep5/obj_other/Button");
+		Press(Step2 + "SmallStep6/obj_other/Button");
+		Assert.Equal(ENewbieGuideStep.SEVEN, GlobalRef.s_ri.m_myBase.newbieGuideSmallStep);
 	}
 
 	[Fact(DisplayName = "Login's BNewbieGuide before the role is made keeps the guide off, also after a restart")]
