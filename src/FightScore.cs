@@ -139,7 +139,7 @@ public class FightScore : MonoBehaviour
 	#region 英雄技能
 	/// <summary>
 	/// Each unlocked skill of the fighting hero whose chess types include the matched type fires
-	/// with its probability (0 to 1): its id goes into skillId_ at its skill type and the
+	/// with its probability (in percent): its id goes into skillId_ at its skill type and the
 	/// board's switch for that type is set; the board applies it to this match.
 	/// </summary>
 	public void TriggerPetSkill(List<ushort> chessList_, List<ushort> fourList_, EChessType chessType_, out ushort[] skillId_)
@@ -155,7 +155,7 @@ public class FightScore : MonoBehaviour
 		{
 			SkillConf conf;
 			if (hero.generalSkillsLv[i] == 0 || !SkillConfigManager.Instance().getSkillConfById(hero.generalSkills[i], out conf)
-				|| (conf.chessType & (1 << (int)chessType_)) == 0 || Random.value >= conf.skillProbability)
+				|| (conf.chessType & (1 << (int)chessType_)) == 0 || Random.value * 100 >= conf.skillProbability)
 			{
 				continue;
 			}

@@ -75,15 +75,21 @@ public class BattleTests
 		// board is never dead and never reshuffled; refills bring no coins.
 		cells = cells ?? new Dictionary<int, EChessType>();
 		cells[64] = cells[65] = cells[56] = EChessType.CHESS_COIN;
+		Lay(plate, cells);
+		return plate;
+	}
+
+	static void Lay(ChessPlate plate, Dictionary<int, EChessType> cells)
+	{
 		for (int x = 0; x < 7; x++)
 		{
 			for (int y = 0; y < 7; y++)
 			{
 				EChessType t;
 				plate.MChessesData[x, y].ChessType = cells.TryGetValue(x * 10 + y, out t) ? t : P(x, y);
+				plate.MChessesData[x, y].SpecialChess = ESpecialChess.NONE;
 			}
 		}
-		return plate;
 	}
 
 	static GameObject Piece(ChessPlate plate, int x, int y)
@@ -205,22 +211,33 @@ public class BattleTests
 		Assert.True(BoardFull(plate));
 	}
 
-	[Fact(DisplayName = "A hero skill triggered by a match puts a bomb on the line")]
+	[Fact(DisplayName = "A hero skill fires on about its percentage of matches and puts a bomb on the line")]
 	public void HeroSkillPutsBombOnLine()
 	{
 		// Coins down column 0; the coin at (0,4) falls to (0,1), the middle of the cleared line.
-		ChessPlate plate = StartFight(Stage(900, 0), Cells(0, EChessType.CHESS_COIN, 1, EChessType.CHESS_COIN, 12, EChessType.CHESS_COIN, 4, EChessType.CHESS_COIN));
-		SkillConfigManager.Instance().m_localSkillConf[60011] = new SkillConf { id = 60011, skillType = 11, skillProbability = 1, chessType = 1 << (int)EChessType.CHESS_COIN };
+		Dictionary<int, EChessType> cells = Cells(0, EChessType.CHESS_COIN, 1, EChessType.CHESS_COIN, 12, EChessType.CHESS_COIN, 4, EChessType.CHESS_COIN);
+		ChessPlate plate = StartFight(Stage(900, 0), cells);
+		// A chance of 50 in percent, as SkillConf.xml gives it (15, 20).
+		SkillConfigManager.Instance().m_localSkillConf[60011] = new SkillConf { id = 60011, skillType = 11, skillProbability = 50, chessType = 1 << (int)EChessType.CHESS_COIN };
 		HeroInfo hero = new HeroInfo(1) { heroId = GlobalRef.s_ri.m_myBase.heroId };
 		hero.generalSkills[0] = 60011;
 		hero.generalSkillsLv[0] = 1;
 		GlobalRef.s_ri.m_heroInfoList.Clear();
 		GlobalRef.s_ri.m_heroInfoList.Add(hero);
-		Drag(plate, 1, 2, -20, 0);
-		Run(1.5f);
+		int fired = 0;
+		for (int i = 0; i < 20; i++)
+		{
+			Lay(plate, cells);
+			Drag(plate, 1, 2, -20, 0);
+			Run(1.5f);
+			if (plate.MChessesData[0, 1].SpecialChess == ESpecialChess.BOMB)
+			{
+				Assert.Equal(EChessType.CHESS_COIN, plate.MChessesData[0, 1].ChessType);
+				fired++;
+			}
+		}
 		SkillConfigManager.Instance().m_localSkillConf.Remove(60011);
-		Assert.Equal(ESpecialChess.BOMB, plate.MChessesData[0, 1].SpecialChess);
-		Assert.Equal(EChessType.CHESS_COIN, plate.MChessesData[0, 1].ChessType);
+		Assert.InRange(fired, 3, 17);
 	}
 
 	[Fact(DisplayName = "Time up ahead of the enemy wins: the result is sent and Reward opens")]
