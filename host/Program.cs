@@ -92,6 +92,8 @@ static class Program
     {
         UIEventListener l = Comp<UIEventListener>(go);
         if (l == null) { Console.WriteLine("nothing listens"); return; }
+        // While the fight's lock overlay is up it lies over the board, so a touch there hits it, not the piece.
+        if (Engine.FindActiveWhere(g => g.name == "obj_lockChessPlate") != null) { Console.WriteLine("blocked by obj_lockChessPlate"); return; }
         if (l.onPress != null) Guard(() => l.onPress(go, true));
         Frames(1);
         if (l.onDrag != null) Guard(() => l.onDrag(go, new Vector2(dx, dy)));

@@ -457,9 +457,20 @@ public partial class ChessPlate : MonoBehaviour
 		m_intelligenceTipsPosByType.Clear();
 	}
 
+	/// <summary>
+	/// A settled board with no move is dead. A cell not yet refilled (cleared, or locked while its
+	/// piece drops in) means the board is still settling, so it is not dead.
+	/// </summary>
 	bool CheckIsDeadGame()
 	{
-		return !FindMove(new List<ushort>(), EChessType.CHESS_NONE);
+		foreach (ChessData data in m_chessesData)
+		{
+			if (!data.Valid)
+			{
+				return false;
+			}
+		}
+		return m_lockChessName.Count == 0 && !FindMove(new List<ushort>(), EChessType.CHESS_NONE);
 	}
 
 	/// <summary>

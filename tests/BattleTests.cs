@@ -240,6 +240,21 @@ public class BattleTests
 		Assert.InRange(fired, 3, 17);
 	}
 
+	[Fact(DisplayName = "A board whose cleared cells are still dropping in is not dead")]
+	public void RefillingBoardIsNotDead()
+	{
+		// The only move clears row 1 of columns 0-2, which stay locked while they drop in; the
+		// coins at (0,6) (1,6) (3,5) (4,6) give a move there once they have landed.
+		ChessPlate plate = StartFight(Stage(900, 0), null);
+		Lay(plate, Cells(1, EChessType.CHESS_COIN, 11, EChessType.CHESS_COIN, 20, EChessType.CHESS_COIN,
+			6, EChessType.CHESS_COIN, 16, EChessType.CHESS_COIN, 35, EChessType.CHESS_COIN, 46, EChessType.CHESS_COIN));
+		Drag(plate, 2, 0, 0, 20);
+		Run(1.5f);
+		Assert.Equal(3u, GlobalRef.s_ri.m_totalCoinNum);
+		Assert.False(plate.m_mainPanel.transform.FindChild("obj_lockChessPlate").gameObject.activeSelf);
+		Assert.True(BoardFull(plate));
+	}
+
 	[Fact(DisplayName = "Time up ahead of the enemy wins: the result is sent and Reward opens")]
 	public void TimeUpAheadWins()
 	{
