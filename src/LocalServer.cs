@@ -428,7 +428,7 @@ public class LocalServer
 	/// <summary>
 	/// Stage result for m_currClickInstanceId: a win pays the stage's gold plus the collected coins
 	/// (and the three-star reward the first time), and the stage row keeps its best score.
-	/// Answers ParseInstance 3.
+	/// Answers ParseInstance 3; a win's reply carries count1-4, the extra exp Reward shows.
 	/// </summary>
 	public void LocalServer_ReqChallengeResult(byte win, uint score, uint yellowNum, uint greenNum, uint blueNum, uint redNum,
 		uint purpleNum, uint coinNum, uint redSkullNum, uint graySkullNum, uint commonNum, uint tenComboNum,
@@ -463,6 +463,10 @@ public class LocalServer
 		msg.Add(0);
 		AddU16(msg, extraGold);
 		AddU32(msg, conf.gold);
+		AddU16(msg, count1);
+		AddU16(msg, count2);
+		AddU16(msg, count3);
+		AddU16(msg, count4);
 		Send(ByteBuffer.CATEGORY_INSTANCE, msg);
 	}
 

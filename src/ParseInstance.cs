@@ -94,6 +94,12 @@ public class ParseInstance
                         index += 2;
                         GlobalRef.s_ri.m_instanceResult.gold = BitConverter.ToUInt32(cmd_, index);
                         index += 4;
+                        // The extra exp of the four colours, in the order they were sent.
+                        GlobalRef.s_ri.m_totalYellowNum_temp = BitConverter.ToUInt16(cmd_, index);
+                        GlobalRef.s_ri.m_totalGreenNum_temp = BitConverter.ToUInt16(cmd_, index + 2);
+                        GlobalRef.s_ri.m_totalBlueNum_temp = BitConverter.ToUInt16(cmd_, index + 4);
+                        GlobalRef.s_ri.m_totalRedNum_temp = BitConverter.ToUInt16(cmd_, index + 6);
+                        index += 8;
                         GlobalRef.SetActive(ELoadingType.LOADING_WAIT, true);
                         GlobalRef.s_ri.m_fightWinOrFailed = 0;
                         GlobalRef.LoadSceneLevel("Reward");
