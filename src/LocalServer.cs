@@ -479,7 +479,8 @@ public class LocalServer
 	}
 
 	/// <summary>
-	/// Endless result: the caller has already raised endlessMaxScore; it is saved. Answers
+	/// Endless result: the caller has already raised endlessMaxScore and set m_endLessPassNum; the
+	/// reward of the last pass reached (the one Result shows) is paid, and both are saved. Answers
 	/// ParseInstance 10.
 	/// </summary>
 	public void LocalServer_ReqEndlessChallengeResult(uint score)
@@ -487,6 +488,11 @@ public class LocalServer
 		if (GlobalRef.s_ri.m_myBase.endlessMaxScore < score)
 		{
 			GlobalRef.s_ri.m_myBase.endlessMaxScore = score;
+		}
+		MissionConf pass;
+		if (MissionConfigManager.Instance().m_mission.TryGetValue(GlobalRef.s_ri.m_endLessPassNum, out pass))
+		{
+			GiveReward(pass.rewardType, pass.rewardNum);
 		}
 		SQLiteDBHelper.Instance().SaveCharInfo();
 		Reply(ByteBuffer.CATEGORY_INSTANCE, 10, 0);
