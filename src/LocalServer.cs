@@ -431,7 +431,7 @@ public class LocalServer
 	/// <summary>
 	/// Stage result for m_currClickInstanceId: a win pays the stage's gold plus the collected coins
 	/// (and the three-star reward the first time), and the stage row keeps its best score.
-	/// Answers ParseInstance 3.
+	/// Answers ParseInstance 3; a win's reply carries count1-4, the extra exp Reward shows.
 	/// </summary>
 	public void LocalServer_ReqChallengeResult(byte win, uint score, uint yellowNum, uint greenNum, uint blueNum, uint redNum,
 		uint purpleNum, uint coinNum, uint redSkullNum, uint graySkullNum, uint commonNum, uint tenComboNum,
@@ -467,6 +467,10 @@ public class LocalServer
 		msg.Add(0);
 		AddU16(msg, extraGold);
 		AddU32(msg, conf.gold);
+		AddU16(msg, count1);
+		AddU16(msg, count2);
+		AddU16(msg, count3);
+		AddU16(msg, count4);
 		Send(ByteBuffer.CATEGORY_INSTANCE, msg);
 		SendActivities();
 	}
@@ -480,7 +484,8 @@ public class LocalServer
 	}
 
 	/// <summary>
-	/// Endless result: the caller has already raised endlessMaxScore; it is saved. Answers
+	/// Endless result: the caller has already raised endlessMaxScore and set m_endLessPassNum; the
+	/// reward of the last pass reached (the one Result shows) is paid, and both are saved. Answers
 	/// ParseInstance 10.
 	/// </summary>
 	public void LocalServer_ReqEndlessChallengeResult(uint score)
@@ -488,6 +493,11 @@ public class LocalServer
 		if (GlobalRef.s_ri.m_myBase.endlessMaxScore < score)
 		{
 			GlobalRef.s_ri.m_myBase.endlessMaxScore = score;
+		}
+		MissionConf pass;
+		if (MissionConfigManager.Instance().m_mission.TryGetValue(GlobalRef.s_ri.m_endLessPassNum, out pass))
+		{
+			GiveReward(pass.rewardType, pass.rewardNum);
 		}
 		SQLiteDBHelper.Instance().SaveCharInfo();
 		Reply(ByteBuffer.CATEGORY_INSTANCE, 10, 0);
