@@ -21,7 +21,7 @@ public class BattleTests
 		{
 			Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Path.Combine(Path.GetTempPath(), "battle-" + Guid.NewGuid().ToString("N")));
 		}
-		DataModelTests.LoadConfigOnce();
+		TestGame.Boot();
 	}
 
 	static void Run(float seconds)
