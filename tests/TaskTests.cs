@@ -31,11 +31,7 @@ public class TaskTests
 		TestGame.NewRole(0, 100);
 		TestGame.Reenter();
 		GlobalRef.s_ri.m_myBase.bOpenNewbieGuide = false;
-		for (ushort stage = 1; stage <= 3; stage++)
-		{
-			GlobalRef.s_ri.m_currClickInstanceId = stage;
-			new LocalServer().LocalServer_ReqChallengeResult(1, 100, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0);
-		}
+		TestGame.WinStages(3);
 		new LocalServer().LocalServer_STRENGTHEN_CARD(10001, 1);
 		TestGame.Load("Main");
 		Assert.True(Engine.SendMessage(TestGame.Find("MainPanel"), "OnTaskClick", null));
