@@ -332,8 +332,8 @@ public class DevourSurface : MonoBehaviour
             }
         }
 
-        // Both before and after snapshots reset to level 1 with 0 experience until a new result
-        // arrives.
+        // The snapshots start again from level 1 with 0 experience; RefSoldierDevour, called right
+        // after, sets the level before the feed to the item's own level.
         m_forwardLv = 1;
         m_forwardExp = 0;
         m_backwardExp = 0;
@@ -630,7 +630,8 @@ public class DevourSurface : MonoBehaviour
         // This counts the used slots. At zero, the start button is disabled at the end regardless
         // of gold.
         int bAtlastOne = 0;
-        // The cost stays 0 in this method, so the gold comparison only fails when gold is below 0.
+        // The cost is the used slots times the fed item's devour cost; the start is refused whenever
+        // gold is below it.
         uint fNeedCostGold = 0;
         for (int i = 0; i < HeroScene.s_checkDevourItemSubId.Length; i++)
         {

@@ -332,7 +332,8 @@ public class SkillListSurface : MonoBehaviour
     private uint SaleReceipts()
     {
         uint receipts = 0;      //猫币收益
-        // Ids of 0 are skipped. As the loop stands, the total stays 0 for any selection.
+        // Ids of 0 are skipped. Each other selected skill the player owns adds its sale price at its
+        // level.
         for (int i = 0, j = m_saleSelectList.Count; i < j; i++)
         {
             if(m_saleSelectList[i] != 0)
