@@ -64,6 +64,7 @@ public class ActivityConfigManager
 
         // 普通活动读表
         XElement rootNode = doc.Root.Element("commonActivity");
+        activityDic.Clear();
         foreach (XElement subNode in rootNode.Elements())
         {
 
@@ -122,8 +123,8 @@ public class ActivityConfigManager
 
                 confInfo.activityDesc = subNode.Attribute("activityDesc").Value;
 
-                // A duplicate id throws; activityDic is not cleared, so loading again throws on
-                // the first id.
+                // A duplicate id in one file throws; activityDic is cleared before the loop, so
+                // loading again replaces it.
                 activityDic.Add(confInfo.id, confInfo);
 
                
