@@ -70,11 +70,14 @@ public class ActivityPageBSZZL : MonoBehaviour
 		{
 			if( Activity.s_Singleton.activityInfoDic.ContainsKey( 7001 ) == true )
 			{
-				// Throws if 7001 is configured but absent from the server list.
+				// Skipped if 7001 is configured but absent from the server list.
 				ClientActivityInfo info = GlobalRef.s_ri.m_ActivityInfoList.Find(p=>p.activityId == 7001);
-				ushort reward = info.getType;
-				mPage0Win.SetResult( reward , info.getNum);
-				Activity.s_Singleton.SetRewardInfo(info.getNum , reward);
+				if ( info != null )
+				{
+					ushort reward = info.getType;
+					mPage0Win.SetResult( reward , info.getNum);
+					Activity.s_Singleton.SetRewardInfo(info.getNum , reward);
+				}
 			}
 			GlobalRef.s_ri.m_bDataReflashFlagBSZZL = false;
 		}
