@@ -271,11 +271,11 @@ public partial class ChessPlate : MonoBehaviour {
                 GlobalRef.s_ri.m_ArenaResult = true;                
                 // With equal ratings Pow(10, 0) = 1, so a win stores 64*(1-0.5) plus the
                 // opponent's score, which is the opponent's score + 32. A loss computes the
-                // opponent's score − 32 before the uint cast.
-                GlobalRef.s_ri.m_ArenaScore = (uint)(64f * (1f - 1f / (1f + Mathf.Pow(10f, (float)(GlobalRef.s_ri.m_oppArenaScore - GlobalRef.s_ri.m_ArenaScore)))) + GlobalRef.s_ri.m_oppArenaScore);
+                // opponent's score − 32, floored at 0 before the uint cast.
+                GlobalRef.s_ri.m_ArenaScore = (uint)(64f * (1f - 1f / (1f + Mathf.Pow(10f, ((float)GlobalRef.s_ri.m_oppArenaScore - (float)GlobalRef.s_ri.m_ArenaScore) / 400f))) + GlobalRef.s_ri.m_oppArenaScore);
 			} else {
                 GlobalRef.s_ri.m_ArenaResult = false;
-                GlobalRef.s_ri.m_ArenaScore = (uint)(64f * (0f - 1f / (1f + Mathf.Pow(10f, (float)(GlobalRef.s_ri.m_oppArenaScore - GlobalRef.s_ri.m_ArenaScore)))) + GlobalRef.s_ri.m_oppArenaScore);
+                GlobalRef.s_ri.m_ArenaScore = (uint)Mathf.Max(0f, 64f * (0f - 1f / (1f + Mathf.Pow(10f, ((float)GlobalRef.s_ri.m_oppArenaScore - (float)GlobalRef.s_ri.m_ArenaScore) / 400f))) + GlobalRef.s_ri.m_oppArenaScore);
 			}
 			
 			ByteBuffer buf = new ByteBuffer(); 
