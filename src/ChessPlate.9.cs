@@ -109,7 +109,7 @@ public partial class ChessPlate : MonoBehaviour
                         type = EChessType.CHESS_COMMON;
                     if (m_chessesData[x, byY].ChessType == type || IsDestroyCommon(x, byY, type))
                     {
-                        BByY.Add((ushort)((x << 8) + byY));
+                        BYx.Add((ushort)((x << 8) + byY));
                         continue;
                     }
                     else
@@ -522,7 +522,7 @@ public partial class ChessPlate : MonoBehaviour
                         type = EChessType.CHESS_COMMON;
                     if (m_chessesData[x, byY].ChessType == type || IsDestroyCommon(x, byY, type))
                     {
-                        BYxFirst.Add((ushort)((x << 8) + byY));
+                        BYx.Add((ushort)((x << 8) + byY));
                         continue;
                     }
                     else
