@@ -174,9 +174,9 @@ public class DevourSelectSurface : MonoBehaviour {
 			// This counts the filled slots plus the one being checked now. For example, with six
 			// slots filled num becomes 7 and the toggle is switched back off.
 			num++;
-			// This check is skipped while m_upOrDwomPress is set, so that toggles re-checked for
-			// already chosen items after a page change are not rejected by the limit.
-			if(num > 6 && !m_upOrDwomPress){
+			// While m_upOrDwomPress is set, this check is skipped only for items already in a
+			// slot, so that toggles re-checked for them after a page change are not rejected.
+			if(num > 6 && !(m_upOrDwomPress && System.Array.IndexOf(m_currentDevourSoldierSubId, ulong.Parse(UIToggle.current.transform.name)) >= 0)){
 				UIToggle.current.value = false;
 				RefDevourCostGold();
             	RefDevourExp();
@@ -210,9 +210,8 @@ public class DevourSelectSurface : MonoBehaviour {
                 string[] strSpl = UIToggle.current.transform.FindChild("lbl_level").GetComponent<UILabel>().text.Split('/');
 
                 DevourSurface.m_currentLevels.Add(tmpSubId, ushort.Parse(strSpl[0]));
-                // The id goes into the first slot holding 0, since 0 marks an empty slot. If all
-                // six are filled, the id is still recorded in the lists and dictionaries but not
-                // in a slot.
+                // The id goes into the first slot holding 0, since 0 marks an empty slot. The
+                // limit check above only lets a new id through while a slot is free.
                 for (int i = 0; i < m_currentDevourSoldierSubId.Length; i++ ) {
                     ulong tmp = m_currentDevourSoldierSubId[i];
 
