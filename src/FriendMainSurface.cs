@@ -215,6 +215,7 @@ public class FriendMainSurface : MonoBehaviour {
 	    {
             m_entertainShareSurface.SetActive(false);
             GameObject.Destroy(m_entertainShareSurface);
+            m_entertainShareSurface = null;
             // The prefab reference is dropped as well, so Resources.UnloadUnusedAssets below can
             // free it.
             m_entertainShareSurfacePref = null;
@@ -223,32 +224,36 @@ public class FriendMainSurface : MonoBehaviour {
         {
             m_mailContentSurface.SetActive(false);
             GameObject.Destroy(m_mailContentSurface);
-            // Nulling this prefab means case 7 later instantiates a null reference, since that
-            // case never loads the mail prefab itself.
+            m_mailContentSurface = null;
+            // Case 7 loads the mail prefab again before instantiating it.
             m_mailContentSurfacePref = null;
         }
         if (m_messageListSurface != null)
         {
             m_messageListSurface.SetActive(false);
             GameObject.Destroy(m_messageListSurface);
+            m_messageListSurface = null;
             m_messageListSurfacePref = null;
         }
         if (m_myFriendSurface != null)
         {
             m_myFriendSurface.SetActive(false);
             GameObject.Destroy(m_myFriendSurface);
+            m_myFriendSurface = null;
             m_myFriendSurfacePref = null;
         }
         if (m_searchFriendSurface != null)
         {
             m_searchFriendSurface.SetActive(false);
             GameObject.Destroy(m_searchFriendSurface);
+            m_searchFriendSurface = null;
             m_searchFriendSurfacePref = null;
         }
         if (m_searchResultSurface != null)
         {
             m_searchResultSurface.SetActive(false);
             GameObject.Destroy(m_searchResultSurface);
+            m_searchResultSurface = null;
             m_searchResultSurfacePref = null;
         }
 
@@ -412,8 +417,8 @@ public class FriendMainSurface : MonoBehaviour {
                 }
                 else
                 {
-                    // The prefab was never loaded in this method and gets nulled during teardown,
-                    // so this instantiates whatever m_mailContentSurfacePref holds.
+                    // The prefab is nulled during teardown, so it is loaded again here.
+                    m_mailContentSurfacePref = Resources.Load("prefabs/Friend/MailContentSurface") as GameObject;
                     m_mailContentSurface = Instantiate(m_mailContentSurfacePref, Vector3.zero, Quaternion.identity) as GameObject;
                     m_mailContentSurface.transform.FindChild("btn_back").GetComponent<UIButtonMessage>().target = this.gameObject;
                     m_mailContentSurface.transform.FindChild("btn_delete").GetComponent<UIButtonMessage>().target = this.gameObject;
