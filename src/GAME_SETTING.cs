@@ -41,7 +41,7 @@ public class GAME_SETTING
         LAST_FRIEND_LIST = string.Empty;
         foreach (ulong id in FRIEND_LIST.Keys)
         {
-            LAST_FRIEND_LIST += id.ToString() + "," + FRIEND_LIST[id].ToString() + ";";
+            LAST_FRIEND_LIST += id.ToString() + "," + FRIEND_LIST[id].ToString().Replace(',', ' ').Replace(';', ' ') + ";";
         }
         PlayerPrefs.SetString(FRIEND_LIST_KEY, LAST_FRIEND_LIST);
         PlayerPrefs.Save();
