@@ -308,7 +308,7 @@ public class GlobalRef : SceneLoader
         }
 
         OutAtlas_ = null;
-        return true;
+        return false;
     }
 
     /// <summary>
@@ -437,7 +437,7 @@ public class GlobalRef : SceneLoader
         }
 
         OutAtlas_ = null;
-        return true;
+        return false;
     }
 
     /// <summary>
