@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml.Linq;
 using UnityEngine;
 
@@ -115,9 +116,9 @@ public class HeroConfigManager
                 confInfo.attackCoefficient = new float[parray2.Length];
                 for (byte i = 0; i < parray2.Length; i++)
                 {
-                    // float.Parse uses the current culture, so a comma-decimal locale may misread
-                    // "1.5".
-                    confInfo.attackCoefficient[i] = float.Parse(parray2[i]);
+                    // float.Parse uses the invariant culture, so "1.5" reads the same in every
+                    // locale.
+                    confInfo.attackCoefficient[i] = float.Parse(parray2[i], CultureInfo.InvariantCulture);
                 }
 
                 string string3 = subNode.Attribute("SyntheticCardGold").Value;
@@ -125,7 +126,7 @@ public class HeroConfigManager
                 confInfo.baseSyntheticCostGold = new float[parray3.Length];
                 for (int i = 0; i < parray3.Length; i++)
                 {
-                    confInfo.baseSyntheticCostGold[i] = float.Parse(parray3[i]);
+                    confInfo.baseSyntheticCostGold[i] = float.Parse(parray3[i], CultureInfo.InvariantCulture);
                 }
 
                 // Ten fixed attributes SkillID1 to SkillID10 are all required, even if some hold
@@ -163,7 +164,7 @@ public class HeroConfigManager
                 confInfo.diamondBaseLine = new float[parray6.Length];
                 for (int i = 0; i < parray6.Length; i++)
                 {
-                    confInfo.diamondBaseLine[i] = float.Parse(parray6[i]);
+                    confInfo.diamondBaseLine[i] = float.Parse(parray6[i], CultureInfo.InvariantCulture);
                 }
 
                 string string7 = subNode.Attribute("SuccessRateGold").Value;
