@@ -792,9 +792,9 @@ public class HeroDetailSurface : MonoBehaviour
             uint tempCardId = 0;
             if(SkillConfigManager.Instance().getSkillConfById(justUnlockSkillId, out tExSkillConf))
             {
-                // Each condition overwrites isEnough, so only the last checked condition decides
-                // the result. m_currentUnLockType also keeps the last type, and it chooses the
-                // shortage prompt below.
+                // Conditions are checked in order and the loop stops at the first checked one
+                // that is not met. m_currentUnLockType keeps that type (or else the last), and it
+                // chooses the shortage prompt below.
                 for(int i = 0; i < tExSkillConf.unlockCondition.Length;++i)
                 {
                     m_currentUnLockType = tExSkillConf.unlockType[i];
@@ -868,6 +868,10 @@ public class HeroDetailSurface : MonoBehaviour
                                 isEnough = false;
                             }
                        }
+                       else
+                       {
+                            isEnough = false;
+                       }
                        
                        break;
                                
@@ -914,6 +918,10 @@ public class HeroDetailSurface : MonoBehaviour
                     default:
                         break;
                     }//swtich
+                    if(!isEnough && tExSkillConf.unlockType[i] != (int)EUnlockType.UNLOCK_CARD_ID)
+                    {
+                        break;
+                    }
                 }//for
             }//if
             
@@ -1104,6 +1112,7 @@ public class HeroDetailSurface : MonoBehaviour
             return;
         }
         devoursHero = m_HeroDevour.gameObject; ;
+        m_devoursCount = 0;
         m_devoursGoShop = devoursHero.transform.FindChild("obj_goShop").gameObject;
         m_devoursGoShop.transform.FindChild("btn_sure").GetComponent<UIButtonMessage>().target = this.gameObject;
         m_devoursGoShop.transform.FindChild("btn_cancel").GetComponent<UIButtonMessage>().target = this.gameObject;
@@ -1279,6 +1288,7 @@ public class HeroDetailSurface : MonoBehaviour
             
             m_haveDevoursBtnPress = true;
             
+            m_devoursCount = 0;
             devoursHero = Instantiate(m_DevourSurfacePre, Vector3.zero,Quaternion.identity) as GameObject;
             devoursHero.name = "heroDvourse";
             m_devoursGoShop = devoursHero.transform.FindChild("obj_goShop").gameObject;
@@ -2004,9 +2014,9 @@ public class HeroDetailSurface : MonoBehaviour
         
         if(type == 0)
         {
-            // The count goes up before the modulo, so the first success is case 1. It is only
-            // reset for the skill panel in CloseTheSurface, so a reopened hero panel continues the
-            // rotation from where it stopped.
+            // The count goes up before the modulo, so the first success is case 1. It is reset
+            // when InitDevoursHero or DevoursHero sets up a fresh panel, so each new hero panel
+            // starts the rotation at case 1.
             m_devoursCount++;
             GameObject objArrow = objLeftMove.transform.parent.FindChild("spr_arrow").gameObject;
             HeroConf heroConf = new HeroConf();
@@ -2344,9 +2354,9 @@ public class HeroDetailSurface : MonoBehaviour
         if(m_objDevoursFailed != null)
         {
             m_objDevoursFailed.SetActive(false);
-            // Only one panel's buttons are enabled again. When a hero panel exists it takes
-            // precedence over the skill panel.
-            if(devoursHero != null)
+            // Only one panel's buttons are enabled again: the skill panel's while it is shown,
+            // else the hero panel's.
+            if(devoursHero != null && (devoursSkill == null || !devoursSkill.activeInHierarchy))
             {
                 if(m_charCoinObj != null)
                 {
@@ -2386,6 +2396,8 @@ public class HeroDetailSurface : MonoBehaviour
             // The old skill panel is destroyed immediately so that DevoursSkill builds a new one
             // for the same skill at its new level.
             DestroyImmediate(devoursSkill);
+            m_haveDevoursBtnPress = false;
+            m_devoursCount_Skill = 0;
             DevoursSkill(m_currentDevoursSkillObj.transform.FindChild("btn_devour").gameObject);
             UpdateSkillInfo();
         }

@@ -103,7 +103,7 @@ namespace UnityEngine
         public Transform transform { get { return m_tr; } }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_active; } }
-        internal bool activeInHierarchy
+        public bool activeInHierarchy
         {
             get { return m_active && !m_destroyed && ((object)m_tr.m_parent == null || m_tr.m_parent.m_go.activeInHierarchy); }
         }
