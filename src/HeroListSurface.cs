@@ -66,13 +66,17 @@ public class HeroListSurface : MonoBehaviour
             }
         }
 
-        // The ring and used markers move only after ParseHero confirms the change;
-        // m_currentHeroObj must point at a card built by the current page or this throws.
+        // The ring and used markers move only after ParseHero confirms the change; when the old
+        // current card is not on the shown page (m_currentHeroObj null or destroyed), only the new
+        // card is marked.
         if (ParseHero.s_changHeroResult)
         {
             ParseHero.s_changHeroResult = false;
-            m_currentHeroObj.transform.FindChild("spr_ring").gameObject.SetActive(false);
-            m_currentHeroObj.transform.FindChild("spr_used").gameObject.SetActive(false);
+            if (m_currentHeroObj != null)
+            {
+                m_currentHeroObj.transform.FindChild("spr_ring").gameObject.SetActive(false);
+                m_currentHeroObj.transform.FindChild("spr_used").gameObject.SetActive(false);
+            }
 
             m_changHeroObj.transform.FindChild("spr_ring").gameObject.SetActive(true);
             m_changHeroObj.transform.FindChild("spr_used").gameObject.SetActive(true);
@@ -712,13 +716,12 @@ public class HeroListSurface : MonoBehaviour
 		uint tempHeroConf = 0;
 		if (HeroConfigManager.Instance().getHeroConfById(justUnlockHeroId, out unlockHeroConf_))
 		{
-		    // Every condition is visited in order and each branch overwrites isYourTypeEnough, so
-		    // the last checked condition decides the result; an earlier failure is lost if a later
-		    // one passes.
+		    // Conditions are visited in order and the loop stops at the first checked condition
+		    // that is not met, so an earlier failure cannot be overwritten by a later pass.
 		    for (int i = 0; i < unlockHeroConf_.unLockCondition.Length; i++)
 		    {
-				// After the loop this holds the last condition's type, and that type alone picks
-				// the failure popup here and the action in OnSure.
+				// After the loop this holds the failing (or else last) condition's type, and that
+				// type alone picks the failure popup here and the action in OnSure.
 				m_currentUnLockType = unlockHeroConf_.unLockType[i];
 		        switch (unlockHeroConf_.unLockType[i])
 		        {
@@ -770,8 +773,7 @@ public class HeroListSurface : MonoBehaviour
 		                break;
 		            case (int)UnLockType.UNLOCK_LAST_HERO_LEVEL:
 		                HeroInfo heroInfo_ = new HeroInfo();
-						// If the required hero is not owned, isYourTypeEnough keeps its previous
-						// value instead of becoming false.
+						// If the required hero is not owned, isYourTypeEnough becomes false.
 						if (GlobalRef.s_ri.GetHeroInfoById((ushort)tempHeroConf, ref heroInfo_))
 		                {
 		                    if (heroInfo_.level >= unlockHeroConf_.unLockCondition[i])
@@ -782,6 +784,10 @@ public class HeroListSurface : MonoBehaviour
 							{
 								isYourTypeEnough = false;
 							}
+		                }
+		                else
+		                {
+		                    isYourTypeEnough = false;
 		                }
 		                break;
 		            case (int)UnLockType.UNLOCK_DIFFICULT_LEVEL:
@@ -826,6 +832,11 @@ public class HeroListSurface : MonoBehaviour
 		            default:
 		                Debug.Log("Don't find the unlockType");
 		                break;
+		        }
+		        if (!isYourTypeEnough && unlockHeroConf_.unLockType[i] != (int)UnLockType.UNLOCK_LAST_HEROID
+		            && unlockHeroConf_.unLockType[i] != (int)UnLockType.UNLOCK_FIRST_PAYMENT)
+		        {
+		            break;
 		        }
 			}
 		}

@@ -975,8 +975,9 @@ public class LocalServer
 	}
 
 	/// <summary>
-	/// The unlock conditions as the hero and skill screens test them: each condition overwrites
-	/// the result, so the last one decides. Gives the coin and diamond conditions as the price.
+	/// The unlock conditions of the hero and skill screens: each condition overwrites the result,
+	/// so the last one decides (the screens ask only when every checked condition holds). Gives the
+	/// coin and diamond conditions as the price.
 	/// </summary>
 	private bool CheckUnlock(ushort[] types, uint[] conditions, bool skill, ref uint gold, ref uint diamond)
 	{
