@@ -119,53 +119,60 @@ public class HeroScene : MonoBehaviour
 
 	/// <summary>
 	/// Shows exactly one panel. Every existing panel is destroyed first, so at most one panel
-	/// exists after this call. The selected one is then built from its prefab, or reactivated and
-	/// refreshed if a reference to it remains.
+	/// exists after this call. The selected one is then built anew from its prefab: the panel
+	/// references are cleared with the destroy, so the reactivation branches are not taken.
 	/// </summary>
 	public void RefHeroSceneShowSurface (EPetSurfaceEnum sign)
 	{	// deactive all surface
-		// Each prefab field is set to null together with its panel, so the controller keeps no
-		// reference to the loaded prefab.
+		// Each panel field and its prefab field are set to null with the destroy, because a
+		// destroyed panel still compares non-null until the frame ends.
 		if (m_skillListSurface != null)
 		{
 			m_skillListSurface.SetActive(false);
 			Destroy(m_skillListSurface);
+			m_skillListSurface = null;
 			m_skillListSurfacePref = null;
 		}
 		if (m_evolutionSurface != null) 
 		{
 			m_evolutionSurface.SetActive(false);
 			Destroy(m_evolutionSurface);
+			m_evolutionSurface = null;
 			m_evolutionSurfacePref = null;
 		}
 		if (m_devourSurface != null) 
 		{
 			m_devourSurface.SetActive(false);
 			Destroy(m_devourSurface);
+			m_devourSurface = null;
 			m_devourSurfacePref = null;
 		}
 		if (m_devourSelectSurface != null) 
 		{
 			m_devourSelectSurface.SetActive(false);
 			Destroy(m_devourSelectSurface);
+			m_devourSelectSurface = null;
 			m_devourSelectSurfacePref = null;
 		}
 		if (m_skillSelectSurface != null) 
 		{
 			m_skillSelectSurface.SetActive(false);
 			Destroy(m_skillSelectSurface);
+			m_skillSelectSurface = null;
 			m_skillSelectSurfacePref = null;
 		}
 		if (m_heroListSurface != null) 
 		{
 			m_heroListSurface.SetActive(false);
 			Destroy(m_heroListSurface);
+			m_heroListSurface = null;
 			m_heroListSurfacePref = null;
 		}
 		if (m_heroDetailSurface != null) 
 		{
 			m_heroDetailSurface.SetActive(false);
 			Destroy(m_heroDetailSurface);
+			m_heroDetailSurface = null;
 			m_heroDetailSurfacePref = null;
 		}
         
