@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml.Linq;
 using UnityEngine;
 
@@ -78,11 +79,11 @@ public class InitativeSkillConfigManager
                 confInfo.name = subNode.Attribute("name").Value;
                 confInfo.power = Convert.ToUInt16(subNode.Attribute("power").Value);
                 confInfo.additionalType = Convert.ToByte(subNode.Attribute("additionalType").Value);
-                // Convert.ToSingle also depends on the current culture for the decimal separator.
-                confInfo.additionalValue = Convert.ToSingle(subNode.Attribute("additionalValue").Value);
+                // Convert.ToSingle uses the invariant culture for the decimal separator.
+                confInfo.additionalValue = Convert.ToSingle(subNode.Attribute("additionalValue").Value, CultureInfo.InvariantCulture);
                 // The attribute is "statusType", stored in the field named statueType.
                 confInfo.statueType = Convert.ToByte(subNode.Attribute("statusType").Value);
-                confInfo.statusPerDamge = Convert.ToSingle(subNode.Attribute("statusPerDamge").Value);
+                confInfo.statusPerDamge = Convert.ToSingle(subNode.Attribute("statusPerDamge").Value, CultureInfo.InvariantCulture);
                 confInfo.statusKeepNumber = Convert.ToByte(subNode.Attribute("statusKeepNumber").Value);
 
                 initativeSkillDic.Add(confInfo.id, confInfo);
