@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
+using System.Globalization;
 
 /// <summary>
 /// Singleton holding level configs parsed from XML; every level is in m_instances, and ids in the
@@ -119,12 +120,12 @@ public class InstanceConfigManager
 				{
 					conf.monsters[i].id = UInt16.Parse(ids[i]);
 					conf.monsters[i].level = byte.Parse(lvls[i]);
-					conf.monsters[i].stepLimit = float.Parse(steps[i]);
+					conf.monsters[i].stepLimit = float.Parse(steps[i], CultureInfo.InvariantCulture);
 				}
 
 				conf.frozenMaxNum = UInt16.Parse(sub.Attribute("frozenMaxNum").Value);
 				conf.frozenStrikeProbability = UInt16.Parse(sub.Attribute("frozenStrikeProbability").Value);
-                conf.frozenSpreadTime = Convert.ToSingle(sub.Attribute("frozenSpreadTime").Value);
+                conf.frozenSpreadTime = Convert.ToSingle(sub.Attribute("frozenSpreadTime").Value, CultureInfo.InvariantCulture);
                 string direction = sub.Attribute("frozenSpreadDirection").Value;
 				
 				// Each nonzero direction sets bit dir, e.g. "1,3" gives 2 + 8 = 10; zero adds
