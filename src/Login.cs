@@ -612,7 +612,10 @@ public class Login : MonoBehaviour
 		yield return configWWW;
 
 		FormatTransform(configWWW.text, Application.streamingAssetsPath + @"/" + path_);
-		configWWW.assetBundle.Unload(true);
+		if (configWWW.assetBundle != null)
+		{
+			configWWW.assetBundle.Unload(true);
+		}
 		configWWW.Dispose();
 	}
 
