@@ -83,6 +83,7 @@ public class Lottery : MonoBehaviour
 	private bool m_bLoadOver = false;//打开界面加载完毕开关
 	private bool m_bChooseSkill = false;//选择的是技能;;true--技能,false--英雄ID
 	private LotteryNew m_lotteryNew; // save last information to new lottery
+	private Color[] m_costColor = new Color[6];//费用标签原始颜色
 
 	public byte ChooseType {get{return m_chooseType;}set{m_chooseType = value;}}
 
@@ -120,6 +121,7 @@ public class Lottery : MonoBehaviour
 		m_bLoadOver = true;
 		m_lblMoney.text = m_currGold.ToString();
 		m_lblDiamond.text = m_currDiamond.ToString();
+		ResetMoneyColor(true);//保存费用标签原始颜色
 
 		// Costs are read once from the shop table by fixed item IDs; a missing ID throws here and
 		// the screen never finishes starting. Slots 0 to 2 are silver and 3 to 5 are diamond, in
@@ -616,6 +618,7 @@ public class Lottery : MonoBehaviour
 	/// </summary>
 	private void CheckBtnChoose()
 	{
+		ResetMoneyColor(false);//恢复费用标签原始颜色
 		m_objChoose1.GetComponent<UIButton>().isEnabled = true;
 		m_objChoose2.GetComponent<UIButton>().isEnabled = true;
 		m_objChoose3.GetComponent<UIButton>().isEnabled = true;
@@ -715,6 +718,21 @@ public class Lottery : MonoBehaviour
 		}
 	}
 	
+	/// <summary>
+	/// 保存或恢复费用标签颜色
+	/// </summary>
+	private void ResetMoneyColor(bool bSave_)
+	{
+		GameObject[] shows = {m_moneyShow1, m_moneyShow2, m_moneyShow3, m_moneyShow4, m_moneyShow5, m_moneyShow6};
+		for(int i = 0; i < 6; i++)
+		{
+			UILabel lbl = shows[i].transform.FindChild("lbl_cost" + (i + 1)).GetComponent<UILabel>();
+			if(bSave_)
+				m_costColor[i] = lbl.color;
+			else
+				lbl.color = m_costColor[i];
+		}
+	}
 	/// <summary>
 	/// 设置费用颜色为红色1
 	/// </summary>
