@@ -11,6 +11,7 @@ public class MailContentSurface : MonoBehaviour {
     Transform m_contentLib;
     Transform m_itemNumLib;
     Transform m_itemIconSpr;
+    UIAtlas m_defaultAtlas;
 
     public void Init()
     {
@@ -27,6 +28,10 @@ public class MailContentSurface : MonoBehaviour {
                 m_contentLib = m_currentSurface.transform.FindChild("lbl_content");
                 m_itemNumLib = m_currentSurface.transform.FindChild("lbl_itemNumber");
                 m_itemIconSpr = m_currentSurface.transform.FindChild("spr_itemIcon");
+                if (m_defaultAtlas == null && m_itemIconSpr != null)
+                {
+                    m_defaultAtlas = m_itemIconSpr.GetComponent<UISprite>().atlas;
+                }
 
                 RefMailContentSurface();
             }
@@ -67,6 +72,7 @@ public class MailContentSurface : MonoBehaviour {
         // the default icon.
         m_contentLib.GetComponent<UILabel>().text = string.Empty;
         m_itemNumLib.GetComponent<UILabel>().text = string.Empty;
+        m_itemIconSpr.GetComponent<UISprite>().atlas = m_defaultAtlas;
         m_itemIconSpr.GetComponent<UISprite>().spriteName = "切图_183";
         if (FriendMainSurface.s_openMailID!=0)
         {
