@@ -332,6 +332,12 @@ public class Message : MonoBehaviour
 		{
 			mailListCount = GlobalRef.s_ri.m_systemMailInfoList.Count;
 		}
+
+		// 当前页已无消息时回到上一页
+		while (m_currentMaxIndex >= m_maxListNum && m_currentMaxIndex >= mailListCount)
+		{
+			m_currentMaxIndex -= m_maxListNum;
+		}
 		
 		int inviteFriendTotalCount = 0;
 		if (m_showFriendMailClick) 
@@ -340,9 +346,9 @@ public class Message : MonoBehaviour
 			for (int i = m_currentMaxIndex; i < m_currentMaxIndex + m_maxListNum && i < GlobalRef.s_ri.m_applyFriendList.Count; ++ i)
 			{
 				inviteFriendTotalCount ++;
-				// Once the index reaches m_maxFriendInviteNum (15), the oldest row is destroyed
+				// Once the rows on this page reach m_maxFriendInviteNum (15), the oldest row is destroyed
 				// before a new one is added, so the list never grows past that bound.
-				if (i >= m_maxFriendInviteNum)
+				if (i - m_currentMaxIndex >= m_maxFriendInviteNum)
 				{
 					DestroyImmediate(m_allMessage[0 ].gameObject);
 					m_allMessage.RemoveAt(0);
@@ -439,6 +445,7 @@ public class Message : MonoBehaviour
 		}
 
 		int messageItemNum = m_allMessage.Count;
+		int mailStartIndex = m_showFriendMailClick ? Mathf.Max(0, m_currentMaxIndex - GlobalRef.s_ri.m_applyFriendList.Count) : m_currentMaxIndex;
 		List<MailInfo> tempListMailInfo = new List<MailInfo>();
 		if (m_showFriendMailClick) 
 		{
@@ -451,11 +458,11 @@ public class Message : MonoBehaviour
 		
 		// Mail only fills the slots the requests left. With 4 requests on the page, at most 10 - 4
 		// = 6 mail rows are added.
-		for (int index = m_currentMaxIndex; index < m_currentMaxIndex + m_maxListNum - inviteFriendTotalCount && index < tempListMailInfo.Count; ++index)
+		for (int index = mailStartIndex; index < mailStartIndex + m_maxListNum - inviteFriendTotalCount && index < tempListMailInfo.Count; ++index)
 		{
 			// Same eviction rule for mail, but the row removed is the one at the position where
 			// the mail rows begin, so the request rows stay.
-			if (index >= m_maxMailNum)//大于等于15个 删除第一个item
+			if (index - mailStartIndex >= m_maxMailNum)//大于等于15个 删除第一个item
 			{
 				if (messageItemNum >= 0)
 				{

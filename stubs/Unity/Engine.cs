@@ -301,6 +301,7 @@ namespace UnityEngine
         public static float Atan(float f) { return (float)Math.Atan(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static float Max(float a, float b) { return Math.Max(a, b); }
+        public static int Max(int a, int b) { return Math.Max(a, b); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
     }
 
