@@ -316,6 +316,12 @@ public class MyFriendSurface : MonoBehaviour
 
         int maxFriendNum = GlobalRef.s_ri.m_friendInfoList.Count;
 
+        // 当前页已无好友时回到上一页
+        while (m_currentMaxIndex >= m_maxListNum && m_currentMaxIndex >= maxFriendNum)
+        {
+            m_currentMaxIndex -= m_maxListNum;
+        }
+
         if (maxFriendNum <= 0)
         {
             m_deleteBut.GetComponent<UIImageButton>().isEnabled = false;
@@ -567,6 +573,7 @@ public class MyFriendSurface : MonoBehaviour
                     if (m_currentType == 0)
                     {
                         m_allFriend[i].transform.FindChild("Delete").gameObject.SetActive(false);
+                        m_allFriend[i].transform.FindChild("PresentStamina").gameObject.SetActive(true);
                         // UpdateDemandStaminaState walks every row, so calling it inside this loop
                         // repeats the full pass once per row.
                         UpdateDemandStaminaState();
