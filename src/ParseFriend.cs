@@ -519,9 +519,9 @@ public class ParseFriend
                         position += sizeof(ushort);
                         Debug.Log("in game FBFriendNum: " + nFriendNum);
                         bool bNewAdd = false;
-                        // This clears m_FbFriendInfos, but decoded entries are added to
-                        // m_InGameFbFriendInfos, a separate dictionary that is never cleared here.
-                        GlobalRef.s_ri.m_FbFriendInfos.Clear();
+                        // This clears m_InGameFbFriendInfos, the dictionary that decoded entries
+                        // are added to, so each reply replaces the previous one.
+                        GlobalRef.s_ri.m_InGameFbFriendInfos.Clear();
                         for (ushort i = 0; i < nFriendNum; i++)
                         {
                             TGamePlayerInfo info = new TGamePlayerInfo();
@@ -558,8 +558,7 @@ public class ParseFriend
                             position += sizeof(uint);
 
                             // Entries with an empty platform id are skipped. Dictionary.Add throws
-                            // if the same platform id is already present, including one kept from
-                            // an earlier reply.
+                            // if the same platform id appears twice within one reply.
                             if(info.platformId.Length > 0)
                                 GlobalRef.s_ri.m_InGameFbFriendInfos.Add(info.platformId, info);
                         }
