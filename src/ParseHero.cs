@@ -73,9 +73,9 @@ public class ParseHero
                         index += 2;
                         heroInfo.level = BitConverter.ToUInt16(cmd_, index);
                         index += 2;
-                        // The skill levels are only read inside the config lookup below, so a hero
-                        // id missing from the config leaves its skill bytes unread and misaligns
-                        // every following hero.
+                        // The skill levels are read inside the config lookup below. For a hero id
+                        // missing from the config their bytes are skipped, which keeps every
+                        // following hero aligned.
                         ushort generalSkillCount = BitConverter.ToUInt16(cmd_, index);
                         index += 2;
                         HeroConf thisHeroConf = new HeroConf();
@@ -130,6 +130,10 @@ public class ParseHero
                                     }
                                 }
                             }
+                        }
+                        else
+                        {
+                            index += (ushort)(generalSkillCount * 2);
                         }
 
                         // Elemental values are recomputed from level and id instead of being sent,
