@@ -132,9 +132,9 @@ public class ParseSkill
 				skillInfo_.skillValue = GlobalRef.s_ri.GetSkillCurrentAttack(skillID_,skillValue_);
 				for(int i=0;i<GlobalRef.s_ri.m_skillList.Count;i++)
 				{
-					// The match is on skill id only, not hero, so every entry with this id is
-					// replaced. If none matches, nothing is added and no flag is set.
-					if(GlobalRef.s_ri.m_skillList[i].skillId == skillInfo_.skillId)
+					// The match is on hero and skill id, so every entry of this hero with this id
+					// is replaced. If none matches, nothing is added and no flag is set.
+					if(GlobalRef.s_ri.m_skillList[i].heroId == skillInfo_.heroId && GlobalRef.s_ri.m_skillList[i].skillId == skillInfo_.skillId)
 					{
 						GlobalRef.s_ri.m_skillList[i]=skillInfo_;
 						HeroInfo info_ = new HeroInfo();
