@@ -36,7 +36,7 @@ public class ResourcePath
             }
             else if (Application.platform == RuntimePlatform.Android)
             {
-                return "file://"+ SystemPath;
+                return "file://"+ SystemPath + "/draledex/bsm/";
             }
             else if (Application.platform == RuntimePlatform.OSXPlayer ||
               Application.platform == RuntimePlatform.IPhonePlayer)
