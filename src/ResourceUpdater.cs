@@ -823,7 +823,7 @@ public class ResourceUpdater : SceneLoader
                          }
                          else
                          {
-                             ChangeState(State.E_UpdaterFinishAndStartGame);
+                             ChangeState(State.E_GetNeedUpdateFileList);
                          }
                     }
                 }
