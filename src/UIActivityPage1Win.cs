@@ -211,6 +211,8 @@ public class UIActivityPage1Win : UIWin
                 // A callback means the reward can be claimed; no callback disables the button.
                 if (cb != null)
                 {
+                    tempItem.GetComponent<UIImageButton>().isEnabled = true;
+                    tempItem.GetComponent<UIImageButton>().UpdateImage();
                     UIEventListener.Get(tempItem).onClick = delegate(GameObject go)
                     {
                         if (cb != null)
@@ -378,11 +380,11 @@ public class UIActivityPage1Win : UIWin
 
                             ClientActivityInfo clientInfo = idIndex >= 0 ? GlobalRef.s_ri.m_ActivityInfoList[idIndex] : null;
 
-                            // Flag 3 stops the whole refresh at once, leaving later entries
-                            // unchanged.
+                            // Flag 3 leaves this entry unchanged; later entries are still
+                            // refreshed.
                             if (clientInfo != null && clientInfo.flag == 3)
                             {
-                                return;
+                                continue;
                             }
 
                             
@@ -582,11 +584,16 @@ public class UIActivityPage1Win : UIWin
                      clientInfo = null;
                  }
                
-                 // Entries without client data are skipped but keep their place in the layout, so
-                 // a skipped even entry leaves the following odd one filling the previous row's
-                 // second slot.
+                 // Entries without client data are skipped but keep their place in the layout: a
+                 // skipped even entry still starts its row, with its slot hidden, so the following
+                 // odd one fills that row's second slot.
                  if (clientInfo == null)
                  {
+                     if (i % 2 == 0)
+                     {
+                         CreateGridItem(kItemIndex, poy, conf.id + string.Empty, conf.title, string.Empty, null, -1, null, -1, 0, null);
+                         mTempListItem.transform.FindChild(conf.id + string.Empty).gameObject.SetActive(false);
+                     }
                      continue;
                  }
 
