@@ -79,7 +79,7 @@ public class UIActivityPage2Win : UIWin
     }
 
     /// <summary>
-    /// Without a callback the button is greyed out first; with one, only the click handler is set.
+    /// Without a callback the button is greyed out first; with one, it is enabled and the click handler is set.
     /// </summary>
     public void SetClickEvent(VoidCallbackGo cb)
     {
@@ -244,13 +244,18 @@ public class UIActivityPage2Win : UIWin
     }
 
     /// <summary>
-    /// Only a flag other than 1 changes the button, greying it out; flag 1 leaves its current
-    /// state.
+    /// A flag other than 1 greys the button out; flag 1 enables it.
     /// </summary>
     public void SetBtnData(int flag)
     {
         if (flag == 1)
         {            
+            UIImageButton imgbutton = mBtnMoney.transform.GetComponent<UIImageButton>();
+            if (imgbutton)
+            {
+                imgbutton.isEnabled = true;
+                imgbutton.UpdateImage();
+            }
         }
         else
         {
