@@ -89,6 +89,8 @@ public class UIActivityPage3Win : UIWin
                     cb(go);
                 }
             };
+            mBtnUnlock.transform.GetComponent<UIImageButton>().isEnabled = true;
+            mBtnUnlock.transform.GetComponent<UIImageButton>().UpdateImage();
             mBtnUnlock.transform.FindChild("spr_txt").GetComponent<UISprite>().spriteName = "btntxt_js";
         }
         else
