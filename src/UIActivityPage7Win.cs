@@ -150,11 +150,13 @@ public class UIActivityPage7Win : UIWin{
                     if (GlobalRef.s_ri.m_ActivityInfoList.Exists(q => q.activityId == item.Value.id))
                     {
                         ClientActivityInfo activity = GlobalRef.s_ri.m_ActivityInfoList.Find(q => q.activityId == item.Value.id);
-                        // Flag 3 returns from the whole method, so later rows are not created and
-                        // the grid is not repositioned.
+                        // Flag 3 keeps the row hidden but still listed, so the refresh pass stays
+                        // aligned with the rows.
                         if (activity.flag == 3)
                         {
-                            return;
+                            obj.SetActive(false);
+                            m_lstShopList.Add(shopitem);
+                            continue;
                         }
                         shopitem.m_cBtnGet.isEnabled = activity.active;
 
@@ -210,6 +212,10 @@ public class UIActivityPage7Win : UIWin{
                         // Values above 9999 are shown in whole units of 10000, rounded down by
                         // integer division. For example, 25000/30000 shows as "2w/3w", and 9999
                         // stays "9999".
+                        if (lstNum.Count <= i)
+                        {
+                            lstNum.Add(0);
+                        }
                         if (lstNum[i] > 9999)
                         {
                             sss += (lstNum[i] / 10000).ToString() + "w/";
@@ -258,9 +264,11 @@ public class UIActivityPage7Win : UIWin{
                         ClientActivityInfo activity = GlobalRef.s_ri.m_ActivityInfoList.Find(q => q.activityId == item.Value.id);
                         if (activity.flag == 3)
                         {
-                            return;
+                            index++;
+                            continue;
                         }
                         ShopItem shopitem = m_lstShopList[index];
+                        shopitem.m_cObjShopItem.SetActive(true);
                         if (activity.flag == 2)
                         {
                             shopitem.m_cSpBtnTitle.spriteName = "btn-Exchange-gray02";
@@ -319,9 +327,8 @@ public class UIActivityPage7Win : UIWin{
                         }
                         lstNum.Clear();
                     }
-                    // index is not incremented for a type-8 activity without info, but that row
-                    // already exists, so the following rows can be matched to the wrong
-                    // activities.
+                    // index also counts a type-8 activity without info, whose row the first pass
+                    // built as well, so the following rows stay matched to their activities.
                     index++;
                 }
             }
