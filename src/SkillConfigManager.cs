@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml.Linq;
 
 
@@ -92,11 +93,11 @@ public class SkillConfigManager
 
 				conf.skillType = Convert.ToByte(sub.Attribute("skillType").Value);//技能类型
 
-				conf.skillProbability = Convert.ToSingle(sub.Attribute("skillProbability").Value);//技能概率
+				conf.skillProbability = Convert.ToSingle(sub.Attribute("skillProbability").Value, CultureInfo.InvariantCulture);//技能概率
 
 				conf.preAndValue = Convert.ToByte(sub.Attribute("PerAndValue").Value);//技能是百分比还是数值
 
-				conf.values = Convert.ToSingle(sub.Attribute("Value").Value);//技能作用于的相关数值
+				conf.values = Convert.ToSingle(sub.Attribute("Value").Value, CultureInfo.InvariantCulture);//技能作用于的相关数值
 
 				string chessType = sub.Attribute("ChessType").Value;
                 string[] chessTypeList = chessType.Split(':');
@@ -109,7 +110,7 @@ public class SkillConfigManager
 				 
 				conf.maxLevel = Convert.ToByte(sub.Attribute("MaxLevel").Value);//最大等级
 
-                conf.increaseLv = Convert.ToSingle(sub.Attribute("IncreaseLevel").Value);//每级增加数值
+                conf.increaseLv = Convert.ToSingle(sub.Attribute("IncreaseLevel").Value, CultureInfo.InvariantCulture);//每级增加数值
 
                 conf.formulaType = Convert.ToByte(sub.Attribute("FormulaType").Value);//公式
 
@@ -118,7 +119,7 @@ public class SkillConfigManager
 				conf.syntheticCost = new float[consumeArr.Length];
 				for ( int i = 0; i < consumeArr.Length ; i++)
 				{
-					conf.syntheticCost[i] = float.Parse( consumeArr[i] );
+					conf.syntheticCost[i] = float.Parse( consumeArr[i], CultureInfo.InvariantCulture );
 				}
 				
 				conf.atlasName = sub.Attribute("AtlasName").Value;//图集
@@ -168,7 +169,7 @@ public class SkillConfigManager
                 conf.diamondBaseLine = new float[baseLineArr.Length];
                 for (int i = 0; i < baseLineArr.Length; ++i)
                 {
-                    conf.diamondBaseLine[i] = float.Parse(baseLineArr[i]);
+                    conf.diamondBaseLine[i] = float.Parse(baseLineArr[i], CultureInfo.InvariantCulture);
                 }
 
                 //技能效果
