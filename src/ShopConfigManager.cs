@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml.Linq;
 
 /// <summary>
@@ -64,7 +65,7 @@ public class ShopConfigManager
 			{
 				ShopConf conf = new ShopConf();
 				conf.itemId = UInt16.Parse( sub.Attribute("itemId").Value );
-				conf.money = float.Parse( sub.Attribute("money").Value );
+				conf.money = float.Parse( sub.Attribute("money").Value, CultureInfo.InvariantCulture );
 				conf.diamond = UInt32.Parse( sub.Attribute("diamond").Value );
 				conf.label = byte.Parse( sub.Attribute("label").Value );
 
@@ -96,7 +97,7 @@ public class ShopConfigManager
 				conf.freeItemCount = UInt16.Parse( sub.Attribute("freeItemCount").Value );
 				conf.buyStaminacount = UInt16.Parse( sub.Attribute("buyStaminaCount").Value );
 				conf.maxStaminaLimit = UInt16.Parse( sub.Attribute("maxStaminaLimit").Value );
-				conf.itemPriceDiscount = float.Parse( sub.Attribute("itemPriceDiscount").Value );
+				conf.itemPriceDiscount = float.Parse( sub.Attribute("itemPriceDiscount").Value, CultureInfo.InvariantCulture );
 				conf.day = UInt16.Parse(sub.Attribute("day").Value);
 				// VIP diamond is parsed as a 16 bit value, so values above 65535 throw.
 				conf.diamond = UInt16.Parse(sub.Attribute("diamond").Value);
