@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml.Linq;
 /// <summary>
 /// Singleton of mission configs keyed by id, read from Mission elements under the root.
@@ -86,7 +87,7 @@ public class MissionConfigManager  {
 
                 conf.frozenMaxNum = UInt16.Parse(sub.Attribute("frozenMaxNum").Value);
                 conf.frozenStrikeProbability = UInt16.Parse(sub.Attribute("frozenStrikeProbability").Value);
-                conf.frozenSpreadTime = Convert.ToSingle(sub.Attribute("frozenSpreadTime").Value);
+                conf.frozenSpreadTime = Convert.ToSingle(sub.Attribute("frozenSpreadTime").Value, CultureInfo.InvariantCulture);
                 string direction = sub.Attribute("frozenSpreadDirection").Value;
                 // Direction bits are built as in the level config: each nonzero value d adds 1 <<
                 // d, e.g. "2,4" gives 4 + 16 = 20.
