@@ -194,6 +194,20 @@ public class FriendTests : IDisposable
 		Assert.Empty(GlobalRef.s_ri.m_friendInfoList);
 	}
 
+	[Fact(DisplayName = "Leaving delete mode with the sure button shows the present-stamina buttons again")]
+	public void DeleteModeAndBack()
+	{
+		ulong b = Play(NewId("bob"));
+		ulong a = Play(NewId("ann"));
+		Befriend(a, b);
+		Play(Server(a).OpenId);
+		TestGame.Load("Friend");
+		Send("OnMyFriendDeleteClick");
+		Assert.False(Engine.IsActive(Obj(FRIENDS + b + "/PresentStamina")));
+		Send("OnMyFriendSureClick");
+		Assert.True(Engine.IsActive(Obj(FRIENDS + b + "/PresentStamina")));
+	}
+
 	[Fact(DisplayName = "Present stamina and ask for stamina: the friend gets a mail for each; asking greys the button")]
 	public void PresentAndAsk()
 	{
@@ -236,6 +250,27 @@ public class FriendTests : IDisposable
 		Press(MESSAGES + "1/btn_delete", "OnMailDeleteClick");
 		Until(() => GlobalRef.s_ri.m_MailList.Count == 0);
 		Assert.Empty(Server(a).Mails);
+	}
+
+	[Fact(DisplayName = "Paging the message list with a request and 24 mails shows each mail once, in order, across three pages")]
+	public void PageMessages()
+	{
+		ulong b = Play(NewId("bob"));
+		ulong a = Play(NewId("ann"));
+		Server(a).Applies[b] = 0;
+		for (ushort id = 1; id <= 24; id++) Server(a).Mails.Add(new StandIn.Mail { Id = id, Type = 2, ContentId = 2, FriendName = "bob", IsAttachment = 1, ItemType = 3, Num = 1, From = b });
+		Play(Server(a).OpenId);
+		TestGame.Load("Friend");
+		Send("MessageListButtonClick");
+		Until(() => Obj(MESSAGES + b) != null);
+		string seen = "";
+		for (int page = 0; page < 3; page++)
+		{
+			foreach (Transform row in Obj(MESSAGES.TrimEnd('/')).transform)
+				if (row.name != b.ToString() && !row.name.StartsWith("-")) seen += row.name + " ";
+			if (page < 2) Press(MESSAGES + "-2", "OnMessageListLoadMore");
+		}
+		Assert.Equal("1 2 3 4 5 6 7 8 9 10 11 12 13 14 15 16 17 18 19 20 21 22 23 24 ", seen);
 	}
 
 	[Fact(DisplayName = "Copy the invite code: the share panel shows the player's code, which copy puts on the clipboard")]
