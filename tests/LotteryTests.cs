@@ -121,6 +121,19 @@ public class LotteryTests
 		Assert.Single(SQLiteDBHelper.Instance().GetHeroInfo());
 	}
 
+	[Fact(DisplayName = "Once the gold grows to a dearer draw, its button turns on and its cost is red no more")]
+	public void CostLosesRedWhenGoldGrows()
+	{
+		NewRole(999, 0);
+		OpenShop();
+		Assert.Equal(Color.red, Obj("m_moneyShow2/lbl_cost2").GetComponent<UILabel>().color);
+
+		GlobalRef.s_ri.m_myBase.gold = 1000;
+		TestGame.Wait(1);
+		Assert.True(Enabled(2));
+		Assert.NotEqual(Color.red, Obj("m_moneyShow2/lbl_cost2").GetComponent<UILabel>().color);
+	}
+
 	[Fact(DisplayName = "The hero list's go-shop popup opens the shop, whose return goes back to the hero list")]
 	public void GoShopAndReturn()
 	{
