@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -23,5 +24,25 @@ public class DataModelTests
 		Assert.Equal(20f, ri.GetSkillCurrentAttack(20002, 1));
 		Assert.Equal(28f, ri.GetSkillCurrentAttack(20002, 3));
 		Assert.Equal(7f, ri.GetSkillCurrentAttack(20003, 3));
+	}
+
+	[Fact(DisplayName = "On a device with comma decimals the hero card's coefficient 2.5 still reads as 2.5")]
+	public void HeroConfigReadsDotDecimalsInCommaLocale()
+	{
+		TestGame.Boot();
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			HeroConfigManager heroes = new HeroConfigManager();
+			heroes.LoadHeroConf(GlobalRef.AbsFilePath("HeroConf.xml"), true);
+			HeroConf hero;
+			Assert.True(heroes.getHeroConfById(10001, out hero));
+			Assert.Equal(2.5f, hero.attackCoefficient[0]);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 }
