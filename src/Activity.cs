@@ -505,7 +505,7 @@ public class Activity : MonoBehaviour
 				ActivityInfo info = pair.Value;
 				// Example: id 3001 / 1000 - 1 = 2, the third sprite name. Ids of 9000 or more go
 				// past the list and throw.
-				int sprPos = (int)(pair.Value.id /1000) - 1;
+				int sprPos = (int)(pair.Value.id /kDefaultId) - 1;
 				string sprname = sprnames[sprPos];
 				ClientActivityInfo state = new ClientActivityInfo();
 				if(s_Singleton.activityInfoDic.ContainsKey((ushort)info.id))
@@ -516,7 +516,7 @@ public class Activity : MonoBehaviour
 				}
 				// The second argument makes the button's name the activity id, which
 				// OnSwitchShopBtn later parses from the parent object's name.
-				mButtonListWin.CreateGridItem(index * -80, pair.Value.id.ToString(), sprname, OnSwitchShopBtn , index == 1, state != null? state.flag: (byte)4);	
+				mButtonListWin.CreateGridItem(index * -80, pair.Value.id.ToString(), sprname, OnSwitchShopBtn , index == 1, state != null? state.flag: (byte)STATUS_FLAG.ACT_NO_THIS_ACT);	
 				index ++ ;	
 			}
 			if ( index > 0 )

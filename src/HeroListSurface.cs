@@ -996,7 +996,7 @@ public class HeroListSurface : MonoBehaviour
 				m_objErrorMsg.SetActive(false);
 				break;
 			case (int)UnLockType.UNLOCK_DIFFICULT_LEVEL:
-				GlobalRef.s_ri.m_currentFightType = 1;
+				GlobalRef.s_ri.m_currentFightType = EFightType.NormalInstance;
 			    GlobalRef.SetActive(ELoadingType.LOADING_WAIT, true);
 			    GlobalRef.LoadSceneLevel("Instance");
 				break;

@@ -1219,7 +1219,7 @@ public class LocalServer
 			return (byte)STATUS_FLAG.ACT_HAVE_NO_AWARD;
 		}
 		reached = new uint[conf.finishCondition.Length];
-		byte flag = 1;
+		byte flag = (byte)STATUS_FLAG.ACT_ALREADY_AWARD;
 		for (int i = 0; i < reached.Length; i++)
 		{
 			if (conf.type == 2)

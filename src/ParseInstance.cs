@@ -133,7 +133,7 @@ public class ParseInstance
                     GlobalRef.s_ri.m_instanceResult.ret = cmd_[index++];
                     if (GlobalRef.s_ri.m_instanceResult.ret == 0)
                     {
-                        GlobalRef.s_ri.m_currentFightType = 1;
+                        GlobalRef.s_ri.m_currentFightType = EFightType.NormalInstance;
                         // Reuses a live instance object if there is one, and loads the Fight scene
                         // only when none exists.
                         if (GlobalRef.s_ri.m_objInstance != null)

@@ -569,7 +569,7 @@ public class UIActivityPage1Win : UIWin
           
                  // Row height is 240 with two entries per row: i = 1 stays on row 0, i = 2 and 3
                  // go to y = -240, i = 4 to -480.
-                 poy = -240*((i + 1)/2);
+                 poy = -kItemHeight*((i + 1)/2);
 
                  kitemNum = conf.rewardType.Length;
 
