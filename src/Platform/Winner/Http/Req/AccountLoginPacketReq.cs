@@ -44,8 +44,8 @@ namespace Platform.Winner.Http.Req
 			MD5 mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
 			byte[] numArray = Encoding.UTF8.GetBytes(param);
 			byte[] numArray1 = mD5CryptoServiceProvider.ComputeHash(numArray);
-			string lower = BitConverter.ToString(numArray1).Replace("-", string.Empty);
-			return lower.ToLower();
+			string hex = BitConverter.ToString(numArray1).Replace("-", string.Empty);
+			return hex.ToLower();
 		}
 
 		public static string CheckSum(string acc, string pwd, string grid, string secretkey)
@@ -54,8 +54,8 @@ namespace Platform.Winner.Http.Req
 			MD5 mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
 			byte[] numArray = Encoding.UTF8.GetBytes(str);
 			byte[] numArray1 = mD5CryptoServiceProvider.ComputeHash(numArray);
-			string lower = BitConverter.ToString(numArray1).Replace("-", string.Empty);
-			return lower.ToLower();
+			string hex = BitConverter.ToString(numArray1).Replace("-", string.Empty);
+			return hex.ToLower();
 		}
 	}
 }

@@ -39,8 +39,8 @@ namespace Platform.Winner.Http.Req
 			MD5 mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
 			byte[] numArray = Encoding.UTF8.GetBytes(str);
 			byte[] numArray1 = mD5CryptoServiceProvider.ComputeHash(numArray);
-			string lower = BitConverter.ToString(numArray1).Replace("-", string.Empty);
-			return lower;
+			string hex = BitConverter.ToString(numArray1).Replace("-", string.Empty);
+			return hex;
 		}
 	}
 }
