@@ -216,7 +216,6 @@ public class Achieve: MonoBehaviour{
             return;
         }
 
-        ushort itemCount = (ushort)GlobalRef.s_ri.m_achieveInfoList.Count;
 
         GlobalRef.s_ri.m_reciveAchieveId = 0;
 
@@ -311,7 +310,6 @@ public class Achieve: MonoBehaviour{
 		// empty.
 		if(groupitems.Count > 0 && (groupitems.Count % 4 == 0))
 		{
-		    int showCount = groupitems.Count / 4;
 			GameObject m_tempParent = null;
 			GameObject m_tempGameObject = null;
 			ushort firstId = 0;

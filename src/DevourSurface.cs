@@ -186,7 +186,6 @@ public class DevourSurface : MonoBehaviour
             RefDevourIconShow(false);
             RefDevourCostGold();
 
-            HeroConf clssHeroInfo = new HeroConf();
         }
 
     }
@@ -212,7 +211,6 @@ public class DevourSurface : MonoBehaviour
             // 0-to-1 pass per skipped level, and then makes a final pass to the new fraction.
             // Example: going from level 2 to level 5 gives 1 + 2 full passes, then the last pass
             // starts at a 0.9 s delay and lasts 1.2 s.
-            uint maxExp = oldMaxExp - m_forwardExp + m_backwardExp;
             float everySpeed = 0.3f;
             float lastSpeed = 1.0f * m_backwardExp / currentMaxExp;
             int levelSpeed = m_backwardLv - m_forwardLv;
@@ -771,7 +769,6 @@ public class DevourSurface : MonoBehaviour
         switch (HeroScene.s_devourSelectType)
         {
             case EItemType.HERO:
-                HeroConf heroTempInfo = new HeroConf();
                 break;
             case EItemType.SKILL:
                 SkillConf skillTempInfo = new SkillConf();

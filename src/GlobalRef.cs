@@ -927,9 +927,9 @@ public class GlobalRef : SceneLoader
                 // A replay updates the stored score only when it improves. m_passThreeStar becomes
                 // true only when the old best was below 3 stars and the new score reaches 3, so a
                 // stage reports three stars only once.
-                if (ParseInstance.s_generalScore[int.Parse(id.ToString()) - 1] < score_)
+                if (ParseInstance.s_generalScore[id - 1] < score_)
                 {
-                    byte star = s_gr.GetStar(s_ri.m_currClickInstanceId, ParseInstance.s_generalScore[int.Parse(id.ToString()) - 1]);
+                    byte star = s_gr.GetStar(s_ri.m_currClickInstanceId, ParseInstance.s_generalScore[id - 1]);
                     if (star == 3)
                     {
                         s_ri.m_passThreeStar = false;
@@ -952,12 +952,12 @@ public class GlobalRef : SceneLoader
                     {
                         s_ri.m_haveBeenPlanAmi = false;
                     }
-                    ParseInstance.s_generalScore[int.Parse(id.ToString()) - 1] = score_;
+                    ParseInstance.s_generalScore[id - 1] = score_;
                     if (score_ > mosterScore_)
                     {
                         // A pass is recorded only on improvement. A pass flag is never reset to 0
                         // by a lower score.
-                        ParseInstance.s_passGeneral[int.Parse(id.ToString()) - 1] = 1;
+                        ParseInstance.s_passGeneral[id - 1] = 1;
                     }
                 }
                 s_ri.m_genrealBarrierIndex++;

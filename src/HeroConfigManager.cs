@@ -33,8 +33,7 @@ public class HeroConfigManager
 
     public bool getHeroConfById(ushort id_, out HeroConf data)
     {
-        bool b = m_localHeroConf.TryGetValue(id_, out data);
-        return b;
+        return m_localHeroConf.TryGetValue(id_, out data);
     }
 
     public void GetHeroName(ref string strName_)

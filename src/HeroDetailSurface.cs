@@ -1712,10 +1712,6 @@ public class HeroDetailSurface : MonoBehaviour
                 }//if
                 m_currentDevoursSkillObj.transform.FindChild("obj_skillLv/lbl_currentLv").GetComponent<UILabel>().text = tempCardInfo.level.ToString();
                 
-                // These are the progress fractions before and after the upgrade. For example,
-                // level 3 of max 10 gives 0.2 and 0.3.
-                float temp_0 = (float)(tempCardInfo.level - 1)/(float)tempCardConfInfoSkill.maxLevel;
-                float temp_1 = (float)tempCardInfo.level/(float)tempCardConfInfoSkill.maxLevel;
            }//if
         }//if
     }//UpdateSkillInfo()

@@ -58,7 +58,7 @@ public class ParseAthletic
                             else
                                 info.persend = (int)(winTimes * 100 / (loseTimes + winTimes));
 
-                            info.maxInstanceNum = (uint)BitConverter.ToUInt32(cmd, position);
+                            info.maxInstanceNum = BitConverter.ToUInt32(cmd, position);
                             position += sizeof(uint);
 
                             GlobalRef.s_ri.AthleticInfoList.Add(info);

@@ -72,11 +72,11 @@ public class ParseShop
 					GlobalRef.s_ri.m_lotteryList.Clear();
 					ushort nType = 0;
 					ushort nCount = BitConverter.ToUInt16(cmd_, nOffset);
-					nOffset += (int)GlobalRef.WORD_LEN;
+					nOffset += GlobalRef.WORD_LEN;
 					for(ushort i=0; i<nCount; i++)
 					{
 						nType = BitConverter.ToUInt16(cmd_, nOffset);
-						nOffset += (int)GlobalRef.WORD_LEN;
+						nOffset += GlobalRef.WORD_LEN;
 						GlobalRef.s_ri.m_lotteryList.Add(nType);
 					}
 					// This differs from case 5 only in this flag: false here, true there.
@@ -114,11 +114,11 @@ public class ParseShop
 					GlobalRef.s_ri.m_lotteryList.Clear();
 					ushort nType = 0;
 					ushort nCount = BitConverter.ToUInt16(cmd_, nOffset);
-					nOffset += (int)GlobalRef.WORD_LEN;
+					nOffset += GlobalRef.WORD_LEN;
 					for(ushort i=0; i<nCount; i++)
 					{
 						nType = BitConverter.ToUInt16(cmd_, nOffset);
-						nOffset += (int)GlobalRef.WORD_LEN;	
+						nOffset += GlobalRef.WORD_LEN;	
 						GlobalRef.s_ri.m_lotteryList.Add(nType);		
 					}
 					GlobalRef.s_ri.m_bChooseSkill = true;

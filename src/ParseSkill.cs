@@ -169,9 +169,9 @@ public class ParseSkill
 					// bytes after the status.
 					s_devourResultType = cmd_[nOffset++];
 					s_devourCurrentExp = BitConverter.ToUInt32(cmd_, nOffset);
-					nOffset += (int)GlobalRef.INT_LEN;
+					nOffset += GlobalRef.INT_LEN;
 					s_devourCurrentLv = BitConverter.ToUInt16(cmd_, nOffset);
-					nOffset += (int)GlobalRef.WORD_LEN;
+					nOffset += GlobalRef.WORD_LEN;
 				}
 				else
 				{

@@ -76,7 +76,6 @@ public class Rank : MonoBehaviour {
 		// the end of the list; with index 0 and 80 entries, rows 1 to 50 are built.
 		for(int i = m_currentValueMaxIndex; (i < m_currentValueMaxIndex + m_maxListNum) && (i < len); i++)
 		{
-			int heroId = GlobalRef.s_ri.m_friendValueRankList[i].heroId;
 			GameObject otherInfo = GameObject.Instantiate(m_friendRankPref,Vector3.zero,Quaternion.identity) as GameObject;	//生成条目
 			otherInfo.name = GlobalRef.s_ri.m_friendValueRankList[i].charId.ToString();
 			

@@ -41,8 +41,7 @@ public class ResourcePath
             else if (Application.platform == RuntimePlatform.OSXPlayer ||
               Application.platform == RuntimePlatform.IPhonePlayer)
             {
-				string dir= "file://" + Application.persistentDataPath + "/";
-                return dir;
+				return "file://" + Application.persistentDataPath + "/";
             }
             else
             {

@@ -207,7 +207,6 @@ public class Reward : MonoBehaviour
     /// </summary>
     public void WinAllMsg()
     {
-        int maxR = 0;
         if (GlobalRef.s_ri.m_passThreeStar)                             //老埃及3星成就 显示
         {
             ShowThreeStar();
@@ -448,7 +447,7 @@ public class Reward : MonoBehaviour
         // many physics frames.
         m_currentMoney = GlobalRef.s_ri.m_instanceResult.gold;
         m_allMoney = GlobalRef.s_ri.m_instanceResult.extraGold + m_currentMoney;
-        m_rollNum = (byte)(1);
+        m_rollNum = 1;
     }
     /// <summary>
     /// Flips at most c_rewardMaxCount cards, one every m_turnCardTime seconds. The count is cast to

@@ -655,7 +655,7 @@ public class SQLiteDBHelper {
         SqliteDataReader reader = cmd.ExecuteReader();
         while (reader.Read())
         {
-            int ai = (int)reader.GetInt32(0);
+            int ai = reader.GetInt32(0);
             resultList.Add(ai);
         }
         conn.Close();

@@ -23,8 +23,8 @@ public class SearchFriendSurface : MonoBehaviour
     // Use this for initialization
     public void Init()
     {     
-        m_myFriendSurfaceCS = gameObject.GetComponent<MyFriendSurface>() as MyFriendSurface;
-        m_inviteFriendCS = gameObject.GetComponent<InviteFriend>() as InviteFriend;
+        m_myFriendSurfaceCS = gameObject.GetComponent<MyFriendSurface>();
+        m_inviteFriendCS = gameObject.GetComponent<InviteFriend>();
 
         // When m_invitePress is set, the back button is rewired to OnCloseSearchFriend. The "is
         // your friend" notice is not looked up on this path, so msgObjIsYourFriend can stay null,
@@ -89,7 +89,7 @@ public class SearchFriendSurface : MonoBehaviour
                 m_myFriendSurfaceCS.m_currentSurface.SetActive(false);
                     m_currentSurface.SetActive(false);
                     m_searchResultSurface.SetActive(true);
-                SearchResultSurface cs = gameObject.GetComponent<SearchResultSurface>() as SearchResultSurface;
+                SearchResultSurface cs = gameObject.GetComponent<SearchResultSurface>();
                         cs.Init();    
        
             }
@@ -133,7 +133,7 @@ public class SearchFriendSurface : MonoBehaviour
     //返回按钮
     void OnSearchFriendBackClick()
     {
-        InviteFriend cs_inviteFriend = gameObject.GetComponent<InviteFriend>() as InviteFriend;
+        InviteFriend cs_inviteFriend = gameObject.GetComponent<InviteFriend>();
         m_currentSurface.SetActive(false);
 
         //标签

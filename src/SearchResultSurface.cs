@@ -33,7 +33,7 @@ public class SearchResultSurface : MonoBehaviour {
                 m_searchResultItemFather = m_currentSurface.transform.FindChild("obj_searchResult/obj_gridePanel/obj_grid");
                 if (null != m_searchResultItemFather)
                 {
-                    m_gridSearchResultInfo = m_searchResultItemFather.GetComponent<UIGrid>() as UIGrid;
+                    m_gridSearchResultInfo = m_searchResultItemFather.GetComponent<UIGrid>();
                 }
 
                 RefSearchResultItem();
@@ -80,7 +80,6 @@ public class SearchResultSurface : MonoBehaviour {
             MyFriendSurface.m_invitePress = false;
             m_inviteSurface.SetActive(true);
             m_currentSurface.SetActive(false);
-                InviteFriend invitefriendCS = gameObject.GetComponent<InviteFriend>();
         }
     }
 
