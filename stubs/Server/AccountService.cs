@@ -15,7 +15,7 @@ namespace StandIn
 {
 	public static class AccountService
 	{
-		const string GameId = "YOUR_GAME_ID";      // WinnerSetting.GRID_NUMBER
+		const string GameId = "YOUR_GAME_ID";      // WinnerSetting.GAME_ID
 		const string SecretKey = "YOUR_SECRET_KEY"; // WinnerSetting.SECRET_KEY, shared with the game
 		const int Success = 101, AlreadyExist = 201, PwdNotMatch = 202, GameIdInvalid = 203,
 			InvalidSymbol = 204, InvalidParameter = 301;

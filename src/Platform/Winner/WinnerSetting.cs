@@ -6,7 +6,7 @@ namespace Platform.Winner
 
 		public static string LOGINANDLOGINOUTURL;
 
-		public static string GRID_NUMBER;
+		public static string GAME_ID;
 
 		public static string SECRET_KEY;
 
@@ -16,7 +16,7 @@ namespace Platform.Winner
 		{
 			WinnerSetting.REGISTERURLPATH = "http://account-service.example:8080/GameMobile/authen/authen.asmx/";
 			WinnerSetting.LOGINANDLOGINOUTURL = "http://account-service.example:8080/GameMobile/authen/authen.asmx/";
-			WinnerSetting.GRID_NUMBER = "YOUR_GAME_ID";
+			WinnerSetting.GAME_ID = "YOUR_GAME_ID";
 			WinnerSetting.SECRET_KEY = "YOUR_SECRET_KEY";
 			WinnerSetting.CLIENT_IP = "203.0.113.10";
 		}

@@ -26,7 +26,7 @@ namespace Platform.Winner.Http.Req
 
 		public override string GetRequire()
 		{
-			return string.Concat(new string[] { "?acc_name=", this.m_strAccName, "&password=", AccountLoginPacketReq.toMD5String(this.m_strPassword.ToLower()), "&gid=", WinnerSetting.GRID_NUMBER, "&clientIP=", WinnerSetting.CLIENT_IP, "&chksum=", this.CreateCheckSum() });
+			return string.Concat(new string[] { "?acc_name=", this.m_strAccName, "&password=", AccountLoginPacketReq.toMD5String(this.m_strPassword.ToLower()), "&gid=", WinnerSetting.GAME_ID, "&clientIP=", WinnerSetting.CLIENT_IP, "&chksum=", this.CreateCheckSum() });
 		}
 
 		public string CreateCheckSum()
@@ -36,7 +36,7 @@ namespace Platform.Winner.Http.Req
 			byte[] numArray = Encoding.UTF8.GetBytes(mStrPassword);
 			byte[] numArray1 = mD5CryptoServiceProvider.ComputeHash(numArray);
 			string str = BitConverter.ToString(numArray1).Replace("-", string.Empty);
-			return AccountLoginPacketReq.CheckSum(this.m_strAccName.ToLower(), str.ToLower(), WinnerSetting.GRID_NUMBER, WinnerSetting.SECRET_KEY);
+			return AccountLoginPacketReq.CheckSum(this.m_strAccName.ToLower(), str.ToLower(), WinnerSetting.GAME_ID, WinnerSetting.SECRET_KEY);
 		}
 
 		public static string toMD5String(string param)

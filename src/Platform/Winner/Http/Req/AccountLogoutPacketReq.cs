@@ -20,7 +20,7 @@ namespace Platform.Winner.Http.Req
 
 		public override string GetRequire()
 		{
-			return string.Concat(new string[] { "?acc_name=", this.m_strAccName, "&gid=", WinnerSetting.GRID_NUMBER, "&clientIP=", WinnerSetting.CLIENT_IP, "&chksum=", this.CreateCheckSum() });
+			return string.Concat(new string[] { "?acc_name=", this.m_strAccName, "&gid=", WinnerSetting.GAME_ID, "&clientIP=", WinnerSetting.CLIENT_IP, "&chksum=", this.CreateCheckSum() });
 		}
 
 		public string CreateCheckSum()
@@ -30,7 +30,7 @@ namespace Platform.Winner.Http.Req
 			byte[] numArray = Encoding.UTF8.GetBytes(mStrPassword);
 			byte[] numArray1 = mD5CryptoServiceProvider.ComputeHash(numArray);
 			string str = BitConverter.ToString(numArray1).Replace("-", string.Empty);
-			return AccountLogoutPacketReq.CheckSum(this.m_strAccName, str, WinnerSetting.GRID_NUMBER, WinnerSetting.SECRET_KEY);
+			return AccountLogoutPacketReq.CheckSum(this.m_strAccName, str, WinnerSetting.GAME_ID, WinnerSetting.SECRET_KEY);
 		}
 
 		public static string CheckSum(string acc, string pwd, string grid, string secretkey)

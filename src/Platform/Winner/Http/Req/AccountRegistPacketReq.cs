@@ -28,7 +28,7 @@ namespace Platform.Winner.Http.Req
 
 		public override string GetRequire()
 		{
-			return string.Concat(new string[] { "?acc_name=", this.m_strAccName.ToLower(), "&password=", AccountLoginPacketReq.toMD5String(this.m_strPassword.ToLower()), "&confirmpassword=", AccountLoginPacketReq.toMD5String(this.m_confirmPwd.ToLower()), "&gid=", WinnerSetting.GRID_NUMBER, "&clientIP=", WinnerSetting.CLIENT_IP, "&chksum=", this.CreateCheckSum() });
+			return string.Concat(new string[] { "?acc_name=", this.m_strAccName.ToLower(), "&password=", AccountLoginPacketReq.toMD5String(this.m_strPassword.ToLower()), "&confirmpassword=", AccountLoginPacketReq.toMD5String(this.m_confirmPwd.ToLower()), "&gid=", WinnerSetting.GAME_ID, "&clientIP=", WinnerSetting.CLIENT_IP, "&chksum=", this.CreateCheckSum() });
 		}
 
 		public string CreateCheckSum()
@@ -38,7 +38,7 @@ namespace Platform.Winner.Http.Req
 			byte[] numArray = Encoding.UTF8.GetBytes(mStrPassword);
 			byte[] numArray1 = mD5CryptoServiceProvider.ComputeHash(numArray);
 			string str = BitConverter.ToString(numArray1).Replace("-", string.Empty);
-			return AccountRegistPacketReq.CheckSum(this.m_strAccName.ToLower(), str.ToLower(), AccountLoginPacketReq.toMD5String(this.m_confirmPwd.ToLower()), WinnerSetting.GRID_NUMBER, WinnerSetting.SECRET_KEY);
+			return AccountRegistPacketReq.CheckSum(this.m_strAccName.ToLower(), str.ToLower(), AccountLoginPacketReq.toMD5String(this.m_confirmPwd.ToLower()), WinnerSetting.GAME_ID, WinnerSetting.SECRET_KEY);
 		}
 
 		public static string CheckSum(string acc, string pwd, string confirmPwd, string grid, string secretkey)
