@@ -68,7 +68,7 @@ public class BattleTests
 		Run(0.6f);
 		Assert.Equal("Fight", Application.loadedLevelName);
 		ChessPlate plate = (ChessPlate)Object.FindObjectOfType(typeof(ChessPlate));
-		// The time bar starts full, as NGUI's slider value does (the stand-in's starts at 0).
+		// The time bar is set full again after the 0.6 s start.
 		plate.m_objProgressWaiting.GetComponent<UISlider>().value = 1f;
 		Run(4f);
 		// A spare move far from the test's cells (coins at (6,4) (6,5), and (5,6) to swap in), so the
