@@ -13,14 +13,14 @@ public partial class ChessPlate : MonoBehaviour
         byte byX = (byte)(uCoordA_ >> 8);
         byte byY = (byte)uCoordA_;
         //上左下右
-        List<ushort> BByX = new List<ushort>();
-        List<ushort> BByY = new List<ushort>();
-        List<ushort> BByAll = new List<ushort>();
-        List<ushort> BYx = new List<ushort>();
+        List<ushort> line = new List<ushort>();
+        List<ushort> commonBefore = new List<ushort>();
+        List<ushort> matched = new List<ushort>();
+        List<ushort> commonAfter = new List<ushort>();
 
         EChessType eType = m_chessesData[byX,byY].ChessType;
-        BByX.Add(uCoordA_);
-        BByY.Add(uCoordA_);
+        line.Add(uCoordA_);
+        commonBefore.Add(uCoordA_);
 
         //竖排检测
         if (byX != 0)
@@ -31,21 +31,21 @@ public partial class ChessPlate : MonoBehaviour
                 tempByX = (byte)x;
                 if (eType == m_chessesData[tempByX, byY].ChessType)
                 {
-                    BByX.Add((ushort)((tempByX << 8) + byY));
+                    line.Add((ushort)((tempByX << 8) + byY));
                     continue;
                 }
                 if (m_chessesData[tempByX, byY].ChessType == EChessType.CHESS_COMMON && eType != EChessType.CHESS_COIN && eType != EChessType.CHESS_GRAYSKULL && eType != EChessType.CHESS_REDSKULL && eType != EChessType.CHESS_SUPERCOMMON
                     || eType == EChessType.CHESS_COMMON && m_chessesData[tempByX, byY].ChessType != EChessType.CHESS_COIN && m_chessesData[tempByX, byY].ChessType != EChessType.CHESS_GRAYSKULL && m_chessesData[tempByX, byY].ChessType != EChessType.CHESS_REDSKULL && m_chessesData[tempByX, byY].ChessType != EChessType.CHESS_SUPERCOMMON)
                 {
-                    if (BByY.Count > 1)
+                    if (commonBefore.Count > 1)
                     {
                         EChessType type = EChessType.CHESS_NONE;
                         byte chessX = 0;
                         byte chessY = 0;
-                        for (byte i = 0; i < BByY.Count; i++)
+                        for (byte i = 0; i < commonBefore.Count; i++)
                         {
-                            chessX = (byte)(BByY[i] >> 8);
-                            chessY = (byte)BByY[i];
+                            chessX = (byte)(commonBefore[i] >> 8);
+                            chessY = (byte)commonBefore[i];
                             if (m_chessesData[chessX, chessY].ChessType != EChessType.CHESS_COMMON)
                             {
                                 type = m_chessesData[chessX, chessY].ChessType;
@@ -56,7 +56,7 @@ public partial class ChessPlate : MonoBehaviour
                             type = EChessType.CHESS_COMMON;
                         if (m_chessesData[tempByX, byY].ChessType == type || IsDestroyCommon(tempByX, byY, type))
                         {
-                            BByY.Add((ushort)((tempByX << 8) + byY));
+                            commonBefore.Add((ushort)((tempByX << 8) + byY));
                             continue;
                         }
                         else
@@ -64,14 +64,14 @@ public partial class ChessPlate : MonoBehaviour
                     }
                     else
                     {
-                        BByY.Add((ushort)((tempByX << 8) + byY));
+                        commonBefore.Add((ushort)((tempByX << 8) + byY));
                         continue;
                     }
 
                 }
                 if (eType == EChessType.CHESS_GRAYSKULL && m_chessesData[tempByX, byY].ChessType == EChessType.CHESS_REDSKULL || eType == EChessType.CHESS_REDSKULL && m_chessesData[tempByX, byY].ChessType == EChessType.CHESS_GRAYSKULL)
                 {
-                    BByX.Add((ushort)((tempByX << 8) + byY));
+                    line.Add((ushort)((tempByX << 8) + byY));
                     continue;
                 }
                 break;
@@ -79,26 +79,26 @@ public partial class ChessPlate : MonoBehaviour
         }
 
         //竖排检测
-        BYx.Add(uCoordA_);
-        for (byte x = (byte)(byX + 1); x < 7; x++)
+        commonAfter.Add(uCoordA_);
+        for (byte x = (byte)(byX + 1); x < c_chessesCol; x++)
         {
             if (eType == m_chessesData[x, byY].ChessType)
             {
-                BByX.Add((ushort)((x << 8) + byY));
+                line.Add((ushort)((x << 8) + byY));
                 continue;
             }
             if (m_chessesData[x, byY].ChessType == EChessType.CHESS_COMMON && eType != EChessType.CHESS_COIN && eType != EChessType.CHESS_GRAYSKULL && eType != EChessType.CHESS_REDSKULL && eType != EChessType.CHESS_SUPERCOMMON
                     || eType == EChessType.CHESS_COMMON && m_chessesData[x, byY].ChessType != EChessType.CHESS_COIN && m_chessesData[x, byY].ChessType != EChessType.CHESS_GRAYSKULL && m_chessesData[x, byY].ChessType != EChessType.CHESS_REDSKULL && m_chessesData[x, byY].ChessType != EChessType.CHESS_SUPERCOMMON)
             {
-                if (BYx.Count > 1)
+                if (commonAfter.Count > 1)
                 {
                     EChessType type = EChessType.CHESS_NONE;
                     byte tempByx = 0;
                     byte tempByy = 0;
-                    for (byte i = 0; i < BYx.Count; i++)
+                    for (byte i = 0; i < commonAfter.Count; i++)
                     {
-                        tempByx = (byte)(BYx[i] >> 8);
-                        tempByy = (byte)BYx[i];
+                        tempByx = (byte)(commonAfter[i] >> 8);
+                        tempByy = (byte)commonAfter[i];
                         if (m_chessesData[tempByx, tempByy].ChessType != EChessType.CHESS_COMMON)
                         {
                             type = m_chessesData[tempByx, tempByy].ChessType;
@@ -109,7 +109,7 @@ public partial class ChessPlate : MonoBehaviour
                         type = EChessType.CHESS_COMMON;
                     if (m_chessesData[x, byY].ChessType == type || IsDestroyCommon(x, byY, type))
                     {
-                        BYx.Add((ushort)((x << 8) + byY));
+                        commonAfter.Add((ushort)((x << 8) + byY));
                         continue;
                     }
                     else
@@ -117,99 +117,99 @@ public partial class ChessPlate : MonoBehaviour
                 }
                 else
                 {
-                    BYx.Add((ushort)((x << 8) + byY));
+                    commonAfter.Add((ushort)((x << 8) + byY));
                     continue;
                 }
 
             }
             if (eType == EChessType.CHESS_GRAYSKULL && m_chessesData[x, byY].ChessType == EChessType.CHESS_REDSKULL || eType == EChessType.CHESS_REDSKULL && m_chessesData[x, byY].ChessType == EChessType.CHESS_GRAYSKULL)
             {
-                BByX.Add((ushort)((x << 8) + byY));
+                line.Add((ushort)((x << 8) + byY));
                 continue;
             }
             break;
         }
 
-        EChessType tt = EChessType.CHESS_NONE;
-        EChessType lt = EChessType.CHESS_NONE;
+        EChessType typeBefore = EChessType.CHESS_NONE;
+        EChessType typeAfter = EChessType.CHESS_NONE;
         byte t_x = 0;
         byte t_y = 0;
         byte l_x = 0;
         byte l_y = 0;
-        for (byte ii = 1; ii < BByY.Count; ii++)
+        for (byte ii = 1; ii < commonBefore.Count; ii++)
         {
-            t_x = (byte)(BByY[ii] >> 8);
-            t_y = (byte)BByY[ii];
+            t_x = (byte)(commonBefore[ii] >> 8);
+            t_y = (byte)commonBefore[ii];
             if (m_chessesData[t_x, t_y].ChessType != EChessType.CHESS_COMMON)
             {
-                tt = m_chessesData[t_x, t_y].ChessType;
+                typeBefore = m_chessesData[t_x, t_y].ChessType;
             }
         }
-        for (byte ii = 1; ii < BYx.Count; ii++)
+        for (byte ii = 1; ii < commonAfter.Count; ii++)
         {
-            l_x = (byte)(BYx[ii] >> 8);
-            l_y = (byte)BYx[ii];
+            l_x = (byte)(commonAfter[ii] >> 8);
+            l_y = (byte)commonAfter[ii];
             if (m_chessesData[l_x, l_y].ChessType != EChessType.CHESS_COMMON)
             {
-                lt = m_chessesData[l_x, l_y].ChessType;
+                typeAfter = m_chessesData[l_x, l_y].ChessType;
             }
         }
-        if (BByY.Count > 2)
+        if (commonBefore.Count > 2)
         {
-            foreach (ushort u in BByY)
+            foreach (ushort u in commonBefore)
             {
-                if (!BByX.Contains(u))
+                if (!line.Contains(u))
                 {
-                    BByX.Add(u);
+                    line.Add(u);
                 }
             }
         }
-        if (BYx.Count > 2)
+        if (commonAfter.Count > 2)
         {
-            foreach (ushort u in BYx)
+            foreach (ushort u in commonAfter)
             {
-                if (!BByX.Contains(u))
+                if (!line.Contains(u))
                 {
-                    BByX.Add(u);
+                    line.Add(u);
                 }
             }
         }
-        if (tt == lt)
+        if (typeBefore == typeAfter)
         {
-            foreach (ushort u in BByY)
+            foreach (ushort u in commonBefore)
             {
-                if (!BByX.Contains(u))
+                if (!line.Contains(u))
                 {
-                    BByX.Add(u);
+                    line.Add(u);
                 }
             }
-            foreach (ushort u in BYx)
+            foreach (ushort u in commonAfter)
             {
-                if (!BByX.Contains(u))
+                if (!line.Contains(u))
                 {
-                    BByX.Add(u);
+                    line.Add(u);
                 }
             }
         }
-        if (BByX.Count > 2)
+        if (line.Count > 2)
         {
-            foreach (ushort u in BByX)
+            foreach (ushort u in line)
             {
-                if (!BByAll.Contains(u))
+                if (!matched.Contains(u))
                 {
-                    BByAll.Add(u);
+                    matched.Add(u);
                 }
             }
         }
-        BByX.Clear();
-        BByY.Clear();
-        BYx.Clear();
+        line.Clear();
+        commonBefore.Clear();
+        commonAfter.Clear();
 
 
 
 
-        BByY.Add(uCoordA_);
-        BByX.Add(uCoordA_);
+        commonBefore.Add(uCoordA_);
+        line.Add(uCoordA_);
         //横竖检测
         if (byY != 0)
         {
@@ -219,21 +219,21 @@ public partial class ChessPlate : MonoBehaviour
                 tempByY = (byte)x;
                 if (eType == m_chessesData[byX, tempByY].ChessType)
                 {
-                    BByX.Add((ushort)((byX << 8) + tempByY));
+                    line.Add((ushort)((byX << 8) + tempByY));
                     continue;
                 }
                 if (m_chessesData[byX, tempByY].ChessType == EChessType.CHESS_COMMON && eType != EChessType.CHESS_COIN && eType != EChessType.CHESS_GRAYSKULL && eType != EChessType.CHESS_REDSKULL && eType != EChessType.CHESS_SUPERCOMMON
                     || eType == EChessType.CHESS_COMMON && m_chessesData[byX, tempByY].ChessType != EChessType.CHESS_COIN && m_chessesData[byX, tempByY].ChessType != EChessType.CHESS_GRAYSKULL && m_chessesData[byX, tempByY].ChessType != EChessType.CHESS_REDSKULL && m_chessesData[byX, tempByY].ChessType != EChessType.CHESS_SUPERCOMMON)
                 {
-                    if (BByY.Count > 1)
+                    if (commonBefore.Count > 1)
                     {
                         EChessType type = EChessType.CHESS_NONE;
                         byte chessX = 0;
                         byte chessY = 0;
-                        for (byte i = 0; i < BByY.Count; i++)
+                        for (byte i = 0; i < commonBefore.Count; i++)
                         {
-                            chessX = (byte)(BByY[i] >> 8);
-                            chessY = (byte)BByY[i];
+                            chessX = (byte)(commonBefore[i] >> 8);
+                            chessY = (byte)commonBefore[i];
                             if (m_chessesData[chessX, chessY].ChessType != EChessType.CHESS_COMMON)
                             {
                                 type = m_chessesData[chessX, chessY].ChessType;
@@ -244,7 +244,7 @@ public partial class ChessPlate : MonoBehaviour
                             type = EChessType.CHESS_COMMON;
                         if (m_chessesData[byX, tempByY].ChessType == type || IsDestroyCommon(byX, tempByY, type))
                         {
-                            BByY.Add((ushort)((byX << 8) + tempByY));
+                            commonBefore.Add((ushort)((byX << 8) + tempByY));
                             continue;
                         }
                         else
@@ -252,14 +252,14 @@ public partial class ChessPlate : MonoBehaviour
                     }
                     else
                     {
-                        BByY.Add((ushort)((byX << 8) + tempByY));
+                        commonBefore.Add((ushort)((byX << 8) + tempByY));
                         continue;
                     }
 
                 }
                 if (eType == EChessType.CHESS_GRAYSKULL && m_chessesData[byX, tempByY].ChessType == EChessType.CHESS_REDSKULL || eType == EChessType.CHESS_REDSKULL && m_chessesData[byX, tempByY].ChessType == EChessType.CHESS_GRAYSKULL)
                 {
-                    BByX.Add((ushort)((byX << 8) + tempByY));
+                    line.Add((ushort)((byX << 8) + tempByY));
                     continue;
                 }
                 break;
@@ -267,26 +267,26 @@ public partial class ChessPlate : MonoBehaviour
         }
 
         //横竖检测
-        BYx.Add(uCoordA_);
-        for (byte x = (byte)(byY + 1); x < 7; x++)
+        commonAfter.Add(uCoordA_);
+        for (byte x = (byte)(byY + 1); x < c_chessesRow; x++)
         {
             if (eType == m_chessesData[byX, x].ChessType)
             {
-                BByX.Add((ushort)((byX << 8) + x));
+                line.Add((ushort)((byX << 8) + x));
                 continue;
             }
             if (m_chessesData[byX, x].ChessType == EChessType.CHESS_COMMON && eType != EChessType.CHESS_COIN && eType != EChessType.CHESS_GRAYSKULL && eType != EChessType.CHESS_REDSKULL && eType != EChessType.CHESS_SUPERCOMMON
                     || eType == EChessType.CHESS_COMMON && m_chessesData[byX, x].ChessType != EChessType.CHESS_COIN && m_chessesData[byX, x].ChessType != EChessType.CHESS_GRAYSKULL && m_chessesData[byX, x].ChessType != EChessType.CHESS_REDSKULL && m_chessesData[byX, x].ChessType != EChessType.CHESS_SUPERCOMMON)
             {
-                if (BYx.Count > 1)
+                if (commonAfter.Count > 1)
                 {
                     EChessType type = EChessType.CHESS_NONE;
                     byte tempByx = 0;
                     byte tempByy = 0;
-                    for (byte i = 0; i < BYx.Count; i++)
+                    for (byte i = 0; i < commonAfter.Count; i++)
                     {
-                        tempByx = (byte)(BYx[i] >> 8);
-                        tempByy = (byte)BYx[i];
+                        tempByx = (byte)(commonAfter[i] >> 8);
+                        tempByy = (byte)commonAfter[i];
                         if (m_chessesData[tempByx, tempByy].ChessType != EChessType.CHESS_COMMON)
                         {
                             type = m_chessesData[tempByx, tempByy].ChessType;
@@ -297,7 +297,7 @@ public partial class ChessPlate : MonoBehaviour
                         type = EChessType.CHESS_COMMON;
                     if (m_chessesData[byX, x].ChessType == type || IsDestroyCommon(byX, x, type))
                     {
-                        BYx.Add((ushort)((byX << 8) + x));
+                        commonAfter.Add((ushort)((byX << 8) + x));
                         continue;
                     }
                     else
@@ -305,96 +305,96 @@ public partial class ChessPlate : MonoBehaviour
                 }
                 else
                 {
-                    BYx.Add((ushort)((byX << 8) + x));
+                    commonAfter.Add((ushort)((byX << 8) + x));
                     continue;
                 }
 
             }
             if (eType == EChessType.CHESS_GRAYSKULL && m_chessesData[byX, x].ChessType == EChessType.CHESS_REDSKULL || eType == EChessType.CHESS_REDSKULL && m_chessesData[byX, x].ChessType == EChessType.CHESS_GRAYSKULL)
             {
-                BByX.Add((ushort)((byX << 8) + x));
+                line.Add((ushort)((byX << 8) + x));
                 continue;
             }
             break;
         }
 
-        EChessType tt1 = EChessType.CHESS_NONE;
-        EChessType lt1 = EChessType.CHESS_NONE;
+        EChessType typeBefore1 = EChessType.CHESS_NONE;
+        EChessType typeAfter1 = EChessType.CHESS_NONE;
         byte t_x1 = 0;
         byte t_y1 = 0;
         byte l_x1 = 0;
         byte l_y1 = 0;
-        for (byte ii = 1; ii < BByY.Count; ii++)
+        for (byte ii = 1; ii < commonBefore.Count; ii++)
         {
-            t_x1 = (byte)(BByY[ii] >> 8);
-            t_y1 = (byte)BByY[ii];
+            t_x1 = (byte)(commonBefore[ii] >> 8);
+            t_y1 = (byte)commonBefore[ii];
             if (m_chessesData[t_x1, t_y1].ChessType != EChessType.CHESS_COMMON)
             {
-                tt1 = m_chessesData[t_x1, t_y1].ChessType;
+                typeBefore1 = m_chessesData[t_x1, t_y1].ChessType;
             }
         }
-        for (byte ii = 1; ii < BYx.Count; ii++)
+        for (byte ii = 1; ii < commonAfter.Count; ii++)
         {
-            l_x1 = (byte)(BYx[ii] >> 8);
-            l_y1 = (byte)BYx[ii];
+            l_x1 = (byte)(commonAfter[ii] >> 8);
+            l_y1 = (byte)commonAfter[ii];
             if (m_chessesData[l_x1, l_y1].ChessType != EChessType.CHESS_COMMON)
             {
-                lt1 = m_chessesData[l_x1, l_y1].ChessType;
+                typeAfter1 = m_chessesData[l_x1, l_y1].ChessType;
             }
         }
-        if (BByY.Count > 2)
+        if (commonBefore.Count > 2)
         {
-            foreach (ushort u in BByY)
+            foreach (ushort u in commonBefore)
             {
-                if (!BByX.Contains(u))
+                if (!line.Contains(u))
                 {
-                    BByX.Add(u);
+                    line.Add(u);
                 }
             }
         }
-        if (BYx.Count > 2)
+        if (commonAfter.Count > 2)
         {
-            foreach (ushort u in BYx)
+            foreach (ushort u in commonAfter)
             {
-                if (!BByX.Contains(u))
+                if (!line.Contains(u))
                 {
-                    BByX.Add(u);
+                    line.Add(u);
                 }
             }
         }
-        if (tt1 == lt1)
+        if (typeBefore1 == typeAfter1)
         {
-            foreach (ushort u in BByY)
+            foreach (ushort u in commonBefore)
             {
-                if (!BByX.Contains(u))
+                if (!line.Contains(u))
                 {
-                    BByX.Add(u);
+                    line.Add(u);
                 }
             }
-            foreach (ushort u in BYx)
+            foreach (ushort u in commonAfter)
             {
-                if (!BByX.Contains(u))
+                if (!line.Contains(u))
                 {
-                    BByX.Add(u);
-                }
-            }
-        }
-        if (BByX.Count > 2)
-        {
-            foreach (ushort u in BByX)
-            {
-                if (!BByAll.Contains(u))
-                {
-                    BByAll.Add(u);
+                    line.Add(u);
                 }
             }
         }
-        BByX.Clear();
-        BByY.Clear();
-        BYx.Clear();
-        if (BByAll.Count > 2)
+        if (line.Count > 2)
         {
-            BByAll.Clear();
+            foreach (ushort u in line)
+            {
+                if (!matched.Contains(u))
+                {
+                    matched.Add(u);
+                }
+            }
+        }
+        line.Clear();
+        commonBefore.Clear();
+        commonAfter.Clear();
+        if (matched.Count > 2)
+        {
+            matched.Clear();
             return true;
         }
         else
@@ -412,17 +412,17 @@ public partial class ChessPlate : MonoBehaviour
         byte byX = (byte)(uCoordA_ >> 8);
         byte byY = (byte)uCoordA_;
         //上左下右
-        List<ushort> BByX = new List<ushort>();
-        List<ushort> BByY = new List<ushort>();
-        List<ushort> BYxFirst = new List<ushort>();
-        List<ushort> BYx = new List<ushort>();
+        List<ushort> lineX = new List<ushort>();
+        List<ushort> lineY = new List<ushort>();
+        List<ushort> commonBefore = new List<ushort>();
+        List<ushort> commonAfter = new List<ushort>();
         if (m_chessesData[byX, byY].Frozen != 0)
         {
             return false;
         }
         EChessType eType = m_chessesData[byX, byY].ChessType;
-        BByX.Add(uCoordA_);
-        BYxFirst.Add(uCoordA_);
+        lineX.Add(uCoordA_);
+        commonBefore.Add(uCoordA_);
 
         //竖排检测
         if (byX != 0)
@@ -440,21 +440,21 @@ public partial class ChessPlate : MonoBehaviour
                 }
                 if (eType == m_chessesData[tempByX, byY].ChessType)
                 {
-                    BByX.Add((ushort)((tempByX << 8) + byY));
+                    lineX.Add((ushort)((tempByX << 8) + byY));
                     continue;
                 }
                 if (m_chessesData[tempByX, byY].ChessType == EChessType.CHESS_COMMON && eType != EChessType.CHESS_COIN && eType != EChessType.CHESS_GRAYSKULL && eType != EChessType.CHESS_REDSKULL && eType != EChessType.CHESS_SUPERCOMMON
                     || eType == EChessType.CHESS_COMMON && m_chessesData[tempByX, byY].ChessType != EChessType.CHESS_COIN && m_chessesData[tempByX, byY].ChessType != EChessType.CHESS_GRAYSKULL && m_chessesData[tempByX, byY].ChessType != EChessType.CHESS_REDSKULL && m_chessesData[tempByX, byY].ChessType != EChessType.CHESS_SUPERCOMMON)
                 {
-                    if (BYxFirst.Count > 1)
+                    if (commonBefore.Count > 1)
                     {
                         EChessType type = EChessType.CHESS_NONE;
                         byte chessX = 0;
                         byte chessY = 0;
-                        for (byte i = 0; i < BYxFirst.Count; i++)
+                        for (byte i = 0; i < commonBefore.Count; i++)
                         {
-                            chessX = (byte)(BYxFirst[i] >> 8);
-                            chessY = (byte)BYxFirst[i];
+                            chessX = (byte)(commonBefore[i] >> 8);
+                            chessY = (byte)commonBefore[i];
                             if (m_chessesData[chessX, chessY].ChessType != EChessType.CHESS_COMMON)
                             {
                                 type = m_chessesData[chessX, chessY].ChessType;
@@ -465,18 +465,18 @@ public partial class ChessPlate : MonoBehaviour
                             type = EChessType.CHESS_COMMON;
                         if (m_chessesData[tempByX, byY].ChessType == type || IsDestroyCommon(tempByX, byY, type))
                         {
-                            BYxFirst.Add((ushort)((tempByX << 8) + byY));
+                            commonBefore.Add((ushort)((tempByX << 8) + byY));
                             continue;
                         }
                         else
                             break;
                     }
                     else
-                        BYxFirst.Add((ushort)((tempByX << 8) + byY));
+                        commonBefore.Add((ushort)((tempByX << 8) + byY));
                 }
                 else if (eType == EChessType.CHESS_GRAYSKULL && m_chessesData[tempByX, byY].ChessType == EChessType.CHESS_REDSKULL || eType == EChessType.CHESS_REDSKULL && m_chessesData[tempByX, byY].ChessType == EChessType.CHESS_GRAYSKULL)
                 {
-                    BByX.Add((ushort)((tempByX << 8) + byY));
+                    lineX.Add((ushort)((tempByX << 8) + byY));
                     continue;
                 }
                 else
@@ -485,8 +485,8 @@ public partial class ChessPlate : MonoBehaviour
         }
 
         //竖排检测
-        BYx.Add(uCoordA_);
-        for (byte x = (byte)(byX + 1); x < 7; x++)
+        commonAfter.Add(uCoordA_);
+        for (byte x = (byte)(byX + 1); x < c_chessesCol; x++)
         {
             if (bCheckFrozen)
             {
@@ -497,21 +497,21 @@ public partial class ChessPlate : MonoBehaviour
             }
             if (eType == m_chessesData[x, byY].ChessType)
             {
-                BByX.Add((ushort)((x << 8) + byY));
+                lineX.Add((ushort)((x << 8) + byY));
                 continue;
             }
             else if (m_chessesData[x, byY].ChessType == EChessType.CHESS_COMMON && eType != EChessType.CHESS_COIN && eType != EChessType.CHESS_GRAYSKULL && eType != EChessType.CHESS_REDSKULL && eType != EChessType.CHESS_SUPERCOMMON
                     || eType == EChessType.CHESS_COMMON && m_chessesData[x, byY].ChessType != EChessType.CHESS_COIN && m_chessesData[x, byY].ChessType != EChessType.CHESS_GRAYSKULL && m_chessesData[x, byY].ChessType != EChessType.CHESS_REDSKULL && m_chessesData[x, byY].ChessType != EChessType.CHESS_SUPERCOMMON)
             {
-                if (BYx.Count > 1)
+                if (commonAfter.Count > 1)
                 {
                     EChessType type = EChessType.CHESS_NONE;
                     byte tempByx = 0;
                     byte tempByy = 0;
-                    for (byte i = 0; i < BYx.Count; i++)
+                    for (byte i = 0; i < commonAfter.Count; i++)
                     {
-                        tempByx = (byte)(BYx[i] >> 8);
-                        tempByy = (byte)BYx[i];
+                        tempByx = (byte)(commonAfter[i] >> 8);
+                        tempByy = (byte)commonAfter[i];
                         if (m_chessesData[tempByx, tempByy].ChessType != EChessType.CHESS_COMMON)
                         {
                             type = m_chessesData[tempByx, tempByy].ChessType;
@@ -522,88 +522,88 @@ public partial class ChessPlate : MonoBehaviour
                         type = EChessType.CHESS_COMMON;
                     if (m_chessesData[x, byY].ChessType == type || IsDestroyCommon(x, byY, type))
                     {
-                        BYx.Add((ushort)((x << 8) + byY));
+                        commonAfter.Add((ushort)((x << 8) + byY));
                         continue;
                     }
                     else
                         break;
                 }
                 else
-                    BYx.Add((ushort)((x << 8) + byY));
+                    commonAfter.Add((ushort)((x << 8) + byY));
             }
             else if (eType == EChessType.CHESS_GRAYSKULL && m_chessesData[x, byY].ChessType == EChessType.CHESS_REDSKULL || eType == EChessType.CHESS_REDSKULL && m_chessesData[x, byY].ChessType == EChessType.CHESS_GRAYSKULL)
             {
-                BByX.Add((ushort)((x << 8) + byY));
+                lineX.Add((ushort)((x << 8) + byY));
                 continue;
             }
             else
                 break;
         }
 
-        EChessType tt = EChessType.CHESS_NONE;
-        EChessType lt = EChessType.CHESS_NONE;
+        EChessType typeBefore = EChessType.CHESS_NONE;
+        EChessType typeAfter = EChessType.CHESS_NONE;
         byte t_x = 0;
         byte t_y = 0;
         byte l_x = 0;
         byte l_y = 0;
-        for (byte ii = 1; ii < BYxFirst.Count; ii++)
+        for (byte ii = 1; ii < commonBefore.Count; ii++)
         {
-            t_x = (byte)(BYxFirst[ii] >> 8);
-            t_y = (byte)BYxFirst[ii];
+            t_x = (byte)(commonBefore[ii] >> 8);
+            t_y = (byte)commonBefore[ii];
             if (m_chessesData[t_x, t_y].ChessType != EChessType.CHESS_COMMON)
             {
-                tt = m_chessesData[t_x, t_y].ChessType;
+                typeBefore = m_chessesData[t_x, t_y].ChessType;
             }
         }
-        for (byte ii = 1; ii < BYx.Count; ii++)
+        for (byte ii = 1; ii < commonAfter.Count; ii++)
         {
-            l_x = (byte)(BYx[ii] >> 8);
-            l_y = (byte)BYx[ii];
+            l_x = (byte)(commonAfter[ii] >> 8);
+            l_y = (byte)commonAfter[ii];
             if (m_chessesData[l_x, l_y].ChessType != EChessType.CHESS_COMMON)
             {
-                lt = m_chessesData[l_x, l_y].ChessType;
+                typeAfter = m_chessesData[l_x, l_y].ChessType;
             }
         }
-        if (BYxFirst.Count > 2)
+        if (commonBefore.Count > 2)
         {
-            foreach (ushort u in BYxFirst)
+            foreach (ushort u in commonBefore)
             {
-                if (!BByX.Contains(u))
+                if (!lineX.Contains(u))
                 {
-                    BByX.Add(u);
+                    lineX.Add(u);
                 }
             }
         }
-        else if (BYx.Count > 2)
+        else if (commonAfter.Count > 2)
         {
-            foreach (ushort u in BYx)
+            foreach (ushort u in commonAfter)
             {
-                if (!BByX.Contains(u))
+                if (!lineX.Contains(u))
                 {
-                    BByX.Add(u);
+                    lineX.Add(u);
                 }
             }
         }
-        else if (tt == lt)
+        else if (typeBefore == typeAfter)
         {
-            foreach (ushort u in BYxFirst)
+            foreach (ushort u in commonBefore)
             {
-                if (!BByX.Contains(u))
+                if (!lineX.Contains(u))
                 {
-                    BByX.Add(u);
+                    lineX.Add(u);
                 }
             }
-            foreach (ushort u in BYx)
+            foreach (ushort u in commonAfter)
             {
-                if (!BByX.Contains(u))
+                if (!lineX.Contains(u))
                 {
-                    BByX.Add(u);
+                    lineX.Add(u);
                 }
             }
         }
-        if (BByX.Count > 2)
+        if (lineX.Count > 2)
         {
-            foreach (ushort u in BByX)
+            foreach (ushort u in lineX)
             {
                 if (!intelligenceTipsPos_.Contains(u))
                 {
@@ -623,16 +623,16 @@ public partial class ChessPlate : MonoBehaviour
             }
             return true;
         }
-        BByX.Clear();
-        BByY.Clear();
-        BYxFirst.Clear();
-        BYx.Clear();
+        lineX.Clear();
+        lineY.Clear();
+        commonBefore.Clear();
+        commonAfter.Clear();
 
 
 
 
-        BByY.Add(uCoordA_);
-        BYxFirst.Add(uCoordA_);
+        lineY.Add(uCoordA_);
+        commonBefore.Add(uCoordA_);
         //横竖检测
         if (byY != 0)
         {
@@ -649,21 +649,21 @@ public partial class ChessPlate : MonoBehaviour
                 }
                 if (eType == m_chessesData[byX, tempByY].ChessType)
                 {
-                    BByY.Add((ushort)((byX << 8) + tempByY));
+                    lineY.Add((ushort)((byX << 8) + tempByY));
                     continue;
                 }
                 if (m_chessesData[byX, tempByY].ChessType == EChessType.CHESS_COMMON && eType != EChessType.CHESS_COIN && eType != EChessType.CHESS_GRAYSKULL && eType != EChessType.CHESS_REDSKULL && eType != EChessType.CHESS_SUPERCOMMON
                     || eType == EChessType.CHESS_COMMON && m_chessesData[byX, tempByY].ChessType != EChessType.CHESS_COIN && m_chessesData[byX, tempByY].ChessType != EChessType.CHESS_GRAYSKULL && m_chessesData[byX, tempByY].ChessType != EChessType.CHESS_REDSKULL && m_chessesData[byX, tempByY].ChessType != EChessType.CHESS_SUPERCOMMON)
                 {
-                    if (BYxFirst.Count > 1)
+                    if (commonBefore.Count > 1)
                     {
                         EChessType type = EChessType.CHESS_NONE;
                         byte chessX = 0;
                         byte chessY = 0;
-                        for (byte i = 0; i < BYxFirst.Count; i++)
+                        for (byte i = 0; i < commonBefore.Count; i++)
                         {
-                            chessX = (byte)(BYxFirst[i] >> 8);
-                            chessY = (byte)BYxFirst[i];
+                            chessX = (byte)(commonBefore[i] >> 8);
+                            chessY = (byte)commonBefore[i];
                             if (m_chessesData[chessX, chessY].ChessType != EChessType.CHESS_COMMON)
                             {
                                 type = m_chessesData[chessX, chessY].ChessType;
@@ -674,18 +674,18 @@ public partial class ChessPlate : MonoBehaviour
                             type = EChessType.CHESS_COMMON;
                         if (m_chessesData[byX, tempByY].ChessType == type || IsDestroyCommon(byX, tempByY, type))
                         {
-                            BYxFirst.Add((ushort)((byX << 8) + tempByY));
+                            commonBefore.Add((ushort)((byX << 8) + tempByY));
                             continue;
                         }
                         else
                             break;
                     }
                     else
-                        BYxFirst.Add((ushort)((byX << 8) + tempByY));
+                        commonBefore.Add((ushort)((byX << 8) + tempByY));
                 }
                 else if (eType == EChessType.CHESS_GRAYSKULL && m_chessesData[byX, tempByY].ChessType == EChessType.CHESS_REDSKULL || eType == EChessType.CHESS_REDSKULL && m_chessesData[byX, tempByY].ChessType == EChessType.CHESS_GRAYSKULL)
                 {
-                    BByY.Add((ushort)((byX << 8) + tempByY));
+                    lineY.Add((ushort)((byX << 8) + tempByY));
                     continue;
                 }
                 else
@@ -694,8 +694,8 @@ public partial class ChessPlate : MonoBehaviour
         }
 
         //横竖检测
-        BYx.Add(uCoordA_);
-        for (byte x = (byte)(byY + 1); x < 7; x++)
+        commonAfter.Add(uCoordA_);
+        for (byte x = (byte)(byY + 1); x < c_chessesRow; x++)
         {
             if (bCheckFrozen)
             {
@@ -706,21 +706,21 @@ public partial class ChessPlate : MonoBehaviour
             }
             if (eType == m_chessesData[byX, x].ChessType)
             {
-                BByY.Add((ushort)((byX << 8) + x));
+                lineY.Add((ushort)((byX << 8) + x));
                 continue;
             }
             if (m_chessesData[byX, x].ChessType == EChessType.CHESS_COMMON && eType != EChessType.CHESS_COIN && eType != EChessType.CHESS_GRAYSKULL && eType != EChessType.CHESS_REDSKULL && eType != EChessType.CHESS_SUPERCOMMON
                     || eType == EChessType.CHESS_COMMON && m_chessesData[byX, x].ChessType != EChessType.CHESS_COIN && m_chessesData[byX, x].ChessType != EChessType.CHESS_GRAYSKULL && m_chessesData[byX, x].ChessType != EChessType.CHESS_REDSKULL && m_chessesData[byX, x].ChessType != EChessType.CHESS_SUPERCOMMON)
             {
-                if (BYx.Count > 1)
+                if (commonAfter.Count > 1)
                 {
                     EChessType type = EChessType.CHESS_NONE;
                     byte tempByx = 0;
                     byte tempByy = 0;
-                    for (byte i = 0; i < BYx.Count; i++)
+                    for (byte i = 0; i < commonAfter.Count; i++)
                     {
-                        tempByx = (byte)(BYx[i] >> 8);
-                        tempByy = (byte)BYx[i];
+                        tempByx = (byte)(commonAfter[i] >> 8);
+                        tempByy = (byte)commonAfter[i];
                         if (m_chessesData[tempByx, tempByy].ChessType != EChessType.CHESS_COMMON)
                         {
                             type = m_chessesData[tempByx, tempByy].ChessType;
@@ -731,89 +731,89 @@ public partial class ChessPlate : MonoBehaviour
                         type = EChessType.CHESS_COMMON;
                     if (m_chessesData[byX, x].ChessType == type || IsDestroyCommon(byX, x, type))
                     {
-                        BYx.Add((ushort)((byX << 8) + x));
+                        commonAfter.Add((ushort)((byX << 8) + x));
                         continue;
                     }
                     else
                         break;
                 }
                 else
-                    BYx.Add((ushort)((byX << 8) + x));
+                    commonAfter.Add((ushort)((byX << 8) + x));
             }
             else if (eType == EChessType.CHESS_GRAYSKULL && m_chessesData[byX, x].ChessType == EChessType.CHESS_REDSKULL || eType == EChessType.CHESS_REDSKULL && m_chessesData[byX, x].ChessType == EChessType.CHESS_GRAYSKULL)
             {
-                BByY.Add((ushort)((byX << 8) + x));
+                lineY.Add((ushort)((byX << 8) + x));
                 continue;
             }
             else
                 break;
         }
 
-        EChessType tt1 = EChessType.CHESS_NONE;
-        EChessType lt1 = EChessType.CHESS_NONE;
+        EChessType typeBefore1 = EChessType.CHESS_NONE;
+        EChessType typeAfter1 = EChessType.CHESS_NONE;
         byte t_x1 = 0;
         byte t_y1 = 0;
         byte l_x1 = 0;
         byte l_y1 = 0;
 
-        for (byte ii = 1; ii < BYxFirst.Count; ii++)
+        for (byte ii = 1; ii < commonBefore.Count; ii++)
         {
-            t_x1 = (byte)(BYxFirst[ii] >> 8);
-            t_y1 = (byte)BYxFirst[ii];
+            t_x1 = (byte)(commonBefore[ii] >> 8);
+            t_y1 = (byte)commonBefore[ii];
             if (m_chessesData[t_x1, t_y1].ChessType != EChessType.CHESS_COMMON)
             {
-                tt1 = m_chessesData[t_x1, t_y1].ChessType;
+                typeBefore1 = m_chessesData[t_x1, t_y1].ChessType;
             }
         }
-        for (byte ii = 1; ii < BYx.Count; ii++)
+        for (byte ii = 1; ii < commonAfter.Count; ii++)
         {
-            l_x1 = (byte)(BYx[ii] >> 8);
-            l_y1 = (byte)BYx[ii];
+            l_x1 = (byte)(commonAfter[ii] >> 8);
+            l_y1 = (byte)commonAfter[ii];
             if (m_chessesData[l_x1, l_y1].ChessType != EChessType.CHESS_COMMON)
             {
-                lt1 = m_chessesData[l_x1, l_y1].ChessType;
+                typeAfter1 = m_chessesData[l_x1, l_y1].ChessType;
             }
         }
-        if (BYxFirst.Count > 2)
+        if (commonBefore.Count > 2)
         {
-            foreach (ushort u in BYxFirst)
+            foreach (ushort u in commonBefore)
             {
-                if (!BByY.Contains(u))
+                if (!lineY.Contains(u))
                 {
-                    BByY.Add(u);
+                    lineY.Add(u);
                 }
             }
         }
-        else if (BYx.Count > 2)
+        else if (commonAfter.Count > 2)
         {
-            foreach (ushort u in BYx)
+            foreach (ushort u in commonAfter)
             {
-                if (!BByY.Contains(u))
+                if (!lineY.Contains(u))
                 {
-                    BByY.Add(u);
+                    lineY.Add(u);
                 }
             }
         }
-        else if (tt1 == lt1)
+        else if (typeBefore1 == typeAfter1)
         {
-            foreach (ushort u in BYxFirst)
+            foreach (ushort u in commonBefore)
             {
-                if (!BByY.Contains(u))
+                if (!lineY.Contains(u))
                 {
-                    BByY.Add(u);
+                    lineY.Add(u);
                 }
             }
-            foreach (ushort u in BYx)
+            foreach (ushort u in commonAfter)
             {
-                if (!BByY.Contains(u))
+                if (!lineY.Contains(u))
                 {
-                    BByY.Add(u);
+                    lineY.Add(u);
                 }
             }
         }
-        if (BByY.Count > 2)
+        if (lineY.Count > 2)
         {
-            foreach (ushort u in BByY)
+            foreach (ushort u in lineY)
             {
                 if (!intelligenceTipsPos_.Contains(u))
                 {
@@ -833,10 +833,10 @@ public partial class ChessPlate : MonoBehaviour
             }
             return true;
         }
-        BByY.Clear();
-        BByX.Clear();
-        BYxFirst.Clear();
-        BYx.Clear();
+        lineY.Clear();
+        lineX.Clear();
+        commonBefore.Clear();
+        commonAfter.Clear();
         return false;
     }
 }
