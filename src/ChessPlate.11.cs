@@ -11,17 +11,17 @@ public partial class ChessPlate : MonoBehaviour {
         if (m_chessesData[x_, y_].ChessType != EChessType.CHESS_RED) {
             Debug.Log("x,y: " + x_ + y_);
         }
-        GameObject destoryChess = null;
-        CreateOneChessScale(x_, y_, ref destoryChess, chessType_);
+        GameObject createChess = null;
+        CreateOneChessScale(x_, y_, ref createChess, chessType_);
 
-        if (null != destoryChess) {
+        if (null != createChess) {
             m_chessesData[x_, y_].SpecialChess = ESpecialChess.COL1BOMB;
             // The flag is a child of the new piece, so it moves and is destroyed with it. The z of
             // -3 keeps it at a fixed depth relative to the piece.
-            GameObject ReleaseCB_ColFlag = Instantiate(m_fightScore.Flag4, Vector3.zero, Quaternion.identity) as GameObject;
-            ReleaseCB_ColFlag.transform.parent = destoryChess.transform;
-            ReleaseCB_ColFlag.transform.localScale = Vector3.one;
-            ReleaseCB_ColFlag.transform.localPosition = new Vector3(0, 0, -3);
+            GameObject objFlag = Instantiate(m_fightScore.Flag4, Vector3.zero, Quaternion.identity) as GameObject;
+            objFlag.transform.parent = createChess.transform;
+            objFlag.transform.localScale = Vector3.one;
+            objFlag.transform.localPosition = new Vector3(0, 0, -3);
         }
 
         CheckFlagLock((ushort)((x_ << 8) + y_));
@@ -33,15 +33,15 @@ public partial class ChessPlate : MonoBehaviour {
     /// Same steps as ReliveCol1Chess, but creates a COL24BOMB with Flag5.
     /// </summary>
     void ReliveCol24Chess(byte x_, byte y_, EChessType chessType_) {
-        GameObject destoryChess = null;
-        CreateOneChessScale(x_, y_, ref destoryChess, chessType_);
+        GameObject createChess = null;
+        CreateOneChessScale(x_, y_, ref createChess, chessType_);
 
-        if (null != destoryChess) {
+        if (null != createChess) {
             m_chessesData[x_, y_].SpecialChess = ESpecialChess.COL24BOMB;
-            GameObject ReleaseCB_ColLightingFlag = Instantiate(m_fightScore.Flag5, Vector3.zero, Quaternion.identity) as GameObject;
-            ReleaseCB_ColLightingFlag.transform.parent = destoryChess.transform;
-            ReleaseCB_ColLightingFlag.transform.localScale = Vector3.one;
-            ReleaseCB_ColLightingFlag.transform.localPosition = new Vector3(0, 0, -3);
+            GameObject objFlag = Instantiate(m_fightScore.Flag5, Vector3.zero, Quaternion.identity) as GameObject;
+            objFlag.transform.parent = createChess.transform;
+            objFlag.transform.localScale = Vector3.one;
+            objFlag.transform.localPosition = new Vector3(0, 0, -3);
         }
 
         CheckFlagLock((ushort)((x_ << 8) + y_));
@@ -53,15 +53,15 @@ public partial class ChessPlate : MonoBehaviour {
     /// Same steps, with ROW1BOMB and Flag6.
     /// </summary>
     void ReliveRow1Chess(byte x_, byte y_, EChessType chessType_) {
-        GameObject destoryChess = null;
-        CreateOneChessScale(x_, y_, ref destoryChess, chessType_);
+        GameObject createChess = null;
+        CreateOneChessScale(x_, y_, ref createChess, chessType_);
 
-        if (null != destoryChess) {
+        if (null != createChess) {
             m_chessesData[x_, y_].SpecialChess = ESpecialChess.ROW1BOMB;
-            GameObject ReleaseCB_RowFlag = Instantiate(m_fightScore.Flag6, Vector3.zero, Quaternion.identity) as GameObject;
-            ReleaseCB_RowFlag.transform.parent = destoryChess.transform;
-            ReleaseCB_RowFlag.transform.localScale = Vector3.one;
-            ReleaseCB_RowFlag.transform.localPosition = new Vector3(0, 0, -3);
+            GameObject objFlag = Instantiate(m_fightScore.Flag6, Vector3.zero, Quaternion.identity) as GameObject;
+            objFlag.transform.parent = createChess.transform;
+            objFlag.transform.localScale = Vector3.one;
+            objFlag.transform.localPosition = new Vector3(0, 0, -3);
         }
 
         CheckFlagLock((ushort)((x_ << 8) + y_));
@@ -73,14 +73,14 @@ public partial class ChessPlate : MonoBehaviour {
     /// Same steps, with ROW24BOMB and Flag7.
     /// </summary>
     void ReliveRow24Chess(byte x_, byte y_, EChessType chessType_) {
-        GameObject destoryChess = null;
-        CreateOneChessScale(x_, y_, ref destoryChess, chessType_);
-        if (null != destoryChess) {
+        GameObject createChess = null;
+        CreateOneChessScale(x_, y_, ref createChess, chessType_);
+        if (null != createChess) {
             m_chessesData[x_, y_].SpecialChess = ESpecialChess.ROW24BOMB;
-            GameObject ReleaseCB_RowLightingFlag = Instantiate(m_fightScore.Flag7, Vector3.zero, Quaternion.identity) as GameObject;
-            ReleaseCB_RowLightingFlag.transform.parent = destoryChess.transform;
-            ReleaseCB_RowLightingFlag.transform.localScale = Vector3.one;
-            ReleaseCB_RowLightingFlag.transform.localPosition = new Vector3(0, 0, -3);
+            GameObject objFlag = Instantiate(m_fightScore.Flag7, Vector3.zero, Quaternion.identity) as GameObject;
+            objFlag.transform.parent = createChess.transform;
+            objFlag.transform.localScale = Vector3.one;
+            objFlag.transform.localPosition = new Vector3(0, 0, -3);
         }
 
         CheckFlagLock((ushort)((x_ << 8) + y_));
@@ -98,7 +98,7 @@ public partial class ChessPlate : MonoBehaviour {
 			byte x_ = 0,y_ = 0;
 			int count = 0;
 			byte repeat_num = 0;
-			EChessType destoryChessType = EChessType.CHESS_COMMON;
+			EChessType newChessType = EChessType.CHESS_COMMON;
 
 			// Random.Range with int bounds excludes the upper bound, so count is 0..47.
 			// m_chessName must hold at least 48 packed cells.
@@ -141,7 +141,7 @@ public partial class ChessPlate : MonoBehaviour {
                 GameObject.DestroyObject(colorChange, 1);
             }
 
-			ResetOneChess (x_, y_, m_diamonds [x_, y_], destoryChessType, ESpecialChess.NONE);
+			ResetOneChess (x_, y_, m_diamonds [x_, y_], newChessType, ESpecialChess.NONE);
 
 			// Runs after ResetOneChess so the lock state is checked against the new piece.
 			CheckFlagLock ((ushort)((x_ << 8) + y_));
@@ -163,7 +163,7 @@ public partial class ChessPlate : MonoBehaviour {
             byte x_ = 0, y_ = 0;
             int count_ = 0;
             byte repeat_num = 0;
-            EChessType destoryChessType = EChessType.CHESS_COMMON;
+            EChessType newChessType = EChessType.CHESS_COMMON;
 
             count_ = Random.Range(0, 48);
             x_ = (byte)(m_chessName[count_] >> 8);
@@ -202,7 +202,7 @@ public partial class ChessPlate : MonoBehaviour {
                 GameObject.DestroyObject(colorChange, 1);
             }
 
-            ResetOneChess(x_, y_, m_diamonds[x_, y_], destoryChessType, ESpecialChess.NONE);
+            ResetOneChess(x_, y_, m_diamonds[x_, y_], newChessType, ESpecialChess.NONE);
 
             CheckFlagLock((ushort)((x_ << 8) + y_));
 
@@ -252,7 +252,7 @@ public partial class ChessPlate : MonoBehaviour {
 				byte repeat_num = 0;
 				// Random.Range(1,4) yields 1, 2 or 3, cast directly to EChessType. The enum order
 				// therefore decides which types the new bomb can take.
-				EChessType destoryChessType = (EChessType)Random.Range(1,4);
+				EChessType newChessType = (EChessType)Random.Range(1,4);
 				// Orientation comes from the first two list entries only, which assumes they are
 				// neighbours on one line. A shared y gives DESTROYCOLBOMB; otherwise the ROW bomb
 				// set as the default above is kept.
@@ -319,7 +319,7 @@ public partial class ChessPlate : MonoBehaviour {
 
 				// The flag is parented to m_diamonds after ResetOneChess, so it attaches to
 				// whatever object the reset leaves in that slot.
-				ResetOneChess (x_, y_, m_diamonds [x_, y_], destoryChessType, specialChess);
+				ResetOneChess (x_, y_, m_diamonds [x_, y_], newChessType, specialChess);
 				additiveFlag.transform.parent = m_diamonds[x_, y_].transform;
 				additiveFlag.transform.localScale = Vector3.one;
 				additiveFlag.transform.localPosition = new Vector3(0, 0, -3);
@@ -366,7 +366,7 @@ public partial class ChessPlate : MonoBehaviour {
 			byte repeat_num = 0;
 			// This always creates a SUPERCOMMON piece carrying SAMETYPECHANGE6BOMB, marked with
 			// the Type6Boom flag.
-			EChessType destoryChessType = EChessType.CHESS_SUPERCOMMON;
+			EChessType newChessType = EChessType.CHESS_SUPERCOMMON;
 			ESpecialChess specialChess = ESpecialChess.SAMETYPECHANGE6BOMB;
 
 			count = Random.Range (0, 48);
@@ -399,7 +399,7 @@ public partial class ChessPlate : MonoBehaviour {
                 GameObject.DestroyObject(colorChange, 1);
             }
 
-			ResetOneChess (x_, y_, m_diamonds [x_, y_], destoryChessType, specialChess);
+			ResetOneChess (x_, y_, m_diamonds [x_, y_], newChessType, specialChess);
 
 			GameObject additiveFlag = Instantiate(m_fightScore.Type6Boom, Vector3.zero, Quaternion.identity) as GameObject;
 			additiveFlag.transform.parent = m_diamonds[x_, y_].transform;
@@ -519,7 +519,7 @@ public partial class ChessPlate : MonoBehaviour {
 	public static void CheckChessRight(ChessData[,] chessesData, byte clickX, byte clickY, EChessType clickType, ref List<ushort> leftRightList, ref List<ushort> commonList,List<ushort> lockChessName = null)
 	{
 		// The board is 7 cells wide, so columns run 0..6. The byte loop ends at 6 and never wraps.
-		for(byte colIndex = (byte)(clickX + 1); colIndex < 7 ; colIndex ++)
+		for(byte colIndex = (byte)(clickX + 1); colIndex < c_chessesCol ; colIndex ++)
 		{
 			if(lockChessName!= null && (lockChessName.Contains((ushort)((colIndex << 8) + clickY)) 
 			                            || false  == chessesData [colIndex, clickY].Valid)) {
@@ -688,7 +688,7 @@ public partial class ChessPlate : MonoBehaviour {
 	/// </summary>
 	public static void CheckChessUp(ChessData[,] chessesData, byte clickX, byte clickY, EChessType clickType, ref List<ushort> upDownList,ref List<ushort> commonList,List<ushort> lockChessName = null)
 	{
-		for(byte rowIndex = (byte)(clickY + 1); rowIndex < 7 ; rowIndex ++)
+		for(byte rowIndex = (byte)(clickY + 1); rowIndex < c_chessesRow ; rowIndex ++)
 		{
 			if(lockChessName != null && (lockChessName.Contains((ushort)((clickX << 8) + rowIndex)) 
 			                             || false  == chessesData [clickX, rowIndex].Valid)) {

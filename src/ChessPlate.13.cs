@@ -17,7 +17,7 @@ public partial class ChessPlate : MonoBehaviour
     {
         byte x   = 0, y = 0;
         ESpecialChess    chess = ESpecialChess.NONE;
-        bool bayexit = false;
+        bool bHaveBoom = false;
         List<ushort> templist = new List<ushort>();
         for (byte i = 0; i < listSrc_.Count; ++i)
         {
@@ -44,7 +44,7 @@ public partial class ChessPlate : MonoBehaviour
                         {
                             // Only bombs of the same kind as the one firing carry the chain into
                             // the next wave here. Other special pieces just go into listDest_.
-                            bayexit = true;
+                            bHaveBoom = true;
                             templist.Add(xy);
                         }
                     }
@@ -58,7 +58,7 @@ public partial class ChessPlate : MonoBehaviour
         {
             listSrc_.Add(one);
         }
-        return bayexit;
+        return bHaveBoom;
     }
     /// <summary>
     /// Does the same wave step as Col24BombExplode, but for ROW1BOMB over the m_destroyRow1 cells,
@@ -68,7 +68,7 @@ public partial class ChessPlate : MonoBehaviour
     {
         byte x = 0, y = 0;
         ESpecialChess chess = ESpecialChess.NONE;
-        bool bayexit = false;
+        bool bHaveBoom = false;
         List<ushort> templist = new List<ushort>();
         for (byte i = 0; i < listSrc_.Count; ++i)
         {
@@ -88,7 +88,7 @@ public partial class ChessPlate : MonoBehaviour
                         listDest_.Add(xy);
                         if (m_chessesData[x_, y_].SpecialChess == ESpecialChess.ROW1BOMB)
                         {
-                            bayexit = true;
+                            bHaveBoom = true;
                             templist.Add(xy);
                         }
                     }
@@ -100,7 +100,7 @@ public partial class ChessPlate : MonoBehaviour
         {
             listSrc_.Add(one);
         }
-        return bayexit;
+        return bHaveBoom;
     }
     /// <summary>
     /// Does the same wave step for ROW24BOMB over m_destroyRow24, which holds rows y=5 and y=3.
@@ -109,7 +109,7 @@ public partial class ChessPlate : MonoBehaviour
     {
         byte x = 0, y = 0;
         ESpecialChess chess = ESpecialChess.NONE;
-        bool bayexit = false;
+        bool bHaveBoom = false;
         List<ushort> templist = new List<ushort>();
         for (byte i = 0; i < listSrc_.Count; ++i)
         {
@@ -129,7 +129,7 @@ public partial class ChessPlate : MonoBehaviour
                         listDest_.Add(xy);
                         if (m_chessesData[x_, y_].SpecialChess == ESpecialChess.ROW24BOMB)
                         {
-                            bayexit = true;
+                            bHaveBoom = true;
                             templist.Add(xy);
                         }
                     }
@@ -141,7 +141,7 @@ public partial class ChessPlate : MonoBehaviour
         {
             listSrc_.Add(one);
         }
-        return bayexit;
+        return bHaveBoom;
     }
     private void ReleaseBomb(byte x_, byte y_)
     {
@@ -494,7 +494,7 @@ public partial class ChessPlate : MonoBehaviour
     /// </summary>
     private void CalcRowCol()
     {
-        for (byte i = 0; i < 7; ++i)
+        for (byte i = 0; i < c_chessesRow; ++i)
         {
             m_destroyCol1.Add((ushort)(0 + i));
             m_destroyCol2.Add((ushort)(256 + i));
@@ -506,7 +506,7 @@ public partial class ChessPlate : MonoBehaviour
             m_destroyCol24.Add((ushort)(256 + i));
             m_destroyCol24.Add((ushort)(768 + i));
         }
-        for (byte i = 0; i < 7; ++i)
+        for (byte i = 0; i < c_chessesCol; ++i)
         {
             m_destroyRow1.Add((ushort)(256 * i + 6));
             m_destroyRow2.Add((ushort)(256 * i + 5));
@@ -570,10 +570,10 @@ public partial class ChessPlate : MonoBehaviour
     /// </summary>
     private bool DestroyTypeChess(EChessType chessType_, ESpecialChess specialChess_, ref List<ushort> chessList_, ref bool bHaveExplode_)
     {
-        bool bayExplode = false;
-        for (byte i = 0; i < 7; ++i)
+        bool bHaveBomb = false;
+        for (byte i = 0; i < c_chessesCol; ++i)
         {
-            for (byte j = 0; j < 7; ++j)
+            for (byte j = 0; j < c_chessesRow; ++j)
             {
                 ushort xy = (ushort)((i << 8) + j);
                 if (chessType_ == m_chessesData[i, j].ChessType && !chessList_.Contains(xy) && !m_lockChessName.Contains(xy) && m_chessesData[i, j].Valid)
@@ -581,7 +581,7 @@ public partial class ChessPlate : MonoBehaviour
                     chessList_.Add(xy);
                     if (specialChess_ == m_chessesData[i, j].SpecialChess)
                     {
-                        bayExplode = true;
+                        bHaveBomb = true;
                     }
                     if (m_chessesData[i, j].SpecialChess == ESpecialChess.BOMB || m_chessesData[i, j].SpecialChess == ESpecialChess.CROSSBOMB || m_chessesData[i, j].ChessType == EChessType.CHESS_REDSKULL || m_chessesData[i, j].SpecialChess == ESpecialChess.XBOMB || m_chessesData[i, j].SpecialChess == ESpecialChess.LBOMB)
                     {
@@ -590,7 +590,7 @@ public partial class ChessPlate : MonoBehaviour
                 }
             }
         }
-        return bayExplode;
+        return bHaveBomb;
     }
     /// <summary>
     /// Works like DestroyTypeChess, but every matching cell also gets the EXPLODE21 effect, even
@@ -599,10 +599,10 @@ public partial class ChessPlate : MonoBehaviour
     /// </summary>
     private bool DestroyTypeChessEffect(EChessType chessType_, ESpecialChess specialChess_, ref List<ushort> chessList_, ref bool bHaveExplode_, int maxCount = -1)
     {
-        bool bayExplode = false;
-        for (byte i = 0; i < 7; ++i)
+        bool bHaveBomb = false;
+        for (byte i = 0; i < c_chessesCol; ++i)
         {
-            for (byte j = 0; j < 7; ++j)
+            for (byte j = 0; j < c_chessesRow; ++j)
             {
                 ushort xy = (ushort)((i << 8) + j);
                 if (chessType_ == m_chessesData[i, j].ChessType && !m_lockChessName.Contains(xy) && m_chessesData[i, j].Valid)
@@ -612,7 +612,7 @@ public partial class ChessPlate : MonoBehaviour
                     {
                         if (specialChess_ == m_chessesData[i, j].SpecialChess)
                         {
-                            bayExplode = true;
+                            bHaveBomb = true;
                         }
                         if (m_chessesData[i, j].SpecialChess == ESpecialChess.BOMB || m_chessesData[i, j].SpecialChess == ESpecialChess.CROSSBOMB || m_chessesData[i, j].ChessType == EChessType.CHESS_REDSKULL || m_chessesData[i, j].SpecialChess == ESpecialChess.XBOMB || m_chessesData[i, j].SpecialChess == ESpecialChess.LBOMB)
                         {
@@ -623,7 +623,7 @@ public partial class ChessPlate : MonoBehaviour
                             chessList_.Add(xy);
                             if (chessList_.Count > maxCount && maxCount > 0)
                             {
-                                return bayExplode;
+                                return bHaveBomb;
                             }
                         }
                         else
@@ -634,7 +634,7 @@ public partial class ChessPlate : MonoBehaviour
                 }
             }
         }
-        return bayExplode;
+        return bHaveBomb;
     }
     /// <summary>
     /// Adds six different cells taken at random from the first 48 entries of m_chessName, since
@@ -659,7 +659,7 @@ public partial class ChessPlate : MonoBehaviour
     /// </summary>
     private void RandomChangeChess(List<ushort> chessList_)
     {
-        EChessType changeXY = (EChessType)Random.Range(1, 4);
+        EChessType changeType = (EChessType)Random.Range(1, 4);
         for (byte i = 0; i < 8; ++i)
         {
             int random_ = Random.Range(0, 48);
@@ -669,7 +669,7 @@ public partial class ChessPlate : MonoBehaviour
             }
             byte x_ = (byte)(m_chessName[random_] >> 8);
             byte y_ = (byte)(m_chessName[random_]);
-            ResetOneChess(x_, y_, m_diamonds[x_, y_], changeXY, ESpecialChess.NONE);
+            ResetOneChess(x_, y_, m_diamonds[x_, y_], changeType, ESpecialChess.NONE);
         }
     }
     /// <summary>
@@ -682,7 +682,7 @@ public partial class ChessPlate : MonoBehaviour
         byte x = 0, y = 0;
         EChessType          type = EChessType.CHESS_NONE;
         ESpecialChess   chess = ESpecialChess.NONE;
-        bool bayexit = false;
+        bool bHaveBoom = false;
         List<ushort> templist = new List<ushort>();
         for (byte i = 0; i < listSrc_.Count; ++i)
         {
@@ -709,9 +709,9 @@ public partial class ChessPlate : MonoBehaviour
                 }
                 // Cells are reset during the scan. A cell that has changed type no longer matches,
                 // so it is not changed again.
-                for (byte a = 0; a < 7; ++a)
+                for (byte a = 0; a < c_chessesCol; ++a)
                 {
-                    for (byte b = 0; b < 7; ++b)
+                    for (byte b = 0; b < c_chessesRow; ++b)
                     {
                         ushort xy_ = (ushort)((a << 8) + b);
                         if (type == m_chessesData[a, b].ChessType && !m_lockChessName.Contains(xy_) && m_chessesData[a, b].Valid)
@@ -732,7 +732,7 @@ public partial class ChessPlate : MonoBehaviour
         {
             listSrc_.Add(one);
         }
-        return bayexit;
+        return bHaveBoom;
     }
     /// <summary>
     /// NGUI TweenAlpha.Play(false) plays the tween in reverse, and Play(true) plays it forward.
@@ -740,13 +740,11 @@ public partial class ChessPlate : MonoBehaviour
     /// </summary>
     private void ShowCombo()
     {
-        TweenAlpha tweenAlpha_ = m_objComboBg.GetComponent<TweenAlpha>();
-        tweenAlpha_.Play(false);
+        m_objComboBg.GetComponent<TweenAlpha>().Play(false);
     }
     private void HideCombo()
     {
-        TweenAlpha tweenAlpha_ = m_objComboBg.GetComponent<TweenAlpha>();
-        tweenAlpha_.Play(true);
+        m_objComboBg.GetComponent<TweenAlpha>().Play(true);
     }
     /// <summary>
     /// Only 4 and 5 switch the star objects. Any other value leaves the last choice shown and still
@@ -764,12 +762,10 @@ public partial class ChessPlate : MonoBehaviour
             m_objComboStar4.SetActive(false);
             m_objComboStar5.SetActive(true);
         }
-        TweenAlpha tweenAlpha_ = m_objComboStar.GetComponent<TweenAlpha>();
-        tweenAlpha_.Play(false);
+        m_objComboStar.GetComponent<TweenAlpha>().Play(false);
     }
     private void HideComboStar()
     {
-        TweenAlpha tweenAlpha_ = m_objComboStar.GetComponent<TweenAlpha>();
-        tweenAlpha_.Play(true);
+        m_objComboStar.GetComponent<TweenAlpha>().Play(true);
     }
 }

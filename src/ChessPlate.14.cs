@@ -164,7 +164,7 @@ public partial class ChessPlate : MonoBehaviour
 		}
 		byte[] comboExplodeScore = { c_combo1Score, c_combo1Score, c_combo2Score, c_combo3Score, c_combo4Score, c_combo5Score, c_combo678Score };
 		int combo = Math.Min(m_comboNum, c_comboScore.Length - 1);
-		score += c_destroyScore[Math.Min(chessList_.Count, (int)c_567Destroy)];
+		score += c_destroyScore[Math.Min(chessList_.Count, c_567Destroy)];
 		score += bExplode_ ? comboExplodeScore[combo] : c_comboScore[combo];
 		m_totalScoreSelf += score * m_fightScore.StrongHeartScore;
 		yield break;
@@ -315,7 +315,7 @@ public partial class ChessPlate : MonoBehaviour
 		return num;
 	}
 
-	//图片名称 -> 棋子类型（SetChessSpring的反向），未知名称不改变类型
+	//图片名称 -> 棋子类型（SetChessSprite的反向），未知名称不改变类型
 	void GetDiamondTypeByName(string spriteName_, ref EChessType chessType_)
 	{
 		switch (spriteName_)

@@ -117,8 +117,6 @@ public partial class ChessPlate : MonoBehaviour {
 	/// </summary>
 	void MoveOver(ushort chess_)
 	{
-		byte x = (byte)(chess_ >> 8);
-		byte y = (byte)(chess_);
 		foreach (ushort cheList in m_lockChessName)
 		{
 			// Removes only the first match and breaks at once, since removing from a List while a
@@ -145,35 +143,35 @@ public partial class ChessPlate : MonoBehaviour {
 			if (m_chessesData[x,y+1].Valid)
 			{
 				// y is reused as the loop counter, so the loop starts at the key's own row.
-				for (;y < 7;y++)
+				for (;y < c_chessesRow;y++)
 				{
 					MoveOver((ushort)((x << 8) + y));
 				}
 			}
 			else if (!m_chessesData[x,y+1].Valid)
 			{
-				MoveOver((ushort)flagChess_);
+				MoveOver(flagChess_);
 			}
 		}
 		else if (y == 6)
 		{
 			if (m_chessesData[x, y - 1].Valid)
 			{
-				MoveOver((ushort)flagChess_);
+				MoveOver(flagChess_);
 			}
 		}
 		else 
 		{
 			if (m_chessesData[x,y-1].Valid && m_chessesData[x,y+1].Valid)
 			{
-				for (;y < 7;y++)
+				for (;y < c_chessesRow;y++)
 				{
 					MoveOver((ushort)((x << 8) + y));
 				}
 			}
 			else if (m_chessesData[x,y-1].Valid && !m_chessesData[x,y+1].Valid)
 			{
-				MoveOver((ushort)flagChess_);
+				MoveOver(flagChess_);
 			}
 		}
 	}
@@ -445,7 +443,7 @@ public partial class ChessPlate : MonoBehaviour {
 	/// <summary>
 	/// Sets the image by piece type. Types not listed keep their current sprite.
 	/// </summary>
-	void SetChessSpring (GameObject objGame_, EChessType chessType_)
+	void SetChessSprite (GameObject objGame_, EChessType chessType_)
 	{
 		switch (chessType_)
 		{
