@@ -37,7 +37,7 @@ public partial class ChessPlate : MonoBehaviour
             Transform bombimage1Tra = obj_.transform.FindChild("bomb(Clone)/spr_image1");
             if (bombimage1Tra != null)
             {
-                TweenAlpha image1TA = (TweenAlpha)bombimage1Tra.gameObject.AddComponent("TweenAlpha") as TweenAlpha;
+                TweenAlpha image1TA = (TweenAlpha)bombimage1Tra.gameObject.AddComponent("TweenAlpha");
                 image1TA.@from = 1.0f;
                 image1TA.to = 0.0f;
                 image1TA.duration = 0.1f;
@@ -47,7 +47,7 @@ public partial class ChessPlate : MonoBehaviour
             Transform bombimage2Tra = obj_.transform.FindChild("bomb(Clone)/spr_image2");
             if (bombimage2Tra != null)
             {
-                TweenAlpha image2TA = (TweenAlpha)bombimage2Tra.gameObject.AddComponent("TweenAlpha") as TweenAlpha;
+                TweenAlpha image2TA = (TweenAlpha)bombimage2Tra.gameObject.AddComponent("TweenAlpha");
                 image2TA.@from = 1.0f;
                 image2TA.to = 0.0f;
                 image2TA.duration = 0.1f;
@@ -205,9 +205,9 @@ public partial class ChessPlate : MonoBehaviour
         float fRealTime = 0;
         // The first index is the column and the second is the row. The loop bounds are fixed at 7
         // and must match the board arrays.
-        for (byte i = 0; i < 7; ++i)
+        for (byte i = 0; i < c_chessesCol; ++i)
         {
-            for (byte m = 0; m < 7; ++m)
+            for (byte m = 0; m < c_chessesRow; ++m)
             {
                 if (!m_chessesData[i, m].Valid)
                 {
@@ -215,7 +215,7 @@ public partial class ChessPlate : MonoBehaviour
                     // one cell further up, and the (m + k) < 7 check keeps the index inside the
                     // board. The last branch, at m + 7, can never pass that check, because m is
                     // never below zero.
-                    if ((m + 1) < 7 && m_chessesData[i, m + 1].Valid) // Offset --
+                    if ((m + 1) < c_chessesRow && m_chessesData[i, m + 1].Valid) // Offset --
                     {
                         // Travel time is the vertical local distance divided by c_MoveCoef. It is
                         // clamped below to c_dropTimeCofe, so short drops still animate.
@@ -235,7 +235,7 @@ public partial class ChessPlate : MonoBehaviour
                         // 2*256+3 = 515, and the name becomes "515". The name lookups later in
                         // this method depend on that name.
                         iTween.MoveTo(m_diamonds[i, m + 1], iTween.Hash("position", m_diamondPos[i, m], "time", fRealTime, "easetype", EDorpChessType, "oncomplete", "MoveOver", "oncompletetarget", gameObject,"oncompleteparams",(ushort)((i << 8) + m)));
-                        m_diamonds[i, (m + 1)].name = (string)((ushort)((i << 8) + m)).ToString();
+                        m_diamonds[i, (m + 1)].name = ((ushort)((i << 8) + m)).ToString();
                         // The scene object and its cell data move together. The source cell is
                         // then marked invalid and unfrozen, so the scan can refill it when it
                         // reaches that row.
@@ -248,7 +248,7 @@ public partial class ChessPlate : MonoBehaviour
                         m_chessesData[i, (m + 1)].Valid = false;
                         m_chessesData[i,(m+1)].Frozen = (int)EFrozen.NOTFROZEN;
                     }
-                    else if ((m + 2) < 7 && m_chessesData[i, m + 2].Valid)
+                    else if ((m + 2) < c_chessesRow && m_chessesData[i, m + 2].Valid)
                     {
                         fRealTime = (m_diamondLocalPos[i, m + 2].y - m_diamondLocalPos[i, m].y) / c_MoveCoef;
                         if (fRealTime < c_dropTimeCofe)
@@ -260,7 +260,7 @@ public partial class ChessPlate : MonoBehaviour
                             m_chessMoveTime = fRealTime;
                         }
                         iTween.MoveTo(m_diamonds[i, m + 2], iTween.Hash("position", m_diamondPos[i, m], "time", fRealTime, "easetype", EDorpChessType, "oncomplete", "MoveOver", "oncompletetarget", gameObject, "oncompleteparams", (ushort)((i << 8) + m)));
-                        m_diamonds[i, (m + 2)].name = (string)((ushort)((i << 8) + m)).ToString();
+                        m_diamonds[i, (m + 2)].name = ((ushort)((i << 8) + m)).ToString();
                         m_diamonds[i, m] = m_diamonds[i, (m + 2)];
                         m_chessesData[i,m].Frozen = m_chessesData[i,m+2].Frozen;
                         m_chessesData[i,m].Valid = true;
@@ -270,7 +270,7 @@ public partial class ChessPlate : MonoBehaviour
                         m_chessesData[i, (m + 2)].Valid = false;
                         m_chessesData[i,(m+2)].Frozen = (int)EFrozen.NOTFROZEN;
                     }
-                    else if ((m + 3) < 7 && m_chessesData[i, m + 3].Valid)
+                    else if ((m + 3) < c_chessesRow && m_chessesData[i, m + 3].Valid)
                     {
                         fRealTime = (m_diamondLocalPos[i, m + 3].y - m_diamondLocalPos[i, m].y) / c_MoveCoef;
                         if (fRealTime < c_dropTimeCofe)
@@ -282,7 +282,7 @@ public partial class ChessPlate : MonoBehaviour
                             m_chessMoveTime = fRealTime;
                         }
                         iTween.MoveTo(m_diamonds[i, m + 3], iTween.Hash("position", m_diamondPos[i, m], "time", fRealTime, "easetype", EDorpChessType, "oncomplete", "MoveOver", "oncompletetarget", gameObject, "oncompleteparams", (ushort)((i << 8) + m)));
-                        m_diamonds[i, (m + 3)].name = (string)((ushort)((i << 8) + m)).ToString();
+                        m_diamonds[i, (m + 3)].name = ((ushort)((i << 8) + m)).ToString();
                         m_diamonds[i, m] = m_diamonds[i, (m + 3)];
                         m_chessesData[i,m].Frozen = m_chessesData[i,m+3].Frozen;
                         m_chessesData[i, m].ChessType = m_chessesData[i, (m + 3)].ChessType;
@@ -292,7 +292,7 @@ public partial class ChessPlate : MonoBehaviour
                         m_chessesData[i, (m + 3)].Valid = false;
                         m_chessesData[i,(m+3)].Frozen = (int)EFrozen.NOTFROZEN;
                     }
-                    else if ((m + 4) < 7 && m_chessesData[i, m + 4].Valid)
+                    else if ((m + 4) < c_chessesRow && m_chessesData[i, m + 4].Valid)
                     {
                         fRealTime = (m_diamondLocalPos[i, m + 4].y - m_diamondLocalPos[i, m].y) / c_MoveCoef;
                         if (fRealTime < c_dropTimeCofe)
@@ -304,7 +304,7 @@ public partial class ChessPlate : MonoBehaviour
                             m_chessMoveTime = fRealTime;
                         }
                         iTween.MoveTo(m_diamonds[i, m + 4], iTween.Hash("position", m_diamondPos[i, m], "time", fRealTime, "easetype", EDorpChessType, "oncomplete", "MoveOver", "oncompletetarget", gameObject, "oncompleteparams", (ushort)((i << 8) + m)));
-                        m_diamonds[i, (m + 4)].name = (string)((ushort)((i << 8) + m)).ToString();
+                        m_diamonds[i, (m + 4)].name = ((ushort)((i << 8) + m)).ToString();
                         m_diamonds[i, m] = m_diamonds[i, (m + 4)];
                         m_chessesData[i,m].Frozen = m_chessesData[i,m+4].Frozen;
                         m_chessesData[i, m].ChessType = m_chessesData[i, (m + 4)].ChessType;
@@ -314,7 +314,7 @@ public partial class ChessPlate : MonoBehaviour
                         m_chessesData[i, (m + 4)].Valid = false;
                         m_chessesData[i,(m+4)].Frozen = (int)EFrozen.NOTFROZEN;
                     }
-                    else if ((m + 5) < 7 && m_chessesData[i, m + 5].Valid)
+                    else if ((m + 5) < c_chessesRow && m_chessesData[i, m + 5].Valid)
                     {
                         fRealTime = (m_diamondLocalPos[i, m + 5].y - m_diamondLocalPos[i, m].y) / c_MoveCoef;
                         if (fRealTime < c_dropTimeCofe)
@@ -326,7 +326,7 @@ public partial class ChessPlate : MonoBehaviour
                             m_chessMoveTime = fRealTime;
                         }
                         iTween.MoveTo(m_diamonds[i, m + 5], iTween.Hash("position", m_diamondPos[i, m], "time", fRealTime, "easetype", EDorpChessType, "oncomplete", "MoveOver", "oncompletetarget", gameObject, "oncompleteparams", (ushort)((i << 8) + m)));
-                        m_diamonds[i, (m + 5)].name = (string)((ushort)((i << 8) + m)).ToString();
+                        m_diamonds[i, (m + 5)].name = ((ushort)((i << 8) + m)).ToString();
                         m_diamonds[i, m] = m_diamonds[i, (m + 5)];
                         m_chessesData[i,m].Frozen = m_chessesData[i,m+5].Frozen;
                         m_chessesData[i, m].ChessType = m_chessesData[i, (m + 5)].ChessType;
@@ -336,7 +336,7 @@ public partial class ChessPlate : MonoBehaviour
                         m_chessesData[i, (m + 5)].Valid = false;
                         m_chessesData[i,(m+5)].Frozen = (int)EFrozen.NOTFROZEN;
                     }
-                    else if ((m + 6) < 7 && m_chessesData[i, m + 6].Valid)
+                    else if ((m + 6) < c_chessesRow && m_chessesData[i, m + 6].Valid)
                     {
                         fRealTime = (m_diamondLocalPos[i, m + 6].y - m_diamondLocalPos[i, m].y) / c_MoveCoef;
                         if (fRealTime < c_dropTimeCofe)
@@ -348,7 +348,7 @@ public partial class ChessPlate : MonoBehaviour
                             m_chessMoveTime = fRealTime;
                         }
                         iTween.MoveTo(m_diamonds[i, m + 6], iTween.Hash("position", m_diamondPos[i, m], "time", fRealTime, "easetype", EDorpChessType, "oncomplete", "MoveOver", "oncompletetarget", gameObject, "oncompleteparams", (ushort)((i << 8) + m)));
-                        m_diamonds[i, (m + 6)].name = (string)((ushort)((i << 8) + m)).ToString();
+                        m_diamonds[i, (m + 6)].name = ((ushort)((i << 8) + m)).ToString();
                         m_diamonds[i, m] = m_diamonds[i, (m + 6)];
                         m_chessesData[i,m].Frozen = m_chessesData[i,m+6].Frozen;
                         m_chessesData[i, m].ChessType = m_chessesData[i, (m + 6)].ChessType;
@@ -358,7 +358,7 @@ public partial class ChessPlate : MonoBehaviour
                         m_chessesData[i, (m + 6)].Valid = false;
                         m_chessesData[i,(m+6)].Frozen = (int)EFrozen.NOTFROZEN;
                     }
-                    else if ((m + 7) < 7 && m_chessesData[i, m + 7].Valid)
+                    else if ((m + 7) < c_chessesRow && m_chessesData[i, m + 7].Valid)
                     {
                         fRealTime = (m_diamondLocalPos[i, m + 7].y - m_diamondLocalPos[i, m].y) / c_MoveCoef;
                         if (fRealTime < c_dropTimeCofe)
@@ -370,7 +370,7 @@ public partial class ChessPlate : MonoBehaviour
                             m_chessMoveTime = fRealTime;
                         }
                         iTween.MoveTo(m_diamonds[i, m + 7], iTween.Hash("position", m_diamondPos[i, m], "time", fRealTime, "easetype", EDorpChessType, "oncomplete", "MoveOver", "oncompletetarget", gameObject, "oncompleteparams", (ushort)((i << 8) + m)));
-                        m_diamonds[i, (m + 7)].name = (string)((ushort)((i << 8) + m)).ToString();
+                        m_diamonds[i, (m + 7)].name = ((ushort)((i << 8) + m)).ToString();
                         m_diamonds[i, m] = m_diamonds[i, (m + 7)];
                         m_chessesData[i,m].Frozen = m_chessesData[i,(m+7)].Frozen;
                         m_chessesData[i, m].ChessType = m_chessesData[i, (m + 7)].ChessType;
@@ -472,9 +472,9 @@ public partial class ChessPlate : MonoBehaviour
         // children are searched by that cell's key name. More than one match is logged as a name
         // collision. The cell is then marked invalid, and both loops stop at the first hole.
         bool isError = false;
-        for (byte i = 0; i < 7; ++i)
+        for (byte i = 0; i < c_chessesCol; ++i)
         {
-            for (byte m = 0; m < 7; ++m)
+            for (byte m = 0; m < c_chessesRow; ++m)
             {
                 if (m_diamonds[i, m] == null)
                 {

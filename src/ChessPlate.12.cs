@@ -62,7 +62,7 @@ public partial class ChessPlate : MonoBehaviour
                         }
                     }
                 }
-                if (_x2y1 < 7) //不能爆边界
+                if (_x2y1 < c_chessesCol) //不能爆边界
                 {
                     ushort v1 = (ushort)((_x2y1 << 8) + y);
                     if (!(listDest_.Contains(v1)) && !(m_lockChessName.Contains(v1)) && m_chessesData[_x2y1, y].Valid)
@@ -91,7 +91,7 @@ public partial class ChessPlate : MonoBehaviour
                     }
                 }
                 
-                if (_x1y2 < 7) //不能爆边界
+                if (_x1y2 < c_chessesRow) //不能爆边界
                 {
                     ushort v3 = (ushort)((x << 8) + _x1y2);
                     if (!(listDest_.Contains(v3)) && !(m_lockChessName.Contains(v3)) && m_chessesData[x, _x1y2].Valid)
@@ -123,7 +123,7 @@ public partial class ChessPlate : MonoBehaviour
                     }
                 }
                 
-                if (_x0y1 != 255 && _x1y2 < 7)
+                if (_x0y1 != 255 && _x1y2 < c_chessesRow)
                 {
                     ushort v5 = (ushort)((_x0y1 << 8) + _x1y2);
                     if (!(listDest_.Contains(v5)) && !(m_lockChessName.Contains(v5)) && m_chessesData[_x0y1, _x1y2].Valid)
@@ -138,7 +138,7 @@ public partial class ChessPlate : MonoBehaviour
                     }
                 }
                 
-                if (_x2y1 < 7 && _x1y0 != 255)
+                if (_x2y1 < c_chessesCol && _x1y0 != 255)
                 {
                     ushort v6 = (ushort)((_x2y1 << 8) + _x1y0);
                     if (!(listDest_.Contains(v6)) && !(m_lockChessName.Contains(v6)) && m_chessesData[_x2y1, _x1y0].Valid)
@@ -153,7 +153,7 @@ public partial class ChessPlate : MonoBehaviour
                     }
                 }
                 
-                if (_x2y1 < 7 && _x1y2 < 7)
+                if (_x2y1 < c_chessesCol && _x1y2 < c_chessesRow)
                 {
                     ushort v7 = (ushort)((_x2y1 << 8) + _x1y2);
                     if (!(listDest_.Contains(v7)) && !(m_lockChessName.Contains(v7)) && m_chessesData[_x2y1, _x1y2].Valid)
@@ -225,7 +225,7 @@ public partial class ChessPlate : MonoBehaviour
                         }
                     }
                 }
-                if (_x2y1 < 7) //不能爆边界
+                if (_x2y1 < c_chessesCol) //不能爆边界
                 {
                     ushort v1 = (ushort)((_x2y1 << 8) + y);
                     if (!(listDest_.Contains(v1)) && !(m_lockChessName.Contains(v1)) && m_chessesData[_x2y1, y].Valid)
@@ -254,7 +254,7 @@ public partial class ChessPlate : MonoBehaviour
                     }
                 }
 
-                if (_x1y2 < 7) //不能爆边界
+                if (_x1y2 < c_chessesRow) //不能爆边界
                 {
                     ushort v3 = (ushort)((x << 8) + _x1y2);
                     if (!(listDest_.Contains(v3)) && !(m_lockChessName.Contains(v3)) && m_chessesData[x, _x1y2].Valid)
@@ -284,7 +284,7 @@ public partial class ChessPlate : MonoBehaviour
                     }
                 }
 
-                if (_x0y1 != 255 && _x1y2 < 7)
+                if (_x0y1 != 255 && _x1y2 < c_chessesRow)
                 {
                     ushort v5 = (ushort)((_x0y1 << 8) + _x1y2);
                     if (!(listDest_.Contains(v5)) && !(m_lockChessName.Contains(v5)) && m_chessesData[_x0y1, _x1y2].Valid)
@@ -299,7 +299,7 @@ public partial class ChessPlate : MonoBehaviour
                     }
                 }
 
-                if (_x2y1 < 7 && _x1y0 != 255)
+                if (_x2y1 < c_chessesCol && _x1y0 != 255)
                 {
                     ushort v6 = (ushort)((_x2y1 << 8) + _x1y0);
                     if (!(listDest_.Contains(v6)) && !(m_lockChessName.Contains(v6)) && m_chessesData[_x2y1, _x1y0].Valid)
@@ -314,7 +314,7 @@ public partial class ChessPlate : MonoBehaviour
                     }
                 }
 
-                if (_x2y1 < 7 && _x1y2 < 7)
+                if (_x2y1 < c_chessesCol && _x1y2 < c_chessesRow)
                 {
                     ushort v7 = (ushort)((_x2y1 << 8) + _x1y2);
                     if (!(listDest_.Contains(v7)) && !(m_lockChessName.Contains(v7)) && m_chessesData[_x2y1, _x1y2].Valid)
@@ -365,7 +365,7 @@ public partial class ChessPlate : MonoBehaviour
                 ushort incre = (ushort)(listSrc_[i] - v0);
                 ushort chessname1, chessname2;
                 byte _x1, _y1, _x2, _y2;
-                for (ushort j = 0; j < 7; j++)
+                for (ushort j = 0; j < c_chessesCol; j++)
                 {
                     chessname1 = (ushort)(v0 + j);
                     // 256 * j is the same as j << 8, which moves down one row per step while
@@ -704,7 +704,7 @@ public partial class ChessPlate : MonoBehaviour
                 byte _y = 0;
                 ushort chessname = 0;
                 ushort v0 = ChessOriginName(listSrc_[i]);
-                for (byte j = 0; j < 7; j++)
+                for (byte j = 0; j < c_chessesRow; j++)
                 {
                     // Adding j changes only the low (column) byte, so the row stays the same.
                     chessname = (ushort)(v0 + j);
@@ -760,7 +760,7 @@ public partial class ChessPlate : MonoBehaviour
                 ushort chessname = 0;
                 ushort v0 = ChessOriginName(listSrc_[i]);
                 ushort incre = (ushort)(listSrc_[i] - v0);
-                for (ushort j = 0; j < 7; j++)
+                for (ushort j = 0; j < c_chessesCol; j++)
                 {
                     // Example: if the offset is 4, the column runs 0x0004, 0x0104, ... 0x0604.
                     chessname = (ushort)((256 * j) + incre);

@@ -68,8 +68,8 @@ public partial class ChessPlate : MonoBehaviour {
 	/// Instantiates the diamond prefs.
 	/// </summary>
 	private void InstantiateDiamondPrefs() {
-		for(byte i = 0; i < 7; i++) {
-			for(byte j = 0; j < 7; j++) {
+		for(byte i = 0; i < c_chessesCol; i++) {
+			for(byte j = 0; j < c_chessesRow; j++) {
 				GameObject diamond = null;
 				switch(m_chessesData[i, j].ChessType) {
 					case EChessType.CHESS_YELLOW:
@@ -119,7 +119,7 @@ public partial class ChessPlate : MonoBehaviour {
 				diamond.transform.parent = m_chessPlate.transform;
 				diamond.transform.localScale = Vector3.one;
 				// Pieces are spaced 84 local units apart. Column 6, row 2 sits at (504, 168).
-				diamond.transform.localPosition = new Vector3(i * 84, j * 84, 0);
+				diamond.transform.localPosition = new Vector3(i * m_perWidth, j * m_perHeight, 0);
 				m_diamonds[i, j] = diamond;
 				m_diamondsName[i, j] = name;
 				m_chessName.Add(name);
@@ -134,8 +134,8 @@ public partial class ChessPlate : MonoBehaviour {
 	/// </summary>
 	private void SetDiamondPos() {
 		//设置寄几位置
-		for(byte i = 0; i < 7; i++) {
-			for(byte j = 0; j < 7; j++) {
+		for(byte i = 0; i < c_chessesCol; i++) {
+			for(byte j = 0; j < c_chessesRow; j++) {
                 // World and local positions are cached only after every piece has been placed
                 // under the plate, so later moves can snap back to them.
                 m_diamondPos[i, j] = m_diamonds[i, j].transform.position;
@@ -143,8 +143,8 @@ public partial class ChessPlate : MonoBehaviour {
 			}
 		}
 		//实例化冰冻效果和移动到棋子处
-		for(byte i = 0; i < 7; ++i) {
-			for(byte j = 0; j < 7; ++j) {
+		for(byte i = 0; i < c_chessesCol; ++i) {
+			for(byte j = 0; j < c_chessesRow; ++j) {
 				if(m_chessesData[i, j].Frozen != 0) {
 					string frozenEffectName = "Frozen_";
 					// A piece that already has a "Frozen_" child is skipped, so calling this again
@@ -280,7 +280,7 @@ public partial class ChessPlate : MonoBehaviour {
 			
 			ByteBuffer buf = new ByteBuffer(); 
             // The report sends m_currScore, which was set at the top of this method.
-            buf.FormadCmd_QueryAfterAthletic((ulong)GlobalRef.s_ri.m_oppcharID, (ushort)GlobalRef.s_ri.m_instanceID, GlobalRef.s_ri.m_oppArenaScore, GlobalRef.s_ri.m_currScore);
+            buf.FormadCmd_QueryAfterAthletic(GlobalRef.s_ri.m_oppcharID, GlobalRef.s_ri.m_instanceID, GlobalRef.s_ri.m_oppArenaScore, GlobalRef.s_ri.m_currScore);
             GlobalRef.s_ml.Send(buf.ToBytes(), false);
 			ActionLogic.GetComponent<FightScore>().ShowArenaResult();
 
@@ -360,9 +360,9 @@ public partial class ChessPlate : MonoBehaviour {
         ArrayList needDestoryDiamonds = new ArrayList();
         ArrayList needSDiamonds = new ArrayList();
         Queue childrenQueue = new Queue();
-        for (byte i = 0; i < 7; ++i)
+        for (byte i = 0; i < c_chessesCol; ++i)
         {
-            for (byte j = 0; j < 7; ++j)
+            for (byte j = 0; j < c_chessesRow; ++j)
             {
                 // Same packing as the piece names: column in the high byte, row in the low byte.
                 // Column 2, row 4 gives 516.
@@ -382,9 +382,9 @@ public partial class ChessPlate : MonoBehaviour {
                         // Byte arithmetic wraps, so when Row is 0 this gives 255, which fails the
                         // checkRow < 7 test below and skips the missing neighbour.
                         byte checkRow = (byte)(Row - 1);
-                        byte checkCol = (byte)(Col);
+                        byte checkCol = Col;
                         ushort checkIndex = (ushort)((checkRow << 8) + checkCol);
-                        if (Row < 255 && checkRow < 7 && m_chessesData[checkRow, checkCol].Valid)
+                        if (Row < 255 && checkRow < c_chessesCol && m_chessesData[checkRow, checkCol].Valid)
                         {
                             // A neighbour of the same non-common type joins the plain match group.
                             // The index list doubles as the visited set, so no cell is queued
@@ -449,9 +449,9 @@ public partial class ChessPlate : MonoBehaviour {
                         }
                         // Row 6 gives 7 here, which the < 7 test rejects.
                         checkRow = (byte)(Row + 1);
-                        checkCol = (byte)(Col);
+                        checkCol = Col;
                         checkIndex = (ushort)((checkRow << 8) + checkCol);
-                        if (checkRow < 7 && m_chessesData[checkRow, checkCol].Valid)
+                        if (checkRow < c_chessesCol && m_chessesData[checkRow, checkCol].Valid)
                         {
                             if (chessType == m_chessesData[checkRow, checkCol].ChessType && chessType != EChessType.CHESS_COMMON)
                             {
@@ -507,10 +507,10 @@ public partial class ChessPlate : MonoBehaviour {
                         }
 
 
-						checkRow = (byte)(Row);
+						checkRow = Row;
 						checkCol = (byte)(Col + 1);
 						checkIndex = (ushort)((checkRow << 8) + checkCol);
-						if (checkCol < 7 && m_chessesData[checkRow, checkCol].Valid)
+						if (checkCol < c_chessesRow && m_chessesData[checkRow, checkCol].Valid)
 						{
                             if (chessType == m_chessesData[checkRow, checkCol].ChessType && chessType != EChessType.CHESS_COMMON)
                             {
@@ -565,11 +565,11 @@ public partial class ChessPlate : MonoBehaviour {
                             }
                         }
 
-						checkRow = (byte)(Row);
+						checkRow = Row;
 						// When Col is 0 this wraps to 255 and fails the checkCol < 7 test.
 						checkCol = (byte)(Col - 1);
 						checkIndex = (ushort)((checkRow << 8) + checkCol);
-						if (Col < 255 && checkCol < 7 && m_chessesData[checkRow, checkCol].Valid)
+						if (Col < 255 && checkCol < c_chessesRow && m_chessesData[checkRow, checkCol].Valid)
 						{
                             if (chessType == m_chessesData[checkRow, checkCol].ChessType && chessType != EChessType.CHESS_COMMON)
                             {
@@ -728,7 +728,7 @@ public partial class ChessPlate : MonoBehaviour {
                         }
                         // 0 means no candidate passed every test. In that case the piece is left
                         // unchanged and the scan still restarts.
-                        if ((int)newChessType != 0)
+                        if (newChessType != 0)
                         {
                             m_chessesData[chessRow, chessCol].Valid = false;            // 设置为无效 记录哪些棋子组合出来计分
                             ResetOneChess(chessRow, chessCol, m_diamonds[chessRow, chessCol], newChessType, ESpecialChess.NONE);

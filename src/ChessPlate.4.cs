@@ -47,7 +47,7 @@ public partial class ChessPlate : MonoBehaviour {
       // Cell name packs x into the high byte and y into the low byte, e.g. x=3, y=5 gives 3*256+5
       // = 773; PressChess and DragChess unpack it the same way, so both coordinates must stay
       // below 256.
-      ushort chessName = (ushort)(((ushort)x_ << 8) + y_);
+      ushort chessName = (ushort)((x_ << 8) + y_);
 
       objChess.name = chessName.ToString();
       // Click messages from the new gem go to this board object.
@@ -55,7 +55,7 @@ public partial class ChessPlate : MonoBehaviour {
       objChess.transform.parent = m_chessPlate.transform;
       objChess.transform.localScale = Vector3.one;
       // Cells are 84 local units apart, so cell (3,5) sits at (252, 420) under the plate.
-      objChess.transform.localPosition = new Vector3(x_ * 84, y_ * 84, 0);
+      objChess.transform.localPosition = new Vector3(x_ * m_perWidth, y_ * m_perHeight, 0);
 
       m_chessesData[x_, y_].ChessType = typeTemp_;
       if (typeTemp_ == EChessType.CHESS_SUPERCOMMON) {
@@ -72,8 +72,6 @@ public partial class ChessPlate : MonoBehaviour {
         if(null == objChfrozen) {
           Debug.Log("CreateOneChess Frozen Effect Error!!!");
         }
-
-        ushort frozenName = (ushort)(((ushort)x_ << 8) + y_);
 
         objChfrozen.name = "Frozen_";
         objChfrozen.transform.parent = objChess.transform;

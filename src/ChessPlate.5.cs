@@ -115,7 +115,7 @@ public partial class ChessPlate : MonoBehaviour
 		// neighbour.
 		if (m_vec2DragPos1.x >= 0 && m_vec2DragPos1.y >= 0)
 		{
-			if (degreesTemp >= 0 && degreesTemp < 45 && changeRightX < 7)
+			if (degreesTemp >= 0 && degreesTemp < 45 && changeRightX < c_chessesCol)
 			{
 				if (m_lockChessName.Contains((ushort)((changeRightX << 8) + (clickY))) ||
 					!m_chessesData[changeRightX, (clickY)].Valid ||
@@ -129,7 +129,7 @@ public partial class ChessPlate : MonoBehaviour
 					bSeekSuccess = true;
 				}
 			}
-			else if (degreesTemp >= 45 && degreesTemp <= 90 && changeUpY < 7)
+			else if (degreesTemp >= 45 && degreesTemp <= 90 && changeUpY < c_chessesRow)
 			{
 				if (m_lockChessName.Contains((ushort)((clickX << 8) + changeUpY)) ||
 					!m_chessesData[clickX, changeUpY].Valid ||
@@ -143,7 +143,7 @@ public partial class ChessPlate : MonoBehaviour
 					bSeekSuccess = true;
 				}
 			}
-			else if (degreesTemp < 0 && degreesTemp > -45 && changeRightX < 7)
+			else if (degreesTemp < 0 && degreesTemp > -45 && changeRightX < c_chessesCol)
 			{
 				if (m_lockChessName.Contains((ushort)((changeRightX << 8) + (clickY))) ||
 					!m_chessesData[changeRightX, (clickY)].Valid ||
@@ -157,7 +157,7 @@ public partial class ChessPlate : MonoBehaviour
 					bSeekSuccess = true;
 				}
 			}
-			else if (degreesTemp < -45 && degreesTemp >= -90 && changeUpY < 7)
+			else if (degreesTemp < -45 && degreesTemp >= -90 && changeUpY < c_chessesRow)
 			{
 				if (m_lockChessName.Contains((ushort)((clickX << 8) + changeUpY)) ||
 					!m_chessesData[clickX, changeUpY].Valid ||
@@ -176,7 +176,7 @@ public partial class ChessPlate : MonoBehaviour
 		// stops a second swap from being started.
 		if (!bSeekSuccess && m_vec2DragPos1.x >= 0 && m_vec2DragPos1.y <= 0)
 		{
-			if (degreesTemp <= 0 && degreesTemp > -45 && changeRightX < 7)
+			if (degreesTemp <= 0 && degreesTemp > -45 && changeRightX < c_chessesCol)
 			{
 				if (m_lockChessName.Contains((ushort)((changeRightX << 8) + (clickY))) ||
 					!m_chessesData[changeRightX, (clickY)].Valid ||
@@ -204,7 +204,7 @@ public partial class ChessPlate : MonoBehaviour
 					bSeekSuccess = true;
 				}
 			}
-			else if (degreesTemp > 0 && degreesTemp < 45 && changeRightX < 7)
+			else if (degreesTemp > 0 && degreesTemp < 45 && changeRightX < c_chessesCol)
 			{
 				if (m_lockChessName.Contains((ushort)((changeRightX << 8) + (clickY))) ||
 					!m_chessesData[changeRightX, (clickY)].Valid ||
@@ -249,7 +249,7 @@ public partial class ChessPlate : MonoBehaviour
 					bSeekSuccess = true;
 				}
 			}
-			else if (degreesTemp >= -90 && degreesTemp <= -45 && changeUpY < 7)
+			else if (degreesTemp >= -90 && degreesTemp <= -45 && changeUpY < c_chessesRow)
 			{
 				if (m_lockChessName.Contains((ushort)((clickX << 8) + changeUpY)) ||
 					!m_chessesData[clickX, changeUpY].Valid ||
@@ -277,7 +277,7 @@ public partial class ChessPlate : MonoBehaviour
 					bSeekSuccess = true;
 				}
 			}
-			else if (degreesTemp <= 90 && degreesTemp >= 45 && changeUpY < 7)
+			else if (degreesTemp <= 90 && degreesTemp >= 45 && changeUpY < c_chessesRow)
 			{
 				if (m_lockChessName.Contains((ushort)((clickX << 8) + changeUpY)) ||
 					!m_chessesData[clickX, changeUpY].Valid ||
@@ -445,7 +445,7 @@ public partial class ChessPlate : MonoBehaviour
 		isNeedRemveLast = false;
 		{
 			byte iRight = (byte)(clickXA + 1);
-			while (iRight < 7)
+			while (iRight < c_chessesCol)
 			{
 
 				if (!m_lockChessName.Contains((ushort)((iRight << 8) + (clickYA))) && m_chessesData[iRight, (clickYA)].Valid)//非锁住
@@ -601,7 +601,7 @@ public partial class ChessPlate : MonoBehaviour
 		isNeedRemveLast = false;
 		{
 			byte iUp = (byte)(clickYA + 1);
-			while (iUp < 7)
+			while (iUp < c_chessesRow)
 			{
 
 				if (!m_lockChessName.Contains((ushort)((clickXA << 8) + iUp)) && m_chessesData[(clickXA), iUp].Valid)//非锁住
@@ -751,7 +751,7 @@ public partial class ChessPlate : MonoBehaviour
 		isNeedRemveLast = false;
 		{
 			byte iRight = (byte)(clickXB + 1);
-			while (iRight < 7)
+			while (iRight < c_chessesCol)
 			{
 				if (!m_lockChessName.Contains((ushort)((iRight << 8) + (clickYB))) && m_chessesData[(iRight), (clickYB)].Valid)//非锁住
 				{
@@ -889,7 +889,7 @@ public partial class ChessPlate : MonoBehaviour
 		isNeedRemveLast = false;
 		{
 			byte iUp = (byte)(clickYB + 1);
-			while (iUp < 7)
+			while (iUp < c_chessesRow)
 			{
 				if (!m_lockChessName.Contains((ushort)((clickXB << 8) + iUp)) && m_chessesData[(clickXB), iUp].Valid)//非锁住
 				{
@@ -1541,7 +1541,7 @@ public partial class ChessPlate : MonoBehaviour
 						byte y = (byte)(m_chessName[index]);
 						while (m_selectAll.Contains(m_chessName[index])
 							|| m_lockChessName.Contains(m_chessName[index])
-							|| !m_chessesData[x, y].Valid || (byte)m_chessesData[x, y].SpecialChess != 0)
+							|| !m_chessesData[x, y].Valid || m_chessesData[x, y].SpecialChess != 0)
 						{
 							index = UnityEngine.Random.Range(0, 48);
 							x = (byte)(m_chessName[index] >> 8);
@@ -1636,7 +1636,7 @@ public partial class ChessPlate : MonoBehaviour
 				if (SkillConfigManager.Instance().getSkillConfById(tmpSkillId[9], out tempSkillConf))
 				{
 					tmpNewChessType = (EChessType)tempSkillConf.effectChess[0];
-					tmpMakeCommonNum = (byte)tempSkillConf.effectChessNum;
+					tmpMakeCommonNum = tempSkillConf.effectChessNum;
 				}
 				// Recolours up to effectChessNum random cells, 5 when no config is found. Only
 				// cells that are unlocked, valid, not special and not already the target type are

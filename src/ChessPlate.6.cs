@@ -305,7 +305,7 @@ public partial class ChessPlate : MonoBehaviour
 			byte iRight = (byte)(clickXA + 1);
 			
 			// 往右遍历
-			while( iRight < 7 )
+			while( iRight < c_chessesCol )
 			{
 				if( !m_lockChessName.Contains( (UInt16)((iRight << 8) + clickYA) ) && m_chessesData[iRight, clickYA].Valid )
 				{
@@ -451,7 +451,7 @@ public partial class ChessPlate : MonoBehaviour
 			byte iUp = (byte)(clickYA + 1);
 			
 			// 往上遍历
-			while( iUp < 7 )
+			while( iUp < c_chessesRow )
 			{
 				if( !m_lockChessName.Contains( (UInt16)((clickXA << 8) + iUp) ) && m_chessesData[clickXA, iUp].Valid )
 				{
@@ -606,7 +606,7 @@ public partial class ChessPlate : MonoBehaviour
 			byte iRight = (byte)(clickXB + 1);
 			
 			// 往右遍历
-			while( iRight < 7 )
+			while( iRight < c_chessesCol )
 			{
 				if( !m_lockChessName.Contains( (UInt16)((iRight << 8) + clickYB) ) && m_chessesData[iRight, clickYB].Valid )
 				{
@@ -744,7 +744,7 @@ public partial class ChessPlate : MonoBehaviour
 			byte iUp = (byte)(clickYB + 1);
 			
 			// 往上遍历
-			while( iUp < 7 )
+			while( iUp < c_chessesRow )
 			{
 				if( !m_lockChessName.Contains( (UInt16)((clickXB << 8) + iUp) ) && m_chessesData[clickXB, iUp].Valid )
 				{

@@ -26,17 +26,14 @@ public partial class ChessPlate : MonoBehaviour
 		#endregion
 
 
-		UInt16 colNum = 7;
-		UInt16 rowNum = 7;
-
 		//go through every row
-		for (byte clickX = 0; clickX < colNum; clickX++)
+		for (byte clickX = 0; clickX < c_chessesCol; clickX++)
 		{
-			for (byte clickY = 0; clickY < rowNum; clickY++)
+			for (byte clickY = 0; clickY < c_chessesRow; clickY++)
 			{
 
-				UInt16 clickPoint = (UInt16)((((UInt16)clickX) << 8) + (UInt16)clickY);
-				EChessType clickType = m_chessesData[(int)clickX, (int)clickY].ChessType;
+				UInt16 clickPoint = (UInt16)((clickX << 8) + clickY);
+				EChessType clickType = m_chessesData[clickX, clickY].ChessType;
 				//左
 				m_leftRightTemp.Add(clickPoint);
 				m_commonTemp1.Add(clickPoint);
@@ -47,20 +44,20 @@ public partial class ChessPlate : MonoBehaviour
 					{
 						iLeft = (byte)iTemp;
 
-						if (!m_chessesData[(int)iLeft, (int)clickY].Valid)
+						if (!m_chessesData[iLeft, clickY].Valid)
 						{
 							//左边没有棋子
 							break;
 						}
 						//the chess on left is equal to current chess and   the chess on left is not common and the current chess is not common .
-						if ((clickType == m_chessesData[(int)iLeft, (int)clickY].ChessType) && (clickType != EChessType.CHESS_COMMON) && (m_chessesData[(int)iLeft, (int)clickY].ChessType != EChessType.CHESS_COMMON))
+						if ((clickType == m_chessesData[iLeft, clickY].ChessType) && (clickType != EChessType.CHESS_COMMON) && (m_chessesData[iLeft, clickY].ChessType != EChessType.CHESS_COMMON))
 						{//比较类型
 							m_leftRightTemp.Add((UInt16)((iLeft << 8) + clickY));
 						}
-						else if ((m_chessesData[(int)iLeft, (int)clickY].ChessType == EChessType.CHESS_COMMON)
+						else if ((m_chessesData[iLeft, clickY].ChessType == EChessType.CHESS_COMMON)
 						         && (clickType != EChessType.CHESS_COIN) && (clickType != EChessType.CHESS_GRAYSKULL) && (clickType != EChessType.CHESS_REDSKULL) && (clickType != EChessType.CHESS_SUPERCOMMON)
 						         || (clickType == EChessType.CHESS_COMMON)
-						         && (m_chessesData[(int)iLeft, (int)clickY].ChessType != EChessType.CHESS_COIN) && (m_chessesData[(int)iLeft, (int)clickY].ChessType != EChessType.CHESS_GRAYSKULL) && (m_chessesData[(int)iLeft, (int)clickY].ChessType != EChessType.CHESS_REDSKULL) && (m_chessesData[(int)iLeft, (int)clickY].ChessType != EChessType.CHESS_SUPERCOMMON))
+						         && (m_chessesData[iLeft, clickY].ChessType != EChessType.CHESS_COIN) && (m_chessesData[iLeft, clickY].ChessType != EChessType.CHESS_GRAYSKULL) && (m_chessesData[iLeft, clickY].ChessType != EChessType.CHESS_REDSKULL) && (m_chessesData[iLeft, clickY].ChessType != EChessType.CHESS_SUPERCOMMON))
 						{
 							// Once this run already holds two or more cells, a new wildcard or
 							// matching piece may join only if it equals the run's first
@@ -75,9 +72,9 @@ public partial class ChessPlate : MonoBehaviour
 								{
 									xTemp=(byte)(m_commonTemp1[i] >> 8);
 									yTemp=(byte)m_commonTemp1[i];
-									if (m_chessesData[(int)xTemp, (int)yTemp].ChessType != EChessType.CHESS_COMMON)
+									if (m_chessesData[xTemp, yTemp].ChessType != EChessType.CHESS_COMMON)
 									{
-										chessTypeTemp = m_chessesData[(int)xTemp, (int)yTemp].ChessType;
+										chessTypeTemp = m_chessesData[xTemp, yTemp].ChessType;
 										break;
 									}
 								}
@@ -89,7 +86,7 @@ public partial class ChessPlate : MonoBehaviour
 									chessTypeTemp = EChessType.CHESS_COMMON;
 								}
 
-								if (m_chessesData[(int)iLeft, (int)clickY].ChessType == chessTypeTemp || IsDestroyCommon(iLeft, clickY, chessTypeTemp))
+								if (m_chessesData[iLeft, clickY].ChessType == chessTypeTemp || IsDestroyCommon(iLeft, clickY, chessTypeTemp))
 								{
 									m_commonTemp1.Add((UInt16)((iLeft << 8) + clickY));
 								}
@@ -104,8 +101,8 @@ public partial class ChessPlate : MonoBehaviour
 							}
 
 						}
-						else if (((clickType == EChessType.CHESS_GRAYSKULL) && (m_chessesData[(int)iLeft, (int)clickY].ChessType == EChessType.CHESS_REDSKULL))
-						         || ((clickType == EChessType.CHESS_REDSKULL) && (m_chessesData[(int)iLeft, (int)clickY].ChessType == EChessType.CHESS_GRAYSKULL)))
+						else if (((clickType == EChessType.CHESS_GRAYSKULL) && (m_chessesData[iLeft, clickY].ChessType == EChessType.CHESS_REDSKULL))
+						         || ((clickType == EChessType.CHESS_REDSKULL) && (m_chessesData[iLeft, clickY].ChessType == EChessType.CHESS_GRAYSKULL)))
 						{
 							m_leftRightTemp.Add((UInt16)((iLeft << 8) + clickY));
 						}
@@ -121,21 +118,21 @@ public partial class ChessPlate : MonoBehaviour
 
 				//右
 				m_commonTemp2.Add(clickPoint);
-				for (byte iRight = (byte)(clickX + 1); iRight < 7; iRight++)
+				for (byte iRight = (byte)(clickX + 1); iRight < c_chessesCol; iRight++)
 				{
-					if (!m_chessesData[(int)iRight, (int)clickY].Valid)
+					if (!m_chessesData[iRight, clickY].Valid)
 					{
 						break;
 					}
 
-					if ((clickType == m_chessesData[(int)iRight, (int)clickY].ChessType) && (clickType != EChessType.CHESS_COMMON) && (m_chessesData[(int)iRight, (int)clickY].ChessType != EChessType.CHESS_COMMON))
+					if ((clickType == m_chessesData[iRight, clickY].ChessType) && (clickType != EChessType.CHESS_COMMON) && (m_chessesData[iRight, clickY].ChessType != EChessType.CHESS_COMMON))
 					{
 						m_leftRightTemp.Add((UInt16)((iRight << 8) + clickY));
 					}
-					else if ((m_chessesData[(int)iRight, (int)clickY].ChessType == EChessType.CHESS_COMMON)
+					else if ((m_chessesData[iRight, clickY].ChessType == EChessType.CHESS_COMMON)
 					         && (clickType != EChessType.CHESS_COIN) && (clickType != EChessType.CHESS_GRAYSKULL) && (clickType != EChessType.CHESS_REDSKULL) && (clickType != EChessType.CHESS_SUPERCOMMON)
 					         || (clickType == EChessType.CHESS_COMMON)
-					         && (m_chessesData[(int)iRight, (int)clickY].ChessType != EChessType.CHESS_COIN) && (m_chessesData[(int)iRight, (int)clickY].ChessType != EChessType.CHESS_GRAYSKULL) && (m_chessesData[(int)iRight, (int)clickY].ChessType != EChessType.CHESS_REDSKULL) && (m_chessesData[(int)iRight, (int)clickY].ChessType != EChessType.CHESS_SUPERCOMMON))
+					         && (m_chessesData[iRight, clickY].ChessType != EChessType.CHESS_COIN) && (m_chessesData[iRight, clickY].ChessType != EChessType.CHESS_GRAYSKULL) && (m_chessesData[iRight, clickY].ChessType != EChessType.CHESS_REDSKULL) && (m_chessesData[iRight, clickY].ChessType != EChessType.CHESS_SUPERCOMMON))
 					{
 						if (m_commonTemp2.Count > 1)
 						{
@@ -146,9 +143,9 @@ public partial class ChessPlate : MonoBehaviour
 							{
 								xTemp=(byte)(m_commonTemp2[i] >> 8);
 								yTemp=(byte)m_commonTemp2[i];
-								if (m_chessesData[(int)xTemp, (int)yTemp].ChessType != EChessType.CHESS_COMMON)
+								if (m_chessesData[xTemp, yTemp].ChessType != EChessType.CHESS_COMMON)
 								{
-									chessTypeTemp = m_chessesData[(int)xTemp, (int)yTemp].ChessType;
+									chessTypeTemp = m_chessesData[xTemp, yTemp].ChessType;
 									break;
 								}
 							}
@@ -158,7 +155,7 @@ public partial class ChessPlate : MonoBehaviour
 								chessTypeTemp = EChessType.CHESS_COMMON;
 							}
 
-							if (m_chessesData[(int)iRight, (int)clickY].ChessType == chessTypeTemp || IsDestroyCommon(iRight, clickY, chessTypeTemp))
+							if (m_chessesData[iRight, clickY].ChessType == chessTypeTemp || IsDestroyCommon(iRight, clickY, chessTypeTemp))
 							{
 								m_commonTemp2.Add((UInt16)((iRight << 8) + clickY));
 							}
@@ -173,8 +170,8 @@ public partial class ChessPlate : MonoBehaviour
 						}
 
 					}
-					else if (((clickType == EChessType.CHESS_GRAYSKULL) && (m_chessesData[(int)iRight, (int)clickY].ChessType == EChessType.CHESS_REDSKULL))
-					         || ((clickType == EChessType.CHESS_REDSKULL) && (m_chessesData[(int)iRight, (int)clickY].ChessType == EChessType.CHESS_GRAYSKULL)))
+					else if (((clickType == EChessType.CHESS_GRAYSKULL) && (m_chessesData[iRight, clickY].ChessType == EChessType.CHESS_REDSKULL))
+					         || ((clickType == EChessType.CHESS_REDSKULL) && (m_chessesData[iRight, clickY].ChessType == EChessType.CHESS_GRAYSKULL)))
 					{
 						m_leftRightTemp.Add((UInt16)((iRight << 8) + clickY));
 					}
@@ -197,16 +194,16 @@ public partial class ChessPlate : MonoBehaviour
 				{
 					xTemp1=(byte)(m_commonTemp1[i]>>8);
 					yTemp1=(byte)m_commonTemp1[i];
-					if (m_chessesData[(int)xTemp1, (int)yTemp1].ChessType != EChessType.CHESS_COMMON)
-						chessTypeTemp1 = m_chessesData[(int)xTemp1, (int)yTemp1].ChessType;
+					if (m_chessesData[xTemp1, yTemp1].ChessType != EChessType.CHESS_COMMON)
+						chessTypeTemp1 = m_chessesData[xTemp1, yTemp1].ChessType;
 				}
 
 				for (byte i = 1; i < m_commonTemp2.Count; i++)
 				{
 					xTemp2=(byte)(m_commonTemp2[i] >> 8);
 					yTemp2=(byte)m_commonTemp2[i];
-					if (m_chessesData[(int)xTemp2, (int)yTemp2].ChessType != EChessType.CHESS_COMMON)
-						chessTypeTemp2 = m_chessesData[(int)xTemp2, (int)yTemp2].ChessType;
+					if (m_chessesData[xTemp2, yTemp2].ChessType != EChessType.CHESS_COMMON)
+						chessTypeTemp2 = m_chessesData[xTemp2, yTemp2].ChessType;
 				}
 
 				deleteSameItem(ref m_commonTemp1);
@@ -328,9 +325,9 @@ public partial class ChessPlate : MonoBehaviour
 								{
 									xTemp=(byte)(m_commonTemp1[i] >> 8);
 									yTemp=(byte)m_commonTemp1[i];
-									if (m_chessesData[(int)xTemp, (int)yTemp].ChessType != EChessType.CHESS_COMMON)
+									if (m_chessesData[xTemp, yTemp].ChessType != EChessType.CHESS_COMMON)
 									{
-										chessTypeTemp = m_chessesData[(int)xTemp, (int)yTemp].ChessType;
+										chessTypeTemp = m_chessesData[xTemp, yTemp].ChessType;
 										break;
 									}
 								}
@@ -373,7 +370,7 @@ public partial class ChessPlate : MonoBehaviour
 
 
 				m_commonTemp2.Add(clickPoint);
-				for (byte iUp = (byte)(clickY + 1); iUp < 7; iUp++)
+				for (byte iUp = (byte)(clickY + 1); iUp < c_chessesRow; iUp++)
 				{
 					if (!m_chessesData[clickX, iUp].Valid)
 					{
@@ -399,9 +396,9 @@ public partial class ChessPlate : MonoBehaviour
 							{
 								xTemp=(byte)(m_commonTemp2[i] >> 8);
 								yTemp=(byte)m_commonTemp2[i];
-								if (m_chessesData[(int)xTemp, (int)yTemp].ChessType != EChessType.CHESS_COMMON)
+								if (m_chessesData[xTemp, yTemp].ChessType != EChessType.CHESS_COMMON)
 								{
-									chessTypeTemp = m_chessesData[(int)xTemp, (int)yTemp].ChessType;
+									chessTypeTemp = m_chessesData[xTemp, yTemp].ChessType;
 									break;
 								}
 							}
@@ -446,9 +443,9 @@ public partial class ChessPlate : MonoBehaviour
 				{
 					xTemp3=(byte)(m_commonTemp1[i] >> 8);
 					yTemp3=(byte)m_commonTemp1[i];
-					if (m_chessesData[(int)xTemp3, (int)yTemp3].ChessType != EChessType.CHESS_COMMON)
+					if (m_chessesData[xTemp3, yTemp3].ChessType != EChessType.CHESS_COMMON)
 					{
-						chessTypeTemp3 = m_chessesData[(int)xTemp3, (int)yTemp3].ChessType;
+						chessTypeTemp3 = m_chessesData[xTemp3, yTemp3].ChessType;
 					}
 				}
 
@@ -456,9 +453,9 @@ public partial class ChessPlate : MonoBehaviour
 				{
 					xTemp4=(byte)(m_commonTemp2[i] >> 8);
 					yTemp4=(byte)m_commonTemp2[i];
-					if (m_chessesData[(int)xTemp4, (int)yTemp4].ChessType != EChessType.CHESS_COMMON)
+					if (m_chessesData[xTemp4, yTemp4].ChessType != EChessType.CHESS_COMMON)
 					{
-						chessTypeTemp4 = m_chessesData[(int)xTemp4, (int)yTemp4].ChessType;
+						chessTypeTemp4 = m_chessesData[xTemp4, yTemp4].ChessType;
 					}
 				}
 
@@ -560,8 +557,8 @@ public partial class ChessPlate : MonoBehaviour
 			// one of the four bomb kinds.
 			bool bExplode = false;
 			foreach(UInt16 val in m_needDestroyChess){
-				int x = (int)(val >> 8);
-				int y = (int)(byte)val;
+				int x = val >> 8;
+				int y = (byte)val;
 				if (m_chessesData [x, y].ChessType == EChessType.CHESS_REDSKULL 
 				    || m_chessesData [x, y].SpecialChess == ESpecialChess.BOMB
 				    || m_chessesData [x, y].SpecialChess == ESpecialChess.CROSSBOMB
@@ -577,8 +574,8 @@ public partial class ChessPlate : MonoBehaviour
 			// Iterating over a copy is required; removing from m_needDestroyChess while
 			// enumerating it directly would throw.
 			foreach (UInt16 val in m_needDestroyChess.ToArray ()) {
-				int x = (int)(val >> 8);
-				int y = (int)(byte)val;
+				int x = val >> 8;
+				int y = (byte)val;
 				if (null != m_diamonds [x, y]) {
 					m_chessesData [x, y].Valid = false;
 
