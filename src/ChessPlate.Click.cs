@@ -792,6 +792,7 @@ public partial class ChessPlate : MonoBehaviour
 					if( !m_selectedB.Contains(ui16Temp) )
 					{
 						m_selectedB.Add(ui16Temp);
+						m_clickAll.Add(ui16Temp);
 					}
 				}
 			}
@@ -802,7 +803,6 @@ public partial class ChessPlate : MonoBehaviour
 					if( !m_selectedB.Contains(ui16Temp) )
 					{
 						m_selectedB.Add(ui16Temp);
-						m_clickAll.Add(ui16Temp);
 					}
 				}
 			}
