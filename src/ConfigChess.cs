@@ -167,9 +167,6 @@ public class ConfigChess : MonoBehaviour {
 
     public void SendToServerResult()
     {
-        // The coin total is cleared before it is read below, so the result always reports 0 coins.
-        GlobalRef.s_ri.m_totalCoinNum = 0;
-
         LocalServer localServer = new LocalServer();
         // The leading 1 and the four trailing zeros are fixed arguments; the counts come from
         // GlobalRef.s_ri as they are at the time of the call.
