@@ -352,7 +352,7 @@ public class LocalServer
 			Reply(ByteBuffer.CATEGORY_LOGON, ParseLogon.SUBCMD_CREATE_ROLE, 1);
 			return;
 		}
-		if (!string.IsNullOrEmpty(code) && code != "请输入招待码")
+		if (!string.IsNullOrEmpty(code))
 		{
 			if (Convert.ToInt64(Sql("select count(*) from BSM_charinfo where invitationCode = @code", "@code", code)) == 0)
 			{

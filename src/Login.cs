@@ -390,7 +390,7 @@ public class Login : MonoBehaviour
 				}
 
 				//获取招待码
-				m_entertainCode = mons.text;
+				m_entertainCode = mons.text != "请输入招待码" ? mons.text : string.Empty;
 			}
 		}
 		
